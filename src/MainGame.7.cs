@@ -1,0 +1,519 @@
+using System;
+using UnityEngine;
+
+public partial class MainGame : MonoBehaviour
+{
+    public void SetDpadLayout()
+    {
+        buttons.SetActive(true);
+        if (dpad == null)
+        {
+            return;
+        }
+        // Layout 0 gives the left half of the screen to the dpad and anchors the action buttons
+        // bottom-right. Any other value mirrors this with the dpad on the right half and the
+        // buttons bottom-left.
+        if (GBSettings.touchLayout == 0)
+        {
+            // Screen.width / 2 is integer division before the cast, so on odd widths the dpad area
+            // is one pixel short of half.
+            dpad.InputArea = new Rect(0f, 0f, (float)(Screen.width / 2), (float)Screen.height);
+            RectTransform component = GameObject.Find("Right Buttons").GetComponent<RectTransform>();
+            component.anchorMax = new Vector2(1f, 0f);
+            component.anchorMin = new Vector2(1f, 0f);
+            component.anchoredPosition = new Vector2(0f, 0f);
+            for (int i = 0; i < component.transform.childCount; i++)
+            {
+                component.transform.GetChild(i).GetComponent<RectTransform>().anchorMax = new Vector2(1f, 0f);
+                component.transform.GetChild(i).GetComponent<RectTransform>().anchorMin = new Vector2(1f, 0f);
+                // Children keep their vertical offset, but x is forced negative so they sit inside
+                // the right edge whatever their earlier layout. The else branch forces it
+                // positive, so switching layouts back and forth stays consistent.
+                component.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition = new Vector2(-1f * Mathf.Abs(component.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition.x), component.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition.y);
+            }
+            RectTransform component2 = GameObject.Find("Button X").GetComponent<RectTransform>();
+            // Screen-space rectangle for hit-testing touches. The button's anchored position, in a
+            // layout authored at 1080 pixels tall, is scaled by Screen.height/1080 and offset from
+            // the right edge because the buttons are anchored at (1,0). Y is flipped to a top-left
+            // origin. Example: on a 1920x1080 screen with anchoredPosition.x = -300 and width 200,
+            // x = 1920 + (-300 - 100 + 50) = 1570.
+            dpadActionButtonRect2 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            // The first pass kept the unscaled button size, so width and height are rescaled here.
+            // The position was already scaled above and must not be multiplied again.
+            dpadActionButtonRect2 = new Rect(dpadActionButtonRect2.x * 1f, dpadActionButtonRect2.y * 1f, dpadActionButtonRect2.width * (float)Screen.height / 1080f, dpadActionButtonRect2.height * (float)Screen.height / 1080f);
+            component2 = GameObject.Find("Button Square").GetComponent<RectTransform>();
+            dpadActionButtonRect1 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            dpadActionButtonRect1 = new Rect(dpadActionButtonRect1.x * 1f, dpadActionButtonRect1.y * 1f, dpadActionButtonRect1.width * (float)Screen.height / 1080f, dpadActionButtonRect1.height * (float)Screen.height / 1080f);
+            component2 = GameObject.Find("Button Circle").GetComponent<RectTransform>();
+            dpadActionButtonRect3 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            dpadActionButtonRect3 = new Rect(dpadActionButtonRect3.x * 1f, dpadActionButtonRect3.y * 1f, dpadActionButtonRect3.width * (float)Screen.height / 1080f, dpadActionButtonRect3.height * (float)Screen.height / 1080f);
+            component2 = GameObject.Find("Button Triangle").GetComponent<RectTransform>();
+            dpadActionButtonRect4 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            dpadActionButtonRect4 = new Rect(dpadActionButtonRect4.x * 1f, dpadActionButtonRect4.y * 1f, dpadActionButtonRect4.width * (float)Screen.height / 1080f, dpadActionButtonRect4.height * (float)Screen.height / 1080f);
+            component2 = GameObject.Find("Button Keeper").GetComponent<RectTransform>();
+            dpadActionButtonRect5 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            dpadActionButtonRect5 = new Rect(dpadActionButtonRect5.x * 1f, dpadActionButtonRect5.y * 1f, dpadActionButtonRect5.width * (float)Screen.height / 1080f, dpadActionButtonRect5.height * (float)Screen.height / 1080f);
+            // In this layout rect 6 is built from the same "Button Keeper" transform as rect 5, so
+            // rects 5 and 6 come out identical. The other layout takes rect 6 from "Button
+            // Sprint".
+            dpadActionButtonRect6 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            dpadActionButtonRect6 = new Rect(dpadActionButtonRect6.x * 1f, dpadActionButtonRect6.y * 1f, dpadActionButtonRect6.width * (float)Screen.height / 1080f, dpadActionButtonRect6.height * (float)Screen.height / 1080f);
+        }
+        else
+        {
+            RectTransform component3 = GameObject.Find("Right Buttons").GetComponent<RectTransform>();
+            component3.anchorMax = new Vector2(0f, 0f);
+            component3.anchorMin = new Vector2(0f, 0f);
+            component3.anchoredPosition = new Vector2(0f, 0f);
+            dpad.InputArea = new Rect((float)(Screen.width / 2), 0f, (float)(Screen.width / 2), (float)Screen.height);
+            for (int j = 0; j < component3.transform.childCount; j++)
+            {
+                component3.transform.GetChild(j).GetComponent<RectTransform>().anchorMax = new Vector2(0f, 0f);
+                component3.transform.GetChild(j).GetComponent<RectTransform>().anchorMin = new Vector2(0f, 0f);
+                component3.transform.GetChild(j).GetComponent<RectTransform>().anchoredPosition = new Vector2(Mathf.Abs(component3.transform.GetChild(j).GetComponent<RectTransform>().anchoredPosition.x), component3.transform.GetChild(j).GetComponent<RectTransform>().anchoredPosition.y);
+            }
+            RectTransform component4 = GameObject.Find("Button X").GetComponent<RectTransform>();
+            // Mirrored layout: the buttons are anchored at the left edge, so there is no
+            // Screen.width offset and the 50-unit margin is subtracted instead of added.
+            dpadActionButtonRect2 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
+            component4 = GameObject.Find("Button Circle").GetComponent<RectTransform>();
+            dpadActionButtonRect3 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
+            component4 = GameObject.Find("Button Triangle").GetComponent<RectTransform>();
+            dpadActionButtonRect4 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
+            component4 = GameObject.Find("Button Keeper").GetComponent<RectTransform>();
+            dpadActionButtonRect5 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
+            component4 = GameObject.Find("Button Sprint").GetComponent<RectTransform>();
+            dpadActionButtonRect6 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
+            RectTransform component5 = GameObject.Find("Button Square").GetComponent<RectTransform>();
+            dpadActionButtonRect1 = new Rect((float)Screen.width * 0 + (component5.anchoredPosition.x - component5.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component5.anchoredPosition.y - component5.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component5.rect.width, component5.rect.height);
+            dpadActionButtonRect2 = new Rect(dpadActionButtonRect2.x * 1f, dpadActionButtonRect2.y * 1f, dpadActionButtonRect2.width * (float)Screen.height / 1080f, dpadActionButtonRect2.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect1 = new Rect(dpadActionButtonRect1.x * 1f, dpadActionButtonRect1.y * 1f, dpadActionButtonRect1.width * (float)Screen.height / 1080f, dpadActionButtonRect1.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect3 = new Rect(dpadActionButtonRect3.x * 1f, dpadActionButtonRect3.y * 1f, dpadActionButtonRect3.width * (float)Screen.height / 1080f, dpadActionButtonRect3.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect4 = new Rect(dpadActionButtonRect4.x * 1f, dpadActionButtonRect4.y * 1f, dpadActionButtonRect4.width * (float)Screen.height / 1080f, dpadActionButtonRect4.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect5 = new Rect(dpadActionButtonRect5.x * 1f, dpadActionButtonRect5.y * 1f, dpadActionButtonRect5.width * (float)Screen.height / 1080f, dpadActionButtonRect5.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect6 = new Rect(dpadActionButtonRect6.x * 1f, dpadActionButtonRect6.y * 1f, dpadActionButtonRect6.width * (float)Screen.height / 1080f, dpadActionButtonRect6.height * (float)Screen.height / 1080f);
+        }
+    }
+
+	private void ClearInput(bool clearTimers)
+	{
+		inputVector = Vector2.zero;
+		inputSpeed = 1f;
+		inputActionTap = false;
+    }
+
+	/// <summary>
+	/// Only types 0 and 1 are kept. Anything else falls back to 0, so the gamepad branch (type 2)
+	/// cannot be chosen through this setter.
+	/// </summary>
+	public static void SetInputType(int newType)
+	{
+		GBSettings.inputType = newType;
+		if (GBSettings.inputType < 0 || GBSettings.inputType > 1)
+		{
+			GBSettings.inputType = 0;
+		}
+	}
+
+	public static void WakeUpScreen()
+	{
+		// The screen is held awake at -1, which is never sleep. The 15-second delay is set for
+		// later code that restores normal sleep.
+		restoreScreenSleepTimoutDelay = 15f;
+		if (Screen.sleepTimeout != -1)
+		{
+			Screen.sleepTimeout = -1;
+		}
+	}
+
+	public static void RestoreScreenSleep()
+	{
+		if (Screen.sleepTimeout == -1)
+		{
+			// This restores the system sleep setting (-2) only if this class had forced
+			// never-sleep, so it leaves other timeout values alone.
+			Screen.sleepTimeout = -2;
+		}
+	}
+
+	private void UpdateInput(float dtU)
+	{
+		// Input is rebuilt from scratch every frame. inputActionTapType is not cleared here, so
+		// readers must check inputActionTap first.
+		ClearInput(false);
+        // The countdown stops at zero. Once it has run out, the automatic joystick switch is tried
+        // every frame.
+        if (autoSwitchToJoystickDelay > 0f)
+        {
+            autoSwitchToJoystickDelay -= dtU;
+            if (autoSwitchToJoystickDelay < 0f)
+            {
+                autoSwitchToJoystickDelay = 0f;
+            }
+        }
+        else
+        {
+            AutoSwitchToJoystick();
+        }
+        if (MainGame.mobileBuild)
+        {
+            if (GBSettings.inputType == 0)
+            {
+                if (Input.touchCount > 0)
+                {
+                    Touch touch = Input.touches[0];
+                    if (touch.phase == TouchPhase.Began)
+                    {
+                        inputActionTap = true;
+                    }
+                }
+                // Tilt mode reads the calibrated accelerometer and normalizes it, so any tilt
+                // gives full direction. Speed comes only from the sensitivity setting, which is
+                // clamped at the end.
+                inputVector = FunkyCalibrate.GetAccelerometerXY();
+                inputVector.Normalize();
+                inputVector.y = -inputVector.y;
+                inputSpeed = inputAccelerometerSensitivity;
+            }
+            else if (GBSettings.inputType == 1 && dpad != null && dpad.Enabled)
+            {
+                if (Input.touchCount < 1 && !MainGame.mobileBuild)
+                {
+                    chargerate = 0;
+                }
+                if (Input.touchCount < 2 && !MainGame.mobileBuild)
+                {
+                    sprint = false;
+                }
+                for (int i = 0; i < Input.touchCount; i++)
+                {
+                    Touch touch2 = Input.GetTouch(i);
+                    if (touch2.phase == TouchPhase.Ended)
+                    {
+                        // Any touch ending schedules resetcharge a quarter second later. This
+                        // gives the release branch time to read chargerate before it is zeroed.
+                        Invoke("resetcharge", 0.25f);
+                    }
+                    if (lastBallPlayer.team.isHumanControlled)
+                    {
+                        // Hit tests compare Unity touch positions, which have a bottom-left
+                        // origin, against rects stored with a top-left origin, hence Screen.height
+                        // minus y. Releasing a touch over the sprint button stops sprinting and
+                        // ends the scan of touches for this frame.
+                        if (touch2.phase == TouchPhase.Ended && touch2.position.x >= dpadActionButtonRect6.x && touch2.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect6.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
+                        {
+                            sprint = false;
+                            break;
+                        }
+                        // A pass fires on release over button 1, or on joystick button 2 going up,
+                        // so a held press can charge first (see the Stationary branch below). The
+                        // joystick check does not depend on any touch, but it is only reached
+                        // while at least one touch exists.
+                        if (touch2.phase == TouchPhase.Ended && touch2.position.x >= dpadActionButtonRect1.x && touch2.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect1.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKeyUp(KeyCode.JoystickButton2))
+                        {
+                            inputActionTap = true;
+                            inputActionTapType = 1;
+                            break;
+                        }
+                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect2.x && touch2.position.x < dpadActionButtonRect2.x + dpadActionButtonRect2.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect2.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect2.y - dpadActionButtonRect2.height)
+                        {
+                            inputActionTap = true;
+                            inputActionTapType = 2;
+                            break;
+                        }
+                    }
+                    else
+                    {
+                        // When the computer side last had the ball, the touch buttons switch to
+                        // defensive actions 3 to 5, which fire on touch-down.
+                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect3.x && touch2.position.x < dpadActionButtonRect3.x + dpadActionButtonRect3.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect3.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect3.y - dpadActionButtonRect3.height)
+                        {
+                            inputActionTap = true;
+                            inputActionTapType = 3;
+                            break;
+                        }
+                        // The width used here is rect 3's, not rect 4's. The rects share a size
+                        // only if the buttons are the same size.
+                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect4.x && touch2.position.x < dpadActionButtonRect4.x + dpadActionButtonRect3.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect4.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect4.y - dpadActionButtonRect4.height)
+                        {
+                            inputActionTap = true;
+                            inputActionTapType = 4;
+                            break;
+                        }
+                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect5.x && touch2.position.x < dpadActionButtonRect5.x + dpadActionButtonRect3.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect5.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect5.y - dpadActionButtonRect5.height)
+                        {
+                            inputActionTap = true;
+                            inputActionTapType = 5;
+                            break;
+                        }
+                    }
+                    if (lastBallPlayer.team.isHumanControlled)
+                    {
+                        // Holding button 1, or joystick button 2, while controlling the
+                        // ball-carrier charges a shot. chargerate goes up by real frame time until
+                        // it reaches 0.99, about one second, and then fires automatically. Inside
+                        // the zone tested by PlayerBeforeZone(..., 4, ...) it fires at once with
+                        // no charge.
+                        if (touch2.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch2.position.x >= dpadActionButtonRect1.x && touch2.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect1.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKey(KeyCode.JoystickButton2))
+                        {
+                            if (PlayerBeforeZone(controlPlayer, 4, controlPlayer.team, true))
+                            {
+                                inputActionTap = true;
+                                inputActionTapType = 1;
+                            }
+                            else if (chargerate >= 0.99f)
+                            {
+                                inputActionTap = true;
+                                inputActionTapType = 1;
+                            }
+                            else
+                            {
+                                chargerate += Time.deltaTime;
+                            }
+                            break;
+                        }
+                    }
+                    if (lastBallPlayer.team.isHumanControlled)
+                    {
+                        // Sprinting needs sprintlvl1 and a stationary touch on the sprint rect.
+                        // Any other touch while the human side had the ball clears sprint, so with
+                        // several fingers the result depends on touch order.
+                        if (touch2.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch2.position.x >= dpadActionButtonRect6.x && touch2.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect6.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
+                        {
+                            if (sprintlvl1 == true)
+                            {
+                                sprint = true;
+                            }
+                            break;
+                        }
+                        else
+                        {
+                            sprint = false;
+                        }
+                    }
+                    // This block repeats the one after the loop, so it runs once per touch plus
+                    // once more each frame.
+                    if (Input.GetMouseButtonDown(0))
+                    {
+                        if ((Input.mousePosition.x < Screen.width / 2 && GBSettings.touchLayout == 0) || (Input.mousePosition.x > Screen.width / 2 && GBSettings.touchLayout == 1))
+                        {
+                            dpadder.GetComponent<UnityEngine.UI.Image>().enabled = true;
+                            // Converts the mouse or touch position to the 1920x1080 reference
+                            // canvas. x * 1920 / height / 1.777777 is about x * 1080 / height, so
+                            // both axes are scaled by height. Example: x = 540 on a 1080-tall
+                            // screen gives about 540.
+                            dpadder.GetComponent<RectTransform>().anchoredPosition = new Vector2(Input.mousePosition.x * 1920 / Screen.height / 1.777777f, Input.mousePosition.y * 1080 / Screen.height);
+                        }
+                    }
+                    if (Input.GetMouseButtonUp(0))
+                    {
+                        dpadder.GetComponent<UnityEngine.UI.Image>().enabled = false;
+                    }
+                }
+                // The dpad Y is negated because the game's input Y points down the screen,
+                // matching the mouse and keyboard branches.
+                inputVector.x = dpad.X;
+                inputVector.y = -dpad.Y;
+                if (Input.GetMouseButtonDown(0))
+                {
+                    if ((Input.mousePosition.x < Screen.width / 2 && GBSettings.touchLayout == 0) || (Input.mousePosition.x > Screen.width / 2 && GBSettings.touchLayout == 1))
+                    {
+                        dpadder.GetComponent<UnityEngine.UI.Image>().enabled = true;
+                        dpadder.GetComponent<RectTransform>().anchoredPosition = new Vector2(Input.mousePosition.x * 1920 / Screen.height / 1.777777f, Input.mousePosition.y * 1080 / Screen.height);
+                    }
+                }
+                if (Input.GetMouseButtonUp(0))
+                {
+                    dpadder.GetComponent<UnityEngine.UI.Image>().enabled = false;
+                }
+                inputVector.Normalize();
+                inputSpeed = inputTouchSensitivity;
+            }
+        }
+        else if (GBSettings.inputType == 0)
+        {
+            if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
+            {
+                inputActionTap = true;
+            }
+            Vector2 vector = new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y);
+            Vector2 vector2 = new Vector2(vector.x - inputMouseCalibration.x, vector.y - inputMouseCalibration.y);
+            // After the controlled player changes, the calibration point is pulled to within 100
+            // pixels of the cursor. This keeps the mouse offset inside the range that maps to
+            // speed.
+            if (inputMousePlayerChanged)
+            {
+                inputMousePlayerChanged = false;
+                if (vector2.magnitude > 100f)
+                {
+                    Vector2 vector3 = vector2.normalized;
+                    inputMouseCalibration.x = vector.x - vector3.x * 100f;
+                    inputMouseCalibration.y = vector.y - vector3.y * 100f;
+                }
+            }
+            if (controlPlayer != null)
+            {
+                vector2 = new Vector2(vector.x - controlPlayer.screenPos.x, vector.y - controlPlayer.screenPos.y);
+            }
+            // A cursor distance of 0 to 100 pixels maps linearly to speed 0 to inputVectorLength.
+            // Below 0.2 the direction is left at zero, giving a dead zone near the player.
+            inputSpeed = GBUtils.Lerp(vector2.magnitude, 0f, 100f, 0f, inputVectorLength);
+            if (inputSpeed > 0.2f)
+            {
+                inputSpeed *= inputMouseSensitivity;
+                inputVector = vector2.normalized;
+            }
+        }
+        else if (GBSettings.inputType == 1)
+        {
+            if (Input.GetKeyDown(KeyCode.RightControl) || Input.GetKeyDown(KeyCode.LeftControl) || Input.GetKeyDown(KeyCode.Space))
+            {
+                inputActionTap = true;
+            }
+            if (Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.W))
+            {
+                inputVector.y = -1f;
+            }
+            else if (Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.S))
+            {
+                inputVector.y = 1f;
+            }
+            if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A))
+            {
+                inputVector.x = -1f;
+            }
+            else if (Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D))
+            {
+                inputVector.x = 1f;
+            }
+            inputVector.Normalize();
+        }
+        else if (GBSettings.inputType == 2)
+        {
+            if (Input.GetButtonDown("Fire1") || Input.GetButtonDown("Fire2") || Input.GetButtonDown("Fire3"))
+            {
+                inputActionTap = true;
+            }
+            float joystickX = GetJoystickX();
+            float joystickY = GetJoystickY();
+            if (joystickX != 0f)
+            {
+                inputVector.x = joystickX;
+            }
+            if (joystickY != 0f)
+            {
+                inputVector.y = joystickY;
+            }
+            inputVector.Normalize();
+        }
+        // Every mode ends here, so inputSpeed never goes beyond 0 to inputVectorLength, whatever
+        // the sensitivity multipliers are.
+        inputSpeed = Mathf.Clamp(inputSpeed, 0f, inputVectorLength);
+    }
+
+    /// <summary>
+    /// Cancels any other pending resets so that several ended touches reset once. Also undoes a
+    /// slow-motion timeScale, keeping the physics step at 0.02 seconds per scaled second, and
+    /// halves tallp's scale once before clearing it.
+    /// </summary>
+    private void resetcharge()
+    {
+        CancelInvoke("resetcharge");
+        chargerate = 0;
+        Time.timeScale = 1f;
+        Time.fixedDeltaTime = Time.timeScale * 0.02f;
+        if (tallp != null)
+        {
+            tallp.scale /= 2f;
+            tallp = null;
+        }
+    }
+
+	/// <summary>
+	/// The Vertical and Horizontal axes override the computed direction only when non-zero, with
+	/// the same negated Y as above. This runs after UpdateInput so the axes take priority.
+	/// </summary>
+	private void PostUpdateInput(float dtU)
+	{
+		if (Mathf.Abs(Input.GetAxis("Vertical")) > 0f)
+		{
+			inputVector.y = -Input.GetAxis("Vertical");
+		}
+		if (Mathf.Abs(Input.GetAxis("Horizontal")) > 0f)
+		{
+			inputVector.x = Input.GetAxis("Horizontal");
+		}
+	}
+
+	/// <summary>
+	/// On mobile builds the joystick getters always return 0 or false, so desktop gamepad axes and
+	/// buttons are ignored there.
+	/// </summary>
+	public float GetJoystickX()
+	{
+		if (MainGame.mobileBuild)
+		{
+			return 0f;
+		}
+		return Input.GetAxis("Horizontal_J1");
+	}
+
+	public float GetJoystickY()
+	{
+		if (MainGame.mobileBuild)
+		{
+			return 0f;
+		}
+		return Input.GetAxis("Vertical_J1");
+	}
+
+	public bool GetJoystickActionButton()
+	{
+		return !MainGame.mobileBuild && (Input.GetKey(KeyCode.JoystickButton0) || Input.GetKey(KeyCode.JoystickButton1));
+	}
+
+	public bool GetJoystickActionButtonDown()
+	{
+		return !MainGame.mobileBuild && (Input.GetKeyDown(KeyCode.JoystickButton0) || Input.GetKeyDown(KeyCode.JoystickButton1));
+	}
+
+	public bool GetJoystickBackButton()
+	{
+		return !MainGame.mobileBuild && Input.GetKey(KeyCode.JoystickButton2);
+	}
+
+	public bool GetJoystickBackButtonDown()
+	{
+		return !MainGame.mobileBuild && Input.GetKeyDown(KeyCode.JoystickButton2);
+	}
+
+	public bool GetJoystickStartButton()
+	{
+		return !MainGame.mobileBuild && Input.GetKey(KeyCode.JoystickButton3);
+	}
+
+	public bool GetJoystickStartButtonDown()
+	{
+		return !MainGame.mobileBuild && Input.GetKeyDown(KeyCode.JoystickButton3);
+	}
+
+	private void LateUpdate()
+	{
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			paused();
+		}
+	}
+    /// <summary>
+    /// Switches control to the human goalkeeper only if keeperlvl1 is set. Otherwise nothing
+    /// happens.
+    /// </summary>
+    public void sw2keeper()
+    {
+        if (keeperlvl1)
+        {
+            SetControlPlayer(humanTeam.goalkeeper);
+        }
+    }
+
+}
