@@ -2025,7 +2025,7 @@ public class GBSprite
 	/// <summary>
 	/// adds the value to the curent direction index
 	/// </summary>
-	public void AddDirection(int add, bool wrap)
+	public void AddDirection(int add, bool wrap = true)
 	{
 		int tempDirection = direction + add;
 
@@ -2054,7 +2054,7 @@ public class GBSprite
 	/// <summary>
 	/// Sets the state and then calls switchAnimation to match
 	/// </summary>
-	public void SetState(states newState, Vector2? vec)
+	public void SetState(states newState, Vector2? vec = null)
 	{
 		// Re-entering the same state skips all side effects but still re-selects the animation
 		// below.
@@ -2444,7 +2444,7 @@ public class GBSprite
 	/// <summary>
 	/// Sets the mark player
 	/// </summary>
-	public void MarkPlayer(GBSprite playerToMark, float distanceMin, float distanceMax)
+	public void MarkPlayer(GBSprite playerToMark, float distanceMin = -1f, float distanceMax = -1f)
 	{
 		// The old link is broken on both sides first, so each sprite marks at most one player and
 		// is marked by at most one.
@@ -2517,7 +2517,7 @@ public class GBSprite
 	}
 	
 	// this does not actually turn the player towards the ball, but rather changes the direction of the player to have the player directly face the ball
-	public void TurnTowardsSprite(GBSprite newTarget, bool immediate)
+	public void TurnTowardsSprite(GBSprite newTarget, bool immediate = false)
 	{
 		// The immediate flag is ignored; a null target throws.
 		Vector2 degrees = newTarget.pos - pos;

@@ -12,11 +12,11 @@ public partial class MainGame : MonoBehaviour
 			// Switch to the player nearest the ball only if he is able to act (no pain delay, not
 			// fallen), and take a goalkeeper only when the goalkeeper setting allows automatic
 			// control of him.
-			if((humanTeam.nearestPlayerToBall != controlPlayer) && (humanTeam.nearestPlayerToBall != null) && (humanTeam.nearestPlayerToBall.painDelay <= 0.0f) && (humanTeam.nearestPlayerToBall.state != GBSprite.states.fall) && ((humanTeam.nearestPlayerToBall.type != GBSprite.types.goalkeeper) || ((int)GBSettings.controlGoalkeeper >= (int)GBSettings.controlGoalkeepers.ManualAndAutomatic)))
+			if((humanTeam.nearestPlayerToBall != controlPlayer) && (humanTeam.nearestPlayerToBall != null) && (humanTeam.nearestPlayerToBall.painDelay <= 0.0f) && (humanTeam.nearestPlayerToBall.state != GBSprite.states.fall) && ((humanTeam.nearestPlayerToBall.type != GBSprite.types.goalkeeper) || ((int)GBSettings.controlGoalkeeper >= (int)controlGoalkeeperTypes.CGOALKEEPER_YES)))
 			{
 	   			SetControlPlayer(humanTeam.nearestPlayerToBall);
 			}
-			else if((humanTeam.nearestNonGoalkeeperToBall != controlPlayer) && (humanTeam.nearestNonGoalkeeperToBall != null) && (humanTeam.nearestNonGoalkeeperToBall.painDelay <= 0.0f) && (humanTeam.nearestNonGoalkeeperToBall.state != GBSprite.states.fall) && ((int)GBSettings.controlGoalkeeper < (int)GBSettings.controlGoalkeepers.ManualAndAutomatic))
+			else if((humanTeam.nearestNonGoalkeeperToBall != controlPlayer) && (humanTeam.nearestNonGoalkeeperToBall != null) && (humanTeam.nearestNonGoalkeeperToBall.painDelay <= 0.0f) && (humanTeam.nearestNonGoalkeeperToBall.state != GBSprite.states.fall) && ((int)GBSettings.controlGoalkeeper < (int)controlGoalkeeperTypes.CGOALKEEPER_YES))
 			    {
 			        SetControlPlayer(humanTeam.nearestNonGoalkeeperToBall);
 			    }
@@ -205,12 +205,13 @@ public partial class MainGame : MonoBehaviour
 				// the splash is on screen before the slow loads begin.
 				if(guiManager != null && guiManager.titleSplash != null && guiManager.titleSplash.renderCount > 2)
 				{
-					if(guiManager.titleSplashState == GBGuiManager.titleSplashStates.invalid)
+					if(guiManager.titleSplashState == GBGuiManager.titleSplashStates.startLoadingResources)
 					{
 						LoadMusicAndMenuSoundEffects();
 						guiManager.LoadResourceGroup(GBGuiManager.resourceGroup.common, resourcePath, cameraDrawScale, spriteManagerPrefab, spriteMaterialPrefab, spriteGameObjectPrefab);
 						guiManager.LoadResourceGroup(GBGuiManager.resourceGroup.outsideMatch, resourcePath, cameraDrawScale, spriteManagerPrefab, spriteMaterialPrefab, spriteGameObjectPrefab);
 						guiManager.LoadResourceGroup(GBGuiManager.resourceGroup.teamPreviews, resourcePath, cameraDrawScale, spriteManagerPrefab, spriteMaterialPrefab, spriteGameObjectPrefab);
+						guiManager.titleSplashState = GBGuiManager.titleSplashStates.loadingResources;
 					}
 					else if(guiManager.titleSplashState == GBGuiManager.titleSplashStates.loadingResources)
 					{
@@ -234,7 +235,7 @@ public partial class MainGame : MonoBehaviour
 				{
 					// Each frame advances one step of the loading sequence: free, then load, then
 					// done.
-					if(guiManager.loadingMainMenuState == GBGuiManager.loadingMainMenuStates.invalid)
+					if(guiManager.loadingMainMenuState == GBGuiManager.loadingMainMenuStates.freeTitle)
 					{
 						guiManager.FreeResourceGroup(GBGuiManager.resourceGroup.titleSplash);
 						guiManager.loadingMainMenuState = GBGuiManager.loadingMainMenuStates.done;
@@ -289,7 +290,7 @@ public partial class MainGame : MonoBehaviour
 				{
 					// The menu groups are freed before the match group is loaded, across separate
 					// frames, so both sets are never loaded together.
-					if(guiManager.loadingMatchState == GBGuiManager.loadingMatchStates.invalid)
+					if(guiManager.loadingMatchState == GBGuiManager.loadingMatchStates.freeMenus)
 					{
 						guiManager.FreeResourceGroup(GBGuiManager.resourceGroup.outsideMatch);
 						guiManager.FreeResourceGroup(GBGuiManager.resourceGroup.teamPreviews);

@@ -136,7 +136,7 @@ public partial class MainGame : MonoBehaviour {
 						SetPassPlayer( player.team, potentialPassPlayer, true );
 						// Can set receiver to control player if not goalkeeper
 						if( potentialPassPlayer.type != GBSprite.types.goalkeeper ||
-							GBSettings.controlGoalkeeper >= GBSettings.controlGoalkeepers.over_passes_only ) {
+							GBSettings.controlGoalkeeper >= controlGoalkeeperTypes.CGOALKEEPER_THROWS ) {
 							// The next tap of type 4 then takes control of this receiver rather
 							// than of the player nearest the ball.
 							selectReceiverAfterPass = true;
@@ -331,7 +331,7 @@ public partial class MainGame : MonoBehaviour {
 	/// A team null uses the sprite's team. Direction &gt; 0 uses area 0 and &lt; 0 uses area 1, and
 	/// direction 0 always gives false.
 	/// </summary>
-	bool SpriteInPenaltyArea( GBSprite sprite, GBTeam teamToUse ) {
+	bool SpriteInPenaltyArea( GBSprite sprite, GBTeam teamToUse = null ) {
 		GBTeam team = teamToUse;
 		if( team == null ) { team = sprite.team; }
 		if( team.playDirection > 0 ) {
@@ -861,7 +861,7 @@ public partial class MainGame : MonoBehaviour {
 	/// <summary>
 	/// Any change of owner clears both teams' lastPassPlayer; immediate is not used.
 	/// </summary>
-	void SetBallTeam( GBTeam team, bool immediate ) {
+	void SetBallTeam( GBTeam team, bool immediate = false ) {
 		ballTeam = team;
 
 		if( teams != null ) {
@@ -976,7 +976,7 @@ public partial class MainGame : MonoBehaviour {
 				inputPreActionDo = false;
 
 				if( player.type != GBSprite.types.goalkeeper ||
-					GBSettings.controlGoalkeeper >= GBSettings.controlGoalkeepers.over_passes_only ) {
+					GBSettings.controlGoalkeeper >= controlGoalkeeperTypes.CGOALKEEPER_THROWS ) {
 
 					// Human contact moves control to the receiver unless it is a goalkeeper the
 					// settings keep out of human control.
@@ -994,7 +994,7 @@ public partial class MainGame : MonoBehaviour {
 				if( !player.otherTeam.isHumanControlled ) {
 					player.otherTeam.SetDelaySlidingTime( player.otherTeam.aiDelaySlidingWhenOpponentGetsBall, false );
 
-					if( GBSettings.gameDifficulty > GBSettings.gameDifficulties.easy ) {
+					if( GBSettings.gameDifficulty > gameDifficulties.GDIFF_EASY ) {
 						// Above easy, each human touch adds to the count the AI uses to decide on
 						// sliding.
 						player.otherTeam.opponentPassesSinceLastSlide++;

@@ -7,7 +7,7 @@ using System.Linq;
 public partial class MainGame : MonoBehaviour
 {
 	#region Private methods
-	private GBSprite GetNearestSprite(ArrayList list, GBSprite nearThisSprite, GBSprite ignoreSprite1, GBSprite ignoreSprite2, float validAngle, bool unmarkedOnly, int beforeZone, int pastZone, GBTeam teamZone, bool wantToMark, bool wantToPass, float minLastTimeHadBall, float validDistanceSquared, bool forwardOnly)
+	private GBSprite GetNearestSprite(ArrayList list, GBSprite nearThisSprite, GBSprite ignoreSprite1 = null, GBSprite ignoreSprite2 = null, float validAngle = -1f, bool unmarkedOnly = false, int beforeZone = -1, int pastZone = -1, GBTeam teamZone = null, bool wantToMark = false, bool wantToPass = false, float minLastTimeHadBall = -1f, float validDistanceSquared = -1f, bool forwardOnly = false)
 	{
 		return this.GetNearestSprite(list, nearThisSprite, ignoreSprite1, ignoreSprite2, validAngle, unmarkedOnly, beforeZone, pastZone, teamZone, wantToMark, wantToPass, minLastTimeHadBall, validDistanceSquared, forwardOnly, false);
 	}
@@ -512,7 +512,7 @@ public partial class MainGame : MonoBehaviour
 		}
 		else if (this.IsTeamGoalkeeperHoldingTheBall(ai))
 		{
-			if (ai.type == GBSprite.types.striker)
+			if (ai.type == GBSprite.types.forward)
 			{
 				if (this.AiRunStraightForwardIfInPenaltyArea(ai))
 				{
@@ -556,7 +556,7 @@ public partial class MainGame : MonoBehaviour
 		}
 		else if (this.IsOtherTeamGoalkeeperHoldingTheBall(ai))
 		{
-			if (ai.type == GBSprite.types.striker)
+			if (ai.type == GBSprite.types.forward)
 			{
 				if (this.AiRunStraightBackwardIfPastZone(ai, 4))
 				{
@@ -619,7 +619,7 @@ public partial class MainGame : MonoBehaviour
 					return;
 				}
 			}
-			else if (ai.type == GBSprite.types.striker)
+			else if (ai.type == GBSprite.types.forward)
 			{
 				if (this.AiPredictPassPreyOnBall(ai))
 				{
@@ -742,7 +742,7 @@ public partial class MainGame : MonoBehaviour
 		}
 		else if (this.ballTeam != null)
 		{
-			if (ai.type == GBSprite.types.striker || ai.type == GBSprite.types.defence)
+			if (ai.type == GBSprite.types.forward || ai.type == GBSprite.types.defence)
 			{
 				if (this.AiTackleBaller(ai))
 				{
@@ -766,7 +766,7 @@ public partial class MainGame : MonoBehaviour
 					return;
 				}
 			}
-			else if (ai.type == GBSprite.types.striker)
+			else if (ai.type == GBSprite.types.forward)
 			{
 				if (this.AiWaitForPassedBallIfPlayerIsReceiver(ai))
 				{
@@ -864,7 +864,7 @@ public partial class MainGame : MonoBehaviour
 		}
 		else
 		{
-			if (ai.type == GBSprite.types.striker || ai.type == GBSprite.types.defence)
+			if (ai.type == GBSprite.types.forward || ai.type == GBSprite.types.defence)
 			{
 				if (this.AiPreyOnBall(ai))
 				{
@@ -882,7 +882,7 @@ public partial class MainGame : MonoBehaviour
 					return;
 				}
 			}
-			else if (ai.type == GBSprite.types.striker)
+			else if (ai.type == GBSprite.types.forward)
 			{
 				if (this.AiWaitForPassedBallIfPlayerIsReceiver(ai))
 				{

@@ -31,7 +31,7 @@ public partial class MainGame : MonoBehaviour
 		
 			if (guiManager.optionsMenu1GameSpeedSpinner != null)
 			{
-				if (GBSettings.gameSpeed == gameSpeeds.GSPEED_SLOWEST)
+				if (GBSettings.gameSpeed == gameSpeeds.GSPEED_SLOWER)
 					guiManager.optionsMenu1GameSpeedSpinner.Text = this.Localise("SPEED01");
 				else if (GBSettings.gameSpeed == gameSpeeds.GSPEED_SLOW)
 					guiManager.optionsMenu1GameSpeedSpinner.Text = this.Localise("SPEED02");
@@ -110,14 +110,14 @@ public partial class MainGame : MonoBehaviour
 		
 		if (guiManager.optionsMenu1CalibrateButton != null)
 		{
-			// The calibrate button exists only for touch input on mobile builds.
-			guiManager.optionsMenu1CalibrateButton.IsVisible = (MainGame.mobileBuild && GBSettings.inputType == (int)GBSettings.GBInputType.GBINPUTTYPE_TOUCH) ? true : false;
+			// The calibrate button exists only for tilt (accelerometer) input on mobile builds.
+			guiManager.optionsMenu1CalibrateButton.IsVisible = (MainGame.mobileBuild && GBSettings.inputType == inputTypeAccelerometer) ? true : false;
 		}
 			
 		if (guiManager.optionsMenu1ControlLayoutSpinner != null)
 		{
-			// The left/right-handed layout spinner applies only to swipe input on mobile builds.
-			guiManager.optionsMenu1ControlLayoutSpinner.IsVisible = (MainGame.mobileBuild && GBSettings.inputType == (int)GBSettings.GBInputType.GBINPUTTYPE_SWIPE) ? true : false;
+			// The left/right-handed layout spinner applies only to the touch dpad on mobile builds.
+			guiManager.optionsMenu1ControlLayoutSpinner.IsVisible = (MainGame.mobileBuild && GBSettings.inputType == inputTypeTouch) ? true : false;
 			if (GBSettings.touchLayout == 0)
 				guiManager.optionsMenu1ControlLayoutSpinner.Text = this.Localise("CONTROLS_MOBILE_RIGHT_HANDED");
 			else

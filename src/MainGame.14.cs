@@ -54,6 +54,14 @@ public partial class MainGame : MonoBehaviour {
 		maxSpeeds,
 	};
 
+	public enum CarriePosTypes {
+		worstSpot = 0,
+		topBall,
+		aboveBall,
+		middleBall,
+		belowBall,
+	};
+
 
 	//callbackTeamSelectMenu ---------------------------------------------------
 	public void callbackTeamSelectScrollTeam(GBGuiManager.GBControl control, int parameter1, int parameter2) {	//left / right

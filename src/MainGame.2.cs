@@ -4,14 +4,6 @@ using System.Collections;
 
 public partial class MainGame : MonoBehaviour
 {
-    //----SoundAndMusic---
-    private ArrayList sfxMenu;
-    private ArrayList sfxMatch;
-    private ArrayList sfxOutsideMatch;
-    private AudioSource sfxClick01;
-    private AudioSource sfxMsgPopup01;
-    private AudioSource sfxVolume01;
-    private AudioSource sfxCursor01;
 
     /// <summary>
     /// Resets the fade state and loads the music and menu sounds. The volumes are applied at the
@@ -93,6 +85,22 @@ public partial class MainGame : MonoBehaviour
             sfxOutsideMatch.Clear();
             sfxOutsideMatch = null;
         }
+    }
+    AudioSource AddMenuSfx(string path, int priority)
+    {
+        return AddSfx(sfxMenu, path, priority);
+    }
+    AudioSource AddOutsideMatchSfx(string path, int priority)
+    {
+        return AddSfx(sfxOutsideMatch, path, priority);
+    }
+    AudioSource AddSfx(ArrayList list, string path, int priority)	//Adds a source for the clip (null when the clip is missing) to this object and to the list
+    {
+        AudioSource sfx = gameObject.AddComponent<AudioSource>();
+        sfx.clip = (AudioClip)Resources.Load(path, typeof(AudioClip));
+        sfx.priority = priority;
+        list.Add(sfx);
+        return sfx;
     }
     void PlayMusic(float volume, float fadeInTime)	//May be a good idea to reset the last song played time when calling this function?
     {

@@ -182,7 +182,7 @@ public partial class MainGame : MonoBehaviour
         else if (gameState == gameStates.GSTATE_TITLE_SPLASH)
         {
             if (guiManager != null && guiManager.titleSplash != null)
-                guiManager.titleSplash.Show(false);
+                guiManager.titleSplash.Show(false, false);
         }
         else if (gameState == gameStates.GSTATE_LOADING_MAIN_MENU || gameState == gameStates.GSTATE_LOADING_MATCH)
         {
@@ -190,15 +190,15 @@ public partial class MainGame : MonoBehaviour
             if (guiManager != null)
             {
                 if (guiManager.backgroundMenu != null)
-                    guiManager.backgroundMenu.Show(true);
+                    guiManager.backgroundMenu.Show(true, false);
                 if (guiManager.loadingScreen != null)
-                    guiManager.loadingScreen.Show(true);
+                    guiManager.loadingScreen.Show(true, false);
                 if (guiManager.titleSplash != null)
-                    guiManager.titleSplash.Show(false);
+                    guiManager.titleSplash.Show(false, false);
                 if (gameState == gameStates.GSTATE_LOADING_MAIN_MENU)
                 {
                     if (guiManager.hud != null)
-                        guiManager.hud.Show(false);
+                        guiManager.hud.Show(false, false);
                 }
                 else if (gameState == gameStates.GSTATE_LOADING_MATCH)
                     guiManager.loadingMatchState = GBGuiManager.loadingMatchStates.freeMenus;

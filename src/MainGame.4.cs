@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class MainGame : MonoBehaviour
+public partial class MainGame : MonoBehaviour
 {
 	private void Sander()
 	{

@@ -68,7 +68,7 @@ public partial class MainGame : MonoBehaviour
 			}
 			else
 			{
-				if (CheckIfJoystickIsAttached(false) == true || GBSettings.inputType == GBSettings.GBInputType.GBINPUT_JOYSTICK || guiManager.didPressKeyToTurnOnCursor == true) guiManager.ShowCursor(true, true);
+				if (CheckIfJoystickIsAttached(false) == true || GBSettings.inputType == inputTypeTouch || guiManager.didPressKeyToTurnOnCursor == true) guiManager.ShowCursor(true, true);
 			}
 
 			guiManager.didPressKeyToTurnOnCursor = false;
@@ -83,7 +83,7 @@ public partial class MainGame : MonoBehaviour
 			}
 			else
 			{
-				if (CheckIfJoystickIsAttached(false) == false && GBSettings.inputType != GBSettings.GBInputType.GBINPUT_JOYSTICK) guiManager.ShowCursor(false, true);
+				if (CheckIfJoystickIsAttached(false) == false && GBSettings.inputType != inputTypeTouch) guiManager.ShowCursor(false, true);
 			}
 		}
 	}
@@ -100,17 +100,17 @@ public partial class MainGame : MonoBehaviour
 
 		if (mobileBuild == true)
 		{
-			if (GBSettings.inputType == GBSettings.GBInputType.GBINPUT_JOYSTICK || GBSettings.inputType == GBSettings.GBInputType.GBINPUT_JOYSTICK_KEYBOARD) return;
+			if (GBSettings.inputType == inputTypeTouch || GBSettings.inputType == inputTypeGamepad) return;
 		}
 		else
 		{
-			if (GBSettings.inputType == GBSettings.GBInputType.GBINPUT_JOYSTICK || GBSettings.inputType == GBSettings.GBInputType.GBINPUT_JOYSTICK_KEYBOARD)
+			if (GBSettings.inputType == inputTypeTouch || GBSettings.inputType == inputTypeGamepad)
 			{
 				// Any joystick button or non-zero axis switches the input to the combined
 				// keyboard-joystick mode and marks settings for saving.
 				if (GetJoystickActionButtonDown() == true || GetJoystickBackButtonDown() == true || GetJoystickStartButtonDown() == true || GetJoystickX() != 0.0f || GetJoystickY() != 0.0f)
 				{
-					SetInputType(GBSettings.GBInputType.GBINPUT_KEYBOARD_JOYSTICK);
+					SetInputType(inputTypeGamepad);
 					GBSettings.settingsDirty = true;
 					UpdateOptionsMenu();
 				}
@@ -316,9 +316,9 @@ public partial class MainGame : MonoBehaviour
 				// When the computer has the ball and the game is human vs computer, then simulate a
 				// player switch so as to prepare a player to regain the ball from the start - we don't need it when playing against
 				// another human so only do it when the computer has the ball.
-				if (teamWithBall.isHumanControlled == false && humanTeam != null && humanTeam.players.Count > 0 && GBSettings.switchtype != GBSettings.GBSwitchType.SWITCH_TYPE_HUMAN)
+				if (teamWithBall.isHumanControlled == false && humanTeam != null && humanTeam.players.Count > 0 && GBSettings.switchtype != SwitchPlayerTypes.MANUAL)
 				{
-					// This is skipped when the switch type is human, so the human keeps whoever
+					// This is skipped when switching is manual, so the human keeps whoever
 					// they control.
 					SetControlPlayer((GBSprite)humanTeam.players[humanTeam.players.Count - 1]);
 				}
@@ -704,7 +704,7 @@ public partial class MainGame : MonoBehaviour
 			// goalkeeper is also registered as team.goalkeeper.
 			if (team != null && team.index >= 0 && team.index < GBTeam.maxTeams)
 			{
-				if (newType == GBSprite.types.unknown || newType == GBSprite.types.defence)
+				if (newType == GBSprite.types.forward || newType == GBSprite.types.defence)
 				{
 					newSprite.team = team;
 					newSprite.gridWeight = 1;
@@ -781,7 +781,7 @@ public partial class MainGame : MonoBehaviour
 		{
 			// The pad and buttons stay off except on mobile with joystick-only input, whatever
 			// enable says.
-			if (mobileBuild == false || GBSettings.inputType != GBSettings.GBInputType.GBINPUT_JOYSTICK)
+			if (mobileBuild == false || GBSettings.inputType != inputTypeTouch)
 			{
 				buttons.SetActive(false);
 				dpad.Enabled = false;

@@ -580,7 +580,7 @@ public partial class MainGame : MonoBehaviour
                                 // With auto switching enabled, the human side takes control of
                                 // whichever of its players is nearest the new owner's opponents'
                                 // ball.
-                                if (GBSettings.switchtype > SwitchType.OFF)
+                                if (GBSettings.switchtype > SwitchPlayerTypes.MANUAL)
                                     MakeNearestPlayerToBallTheControlPlayer(player.otherTeam);
 
                                 // If the ball is not punched away, a goalkeeper who is standing in
@@ -665,7 +665,7 @@ public partial class MainGame : MonoBehaviour
                         // player stops. Halfway between the two, the scale is 0.5.
                         if (player.moveDistance > 200.0f * field.slideScale)
                         {
-                            player.StopMoving(stopMovement: true, stopAi: true, stopMove: true);
+                            player.StopMoving(clearTargetPos: true, clearTargetSprite: true, clearMarkPlayer: true);
                             ballSpeedScale = 0.0f;
                         }
                         else if (player.moveDistance > sideStepDistance * field.slideScale)
@@ -958,7 +958,7 @@ public partial class MainGame : MonoBehaviour
                                 // instead of stopping dead.
                                 if (field.isSlippery == false)
                                 {
-                                    ballPlayer.StopMoving(stopMovement: true, stopAi: true, stopMove: true);
+                                    ballPlayer.StopMoving(clearTargetPos: true, clearTargetSprite: true, clearMarkPlayer: true);
                                 }
 
                                 ballPlayer.SetState(GBSprite.states.fall);
@@ -1048,7 +1048,7 @@ public partial class MainGame : MonoBehaviour
                             }
 
                             ballPlayer.cannotTouchBallTimer = 2.0f;
-                            ballPlayer.StopMoving(stopMovement: true, stopAi: true, stopMove: true);
+                            ballPlayer.StopMoving(clearTargetPos: true, clearTargetSprite: true, clearMarkPlayer: true);
                             SetBallPlayer(player);
 
                             SetGoalkeeperHoldBall(player);
@@ -1278,9 +1278,9 @@ public partial class MainGame : MonoBehaviour
                     {
                         // Limit the amount of time we'll pause to a small value.
                         player.targetSpriteUpdateDirectionTime = player.team.delayMovementWhenCloseToTargetPlayer;
-                        // Movement and AI are stopped but the move state is kept, so the player
+                        // Movement and targets are cleared but the mark is kept, so a marker
                         // resumes once the target moves away.
-                        player.StopMoving(stopMovement: true, stopAi: true, stopMove: false);
+                        player.StopMoving(clearTargetPos: true, clearTargetSprite: true, clearMarkPlayer: false);
                     }
                     else
                     {
@@ -1335,7 +1335,7 @@ public partial class MainGame : MonoBehaviour
                                 }
                             }
 
-                            player.StopMoving(stopMovement: true, stopAi: false, stopMove: false);
+                            player.StopMoving(clearTargetPos: true, clearTargetSprite: false, clearMarkPlayer: false);
                         }
                         else
                         {
@@ -1498,7 +1498,7 @@ public partial class MainGame : MonoBehaviour
 
                                 if (field.isSlippery == false)
                                 {
-                                    player.StopMoving(stopMovement: true, stopAi: true, stopMove: true);
+                                    player.StopMoving(clearTargetPos: true, clearTargetSprite: true, clearMarkPlayer: true);
                                 }
 
                                 // A hit human player loses control. A new control player is chosen
@@ -1516,7 +1516,7 @@ public partial class MainGame : MonoBehaviour
                             {
                                 // Players outside the blast stop and clear their decision timers,
                                 // so they react to the new loose ball at once.
-                                player.StopMoving(stopMovement: true, stopAi: true, stopMove: true);
+                                player.StopMoving(clearTargetPos: true, clearTargetSprite: true, clearMarkPlayer: true);
                                 player.aiForceDelayUpdateTime = 0.0f;
                                 player.targetSpriteUpdateDirectionTime = 0.0f;
                                 player.targetPosUpdateDirectionTime = 0.0f;
@@ -1810,7 +1810,7 @@ public partial class MainGame : MonoBehaviour
                         // possession is also cleared when nobody carries the ball.
                         if (ball.speed <= 0.0f)
                         {
-                            ball.StopMoving(stopMovement: true, stopAi: true, stopMove: true);
+                            ball.StopMoving(clearTargetPos: true, clearTargetSprite: true, clearMarkPlayer: true);
 
                             SetPassPlayer(teams[0], null, true);
                             SetPassPlayer(teams[1], null, true);
@@ -1823,17 +1823,17 @@ public partial class MainGame : MonoBehaviour
                             // goalkeeper is eligible only when the goalkeeper switch setting
                             // allows it.
                             if (humanTeam != null && controlPlayer != null && controlPlayer.isVisible == false &&
-                                GBSettings.switchtype > SwitchType.OFF && controlPlayer.type != GBSprite.types.goalkeeper)
+                                GBSettings.switchtype > SwitchPlayerTypes.MANUAL && controlPlayer.type != GBSprite.types.goalkeeper)
                             {
                                 if (humanTeam.nearestPlayerToBall != controlPlayer && humanTeam.nearestPlayerToBall != null &&
                                     humanTeam.nearestPlayerToBall.painDelay <= 0.0f && humanTeam.nearestPlayerToBall.state != GBSprite.states.fall &&
-                                    (humanTeam.nearestPlayerToBall.type != GBSprite.types.goalkeeper || GBSettings.controlGoalkeeper >= GBSettings.eControlGoalkeeperSwitch.WithinVisiblePlayers))
+                                    (humanTeam.nearestPlayerToBall.type != GBSprite.types.goalkeeper || GBSettings.controlGoalkeeper >= controlGoalkeeperTypes.CGOALKEEPER_YES))
                                 {
                                     SetControlPlayer(humanTeam.nearestPlayerToBall);
                                 }
                                 else if (humanTeam.nearestNonGoalkeeperToBall != controlPlayer && humanTeam.nearestNonGoalkeeperToBall != null &&
                                          humanTeam.nearestNonGoalkeeperToBall.painDelay <= 0.0f && humanTeam.nearestNonGoalkeeperToBall.state != GBSprite.states.fall &&
-                                         GBSettings.controlGoalkeeper < GBSettings.eControlGoalkeeperSwitch.WithinVisiblePlayers)
+                                         GBSettings.controlGoalkeeper < controlGoalkeeperTypes.CGOALKEEPER_YES)
                                 {
                                     SetControlPlayer(humanTeam.nearestNonGoalkeeperToBall);
                                 }
@@ -2186,7 +2186,7 @@ public partial class MainGame : MonoBehaviour
                         {
                             if (particle.sprite != null && particle.sprite.animaManager != null)
                             {
-                                particle.sprite.animaManager.Play(ballBounceForceDescreaseScale / particle.sprite.animaManager.CurAnima.frames.Count);
+                                particle.sprite.animaManager.Play(ballBounceForceDescreaseScale / particle.sprite.animaManager.CurAnima.frames.Count, -1);
                             }
 
                             particleManager.delayFireballTrail = 0.08f;

@@ -755,11 +755,11 @@ public partial class MainGame : MonoBehaviour
 	{
 		// First choice is the nearest player who is not hurt or fallen; a goalkeeper qualifies
 		// only at the all_gk setting. Otherwise the nearest outfield player is used.
-		if(team.isHumanControlled && controlPlayer != team.nearestPlayerToBall && team.nearestPlayerToBall != null && team.nearestPlayerToBall.painDelay <= 0 && team.nearestPlayerToBall.state != GBSprite.states.fall && (team.nearestPlayerToBall.type != GBSprite.types.goalkeeper || (int)GBSettings.controlGoalkeeper >= (int)GBSettings.ControlGoalkeeper.all_gk))
+		if(team.isHumanControlled && controlPlayer != team.nearestPlayerToBall && team.nearestPlayerToBall != null && team.nearestPlayerToBall.painDelay <= 0 && team.nearestPlayerToBall.state != GBSprite.states.fall && (team.nearestPlayerToBall.type != GBSprite.types.goalkeeper || (int)GBSettings.controlGoalkeeper >= (int)controlGoalkeeperTypes.CGOALKEEPER_YES))
 		{
 			SetControlPlayer(team.nearestPlayerToBall);
 		}
-		else if(team.isHumanControlled && controlPlayer != team.nearestNonGoalkeeperToBall && team.nearestNonGoalkeeperToBall != null && team.nearestNonGoalkeeperToBall.painDelay <= 0 && team.nearestNonGoalkeeperToBall.state != GBSprite.states.fall && (int)GBSettings.controlGoalkeeper < (int)GBSettings.ControlGoalkeeper.all_gk)
+		else if(team.isHumanControlled && controlPlayer != team.nearestNonGoalkeeperToBall && team.nearestNonGoalkeeperToBall != null && team.nearestNonGoalkeeperToBall.painDelay <= 0 && team.nearestNonGoalkeeperToBall.state != GBSprite.states.fall && (int)GBSettings.controlGoalkeeper < (int)controlGoalkeeperTypes.CGOALKEEPER_YES)
 		{
 			SetControlPlayer(team.nearestNonGoalkeeperToBall);
 		}
@@ -770,7 +770,7 @@ public partial class MainGame : MonoBehaviour
 		player.SetState(GBSprite.states.hold);
 
 		// An AI team or the off setting drops human control while the keeper holds the ball.
-		if(player.team.isHumanControlled == false || (int)GBSettings.controlGoalkeeper == (int)GBSettings.ControlGoalkeeper.off)
+		if(player.team.isHumanControlled == false || (int)GBSettings.controlGoalkeeper == (int)controlGoalkeeperTypes.CGOALKEEPER_NO)
 		{
 			SetControlPlayer(null);
 		}
@@ -799,7 +799,7 @@ public partial class MainGame : MonoBehaviour
 	public void MakeTheHoldPlayerTheControlPlayer(GBSprite player)
 	{
 		// The ordinal comparison relies on the ControlGoalkeeper enum order.
-		if(player.team.isHumanControlled && player.type == GBSprite.types.goalkeeper && controlPlayer != player && (int)GBSettings.controlGoalkeeper >= (int)GBSettings.ControlGoalkeeper.innan_lag)
+		if(player.team.isHumanControlled && player.type == GBSprite.types.goalkeeper && controlPlayer != player && (int)GBSettings.controlGoalkeeper >= (int)controlGoalkeeperTypes.CGOALKEEPER_THROWS)
 		{
 			SetControlPlayer(player);
 		}
@@ -982,11 +982,11 @@ public partial class MainGame : MonoBehaviour
 				// Shot chances of 1000 always pass, since r is at most 1.
 				shot_chance = 1000; // always shoot
 			}
-			else if(forceShoot && PlayerPastZone(player, 5.0f, team, true) || shootIfAngleSmall && PlayerPastZone(player, 5.5f, team) && AiSpriteMovingToGoalpost(player.otherTeam, player, out v, false, true, useLookVectorAngle))
+			else if(forceShoot && PlayerPastZone(player, 5, team, true) || shootIfAngleSmall && PlayerPastZone(player, 5.5f, team) && AiSpriteMovingToGoalpost(player.otherTeam, player, out v, false, true, useLookVectorAngle))
 			{
 				shot_chance = 1000; // always shoot
 			}
-			else if(player == team.foremostPlayer && team.canShootIfForemostPlayer == true && PlayerPastZone(player, 4.0f, team, true))
+			else if(player == team.foremostPlayer && team.canShootIfForemostPlayer == true && PlayerPastZone(player, 4, team, true))
 			{
 				new_valid_pass_angle = team.validPassAngle;
 				shot_chance = 1000; // always shoot
@@ -1084,7 +1084,7 @@ public partial class MainGame : MonoBehaviour
 		}
 		else
 		{
-			if(team.isHumanControlled == false && (int)GBSettings.gameDifficulty < (int)GBSettings.Difficulty.normal)
+			if(team.isHumanControlled == false && (int)GBSettings.gameDifficulty < (int)gameDifficulties.GDIFF_NORMAL)
 			{
 				return new Vector2
 				(
