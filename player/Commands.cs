@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+// The player's commands, one a line. PATH is an object's name or the end of its path ("a/b"); only
+// what is shown (active) can be used. A PATH or TEXT with spaces may be put in double quotes.
+//   wait S          run frames for S seconds
+//   click PATH      press a Button (its onClick, if interactable)
+//   slide PATH V    set a Slider's value
+//   type PATH TEXT  type into an InputField, then end the edit
+//   touch X Y S     hold a touch at screen X,Y (origin bottom-left) for S seconds, then release
+//   key KEY S       hold a key (a KeyCode name) for S seconds
+//   show            the scene, its active Texts and Buttons
+//   prefs           every PlayerPrefs key and value
+//   quit            quit the application
+public static class Commands
+{
+	// Runs one command line; returns what it has to show ("" when nothing).
+	public static string Execute(string line)
+	{
+		List<string> args = Split(line);
+		if (args.Count == 0 || args[0].StartsWith("#")) return string.Empty;
+		string rest = string.Join(" ", args.Skip(1));
+		float s;
+		switch (args[0])
+		{
+			case "wait":
+				if (args.Count != 2 || !Number(args[1], out s)) return "usage: wait S";
+				Host.Run(s);
+				return string.Empty;
+			case "click":
+				if (args.Count < 2) return "usage: click PATH";
+				return Use<Button>(rest, b => b.onClick.Invoke());
+			case "slide":
+				if (args.Count < 3 || !Number(args[args.Count - 1], out s)) return "usage: slide PATH V";
+				return Use<Slider>(string.Join(" ", args.Skip(1).Take(args.Count - 2)), sl => sl.value = s);
+			case "type":
+				if (args.Count < 2) return "usage: type PATH TEXT";
+				string text = string.Join(" ", args.Skip(2));
+				return Use<InputField>(args[1], f =>
+				{
+					Host.InputString = text;
+					f.text = text;
+					f.onEndEdit.Invoke(f.text);
+				});
+			case "touch":
+				float x, y;
+				if (args.Count != 4 || !Number(args[1], out x) || !Number(args[2], out y) || !Number(args[3], out s)) return "usage: touch X Y S";
+				Host.SetTouch(0, new Vector2(x, y), TouchPhase.Began);
+				Host.Run(Math.Max(s, Host.FrameStep));
+				Host.ReleaseTouch(0);
+				Host.Step();
+				return string.Empty;
+			case "key":
+				KeyCode key;
+				if (args.Count != 3 || !Number(args[2], out s)) return "usage: key KEY S";
+				if (!Enum.TryParse(args[1], true, out key)) return "unknown key " + args[1];
+				Host.SetKey(key, true);
+				Host.Run(Math.Max(s, Host.FrameStep));
+				Host.SetKey(key, false);
+				Host.Step();
+				return string.Empty;
+			case "show":
+				return Show();
+			case "prefs":
+				return string.Join("\n", Host.AllPrefs().Select(p => p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+			case "quit":
+				Host.Quit();
+				return string.Empty;
+			default:
+				return "unknown command: " + args[0];
+		}
+	}
+
+	// Uses the first active T at path as a player would (not when it is not interactable), then
+	// lets the frame in which that happened run to its end.
+	static string Use<T>(string path, Action<T> use) where T : Selectable
+	{
+		T target = Object.FindObjectsOfType<T>().FirstOrDefault(c => Matches(c.transform, path));
+		if (target == null) return "no " + typeof(T).Name + " " + path + " is shown";
+		if (!target.interactable) return path + " is not interactable";
+		Host.Safely(() => use(target));
+		Host.Step();
+		return string.Empty;
+	}
+
+	static string Show()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.Append("scene ").Append(Application.loadedLevelName).Append(" (").Append(Application.loadedLevel).Append(')');
+		foreach (Text t in Object.FindObjectsOfType<Text>())
+			if (t.enabled) sb.Append("\ntext ").Append(PathOf(t.transform)).Append(": ").Append(t.text.Replace("\n", "\\n"));
+		foreach (Button b in Object.FindObjectsOfType<Button>())
+			sb.Append("\nbutton ").Append(PathOf(b.transform)).Append(b.interactable ? string.Empty : " (not interactable)");
+		return sb.ToString();
+	}
+
+	static bool Matches(Transform t, string path)
+	{
+		string p = PathOf(t);
+		return p == path || p.EndsWith("/" + path);
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	static bool Number(string s, out float value)
+	{
+		return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+	}
+
+	// Words, with "double quoted" runs kept whole.
+	static List<string> Split(string line)
+	{
+		List<string> words = new List<string>();
+		StringBuilder word = null;
+		bool quoted = false;
+		foreach (char c in line.Trim())
+		{
+			if (c == '"') { quoted = !quoted; word = word ?? new StringBuilder(); continue; }
+			if (char.IsWhiteSpace(c) && !quoted)
+			{
+				if (word != null) words.Add(word.ToString());
+				word = null;
+				continue;
+			}
+			(word = word ?? new StringBuilder()).Append(c);
+		}
+		if (word != null) words.Add(word.ToString());
+		return words;
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+// The game keeps its state in statics (the host, PlayerPrefs, the scripts' own), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Base of the game tests: each test starts the game as the player does, with its own prefs file,
+// and fails if a script threw, unless it says it expects that.
+public abstract class HostFixture : IDisposable
+{
+	protected readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+	protected bool ExpectScriptExceptions;
+
+	// Starts (or restarts, keeping the saved prefs) the game at scene 0.
+	protected void Start(SystemLanguage language = SystemLanguage.English, int seed = 1)
+	{
+		Program.Boot(PrefsFile, seed, language);
+		Host.LoadScene(0);
+	}
+
+	// A player's command line, as typed into the player.
+	protected static string Do(string line)
+	{
+		return Commands.Execute(line);
+	}
+
+	public void Dispose()
+	{
+		File.Delete(PrefsFile);
+		if (!ExpectScriptExceptions && Host.Exceptions.Count > 0)
+			Assert.Fail("a script threw:\n" + string.Join("\n", Host.Log));
+	}
+}
