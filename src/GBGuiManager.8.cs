@@ -206,7 +206,7 @@ public partial class GBGuiManager
 
 			foreach(GBGuiManager.GBControl control in controls)
 			{
-				if ((control != null) && (control.type == controlTypes.label))
+				if ((control != null) && (control.type == GBControl.types.label))
 				{
 					GBGuiManager.GBLabel label = (GBGuiManager.GBLabel)control;
 					
@@ -239,7 +239,7 @@ public partial class GBGuiManager
 			
 			foreach(GBGuiManager.GBControl control in controls)
 			{
-				if ((control != null) && (control.type == controlTypes.label))
+				if ((control != null) && (control.type == GBControl.types.label))
 				{
 					GBGuiManager.GBLabel label = (GBGuiManager.GBLabel)control;
 					
