@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using SmartLocalization;
 using System.Collections.Generic;
 
 public partial class GBGuiManager

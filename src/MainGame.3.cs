@@ -1,4 +1,5 @@
 using UnityEngine;
+using AdmobAdLib;
 
 public partial class MainGame : MonoBehaviour
 {

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 
 using SmartIAPLib;
-using CharacterPackPurchase;
-using MiniJSON;
 
 using Rand = UnityEngine.Random;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using AdmobAdLib;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
-using io.vec.unity;
-using SmartLocalization;
 using System.Linq;
-using com.appid.toastplugin;
-using io.vec.unity.Managers;
 using Random = UnityEngine.Random;
 
 public partial class MainGame : MonoBehaviour

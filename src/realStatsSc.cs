@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GoogleMobileAds.Api;
 
 /// <summary>
 /// Builds the career statistics text from saved PlayerPrefs values and writes it into the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GoogleMobileAds.Api;
 
 /// <summary>
 /// Places its own object at a fixed sibling position when the scene starts.
