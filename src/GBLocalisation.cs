@@ -112,25 +112,14 @@ public class GBLocalisation
 		return "en";
 	}
 
-	// the language index for the device's language; any other language gives English
+	// the language index for the device's language, whose name the languages enum repeats in lower case; any other language gives English
 	public static int GetLanguageIndexFromSystemLanguage(SystemLanguage systemLanguage)
 	{
-		switch (systemLanguage)
+		string name = systemLanguage.ToString().ToLower();
+		for (int i = 0; i < maxLanguages; i++)
 		{
-		case SystemLanguage.French:
-			return (int)languages.french;
-		case SystemLanguage.German:
-			return (int)languages.german;
-		case SystemLanguage.Italian:
-			return (int)languages.italian;
-		case SystemLanguage.Japanese:
-			return (int)languages.japanese;
-		case SystemLanguage.Portuguese:
-			return (int)languages.portuguese;
-		case SystemLanguage.Russian:
-			return (int)languages.russian;
-		case SystemLanguage.Spanish:
-			return (int)languages.spanish;
+			if (((languages)i).ToString() == name)
+				return i;
 		}
 
 		return (int)languages.english;

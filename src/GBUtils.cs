@@ -34,7 +34,7 @@ public static class GBUtils
 		if (spriteManagerPrefab == null)
 			return null;
 
-		LinkedSpriteManager spriteManager = UnityEngine.Object.Instantiate(spriteManagerPrefab) as LinkedSpriteManager;
+		LinkedSpriteManager spriteManager = UnityEngine.Object.Instantiate(spriteManagerPrefab);
 		if (spriteManager != null)
 		{
 			spriteManager.material = new Material(spriteMaterialPrefab);
@@ -59,7 +59,7 @@ public static class GBUtils
 	/// </summary>
 	public static float Lerp(float value, float inMin, float inMax, float outMin, float outMax)
 	{
-		float t = Mathf.Clamp01((value - inMin) / (inMax - inMin));
+		float t = Mathf.Clamp((value - inMin) / (inMax - inMin), 0f, 1f);
 		return outMin + (outMax - outMin) * t;
 	}
 
@@ -81,7 +81,7 @@ public static class GBUtils
 	// angle of v in 0..360
 	public static float GetAngleFromVector(Vector2 v)
 	{
-		float angle = Mathf.Atan2(v.x, -v.y) * Mathf.Rad2Deg;
+		float angle = (float)System.Math.Atan2(v.x, -v.y) * Mathf.Rad2Deg;
 		if (angle < 0f)
 			angle += 360f;
 		return angle;
@@ -97,7 +97,7 @@ public static class GBUtils
 	// signed angle (-180..180) that RotateVector turns from by to point along to
 	public static float GetAngleBetween(Vector2 from, Vector2 to)
 	{
-		return Mathf.Atan2(from.x * to.y - from.y * to.x, from.x * to.x + from.y * to.y) * Mathf.Rad2Deg;
+		return (float)System.Math.Atan2(from.x * to.y - from.y * to.x, from.x * to.x + from.y * to.y) * Mathf.Rad2Deg;
 	}
 
 	/// <summary>
