@@ -4,9 +4,9 @@ using UnityEngine.Hosting;
 using UnityEngine.UI;
 using Xunit;
 
-// A match in scene Play as the Exhibition screen starts it: the computer against a human side that
-// only passes the ball on when play waits for it (kick-off, keeper's ball, throw-in), as a tap on
-// the pass button does.
+// A match in scene Play as the Exhibition screen starts it: the computer against a human side whose
+// only input is a tap on the pass button whenever it has the ball (play waits for the human at its
+// kick-offs, throw-ins and keeper's balls).
 public class MatchTests : HostFixture
 {
 	MainGame game;
