@@ -1,7 +1,16 @@
-// Scene 6: "myteam2" (empty for now; its objects are added with the scripts that live there).
+using UnityEngine;
+
+// Scene 6: "myteam2". The nation picker: colorchangesc steps through the nine teams (docheck2),
+// sells the locked ones (buy) and picks the male or female kit; TeamMenuButtons keeps the team
+// name and goes back to team_prev.
 public static class MyTeam2Scene
 {
 	public static void Build()
 	{
+		TeamMenuButtons t = SceneKit.Script<TeamMenuButtons>("Canvas");
+		GameObject c = t.gameObject;
+		colorchangesc k = SceneKit.TeamHub(t, c, null);
+		SceneKit.Button("HL2", c, () => k.docheck2("HL2"));
+		SceneKit.Button("HR2", c, () => k.docheck2("HR2"));
 	}
 }
