@@ -119,7 +119,7 @@ public static partial class SceneKit
 		Image("bbcolor", color);
 	}
 
-	// flaginitsc with the 11 flags (0 "Unknown", 1..6 the league teams) and its picker list.
+	// The flag picker panel: flaginitsc with the 11 flags (0 "Unknown", 1..6 the league teams).
 	public static flaginitsc Flags(string name, GameObject parent)
 	{
 		GameObject go = Panel(name, parent);
@@ -155,7 +155,8 @@ public static partial class SceneKit
 		Labelled("formation", c, "Formation", null, () => clicked("formation")).interactable = false;
 		FormationPanel(c, () => clicked("close"));
 		Kits(c, false);
-		Flags("Panel_Flags", c);
+		// Only the flags are read here (by type): the picker itself is disabled, so it lists none.
+		Flags("Panel_Flags", c).enabled = false;
 	}
 
 	// League and Story option rows: center holds Property1 (weather) and Property2 (ball) images;
