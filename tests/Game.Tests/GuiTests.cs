@@ -10,10 +10,12 @@ public class GuiTests : HostFixture
 	MainGame game;
 	GBGuiManager gui;
 
-	// Starts a match and pauses it with the GUI's pause menu, as the HUD's pause callback does.
+	// Starts a match with the first formation and pauses it with the GUI's pause menu, as the
+	// HUD's pause callback does.
 	void PauseMatch()
 	{
 		Start();
+		PlayerPrefs.SetInt("humanTeamFormation", (int)GBTeam.formations.f123);
 		Host.LoadScene(8);
 		Do("wait 1");
 		game = Object.FindObjectOfType<MainGame>();
@@ -46,9 +48,8 @@ public class GuiTests : HostFixture
 	{
 		PauseMatch();
 		Do("wait 0.5");
-		GBTeam.formations before = GBSettings.humanTeamFormation;
 		Touch(gui.optionsMenu2TeamFormationSpinner.increaseButton, 1f);
-		Assert.Equal((int)before + 1, (int)GBSettings.humanTeamFormation);
+		Assert.Equal(GBTeam.formations.f132, GBSettings.humanTeamFormation);
 	}
 
 	[Fact]
