@@ -98,8 +98,8 @@ public static class PlayScene
 		SceneKit.Slider("Slider_SFX", pause, options.soundslider);
 		SceneKit.Button("Button_lefth", pause, () => options.Options("lefth"));
 		SceneKit.Button("Button_righth", pause, () => options.Options("righth"));
-		SceneKit.Button("Button_Left2", pause, () => options.Options("Left2"));
-		SceneKit.Button("Button_Right2", pause, () => options.Options("Right2"));
+		SceneKit.Button("Left2", pause, () => options.Options("Left2"));
+		SceneKit.Button("Right2", pause, () => options.Options("Right2"));
 		SceneKit.Text("Text_Layout2", pause, "Semi").gameObject.AddComponent<arabicSet>().s = "شبه تلقائي";
 
 		GameObject sure = Panel("Panel_sure", canvas);
@@ -125,9 +125,9 @@ public static class PlayScene
 		formatinSc formations = formation.AddComponent<formatinSc>();
 		formations.spritelist = SceneKit.Sprites(GBTeam.maxFormations);
 		SceneKit.Image("Image", SceneKit.Obj("Panel", formation));
-		SceneKit.Button("Button_left", formation, () => formations.change(0));
-		SceneKit.Button("Button_right", formation, () => formations.change(1));
-		SceneKit.Button("Button_close2", formation, () => game.Clicked("close2"));
+		SceneKit.Button("FormL", formation, () => formations.change(0));
+		SceneKit.Button("FormR", formation, () => formations.change(1));
+		SceneKit.Button("Close", formation, () => game.Clicked("close2"));
 	}
 
 	// An action button's place (anchored bottom right, authored at 1080 pixels high) and its icon.
