@@ -579,12 +579,11 @@ public class LeagueButtons : MonoBehaviour {
 			GameObject.Find ("Property1").transform.FindChild ("Image1").GetComponent<Image> ().sprite = pro1 [PlayerPrefs.GetInt ("weather")];
 			setTeam ();
 			
-		} else {
+		} else if (currStage < 15) {
 			
 			advanceStage ();
-			// This recurses until a stage holds a human match; each stage in sched contains team 6
-			// in some pair except where it sits out, so the recursion is bounded by the stages
-			// left.
+			// This recurses until a stage holds a human match or no stage is left: sched[2] and
+			// sched[9], where the human sits out, may be the last ones drawn.
 			decodeMatches ();
 		}
 	}
@@ -799,16 +798,16 @@ public class LeagueButtons : MonoBehaviour {
 	void Start(){
 		center = GameObject.Find ("center").transform;
 		unlocked = PlayerPrefs.GetString ("unlock_features", "0000000");
-		// unlock_features is read as a string of flags; position 0 enables formation, 3 speed, 4
-		// Legendary difficulty, 5 match length.
+		// unlock_features is read as a string of flags; position 0 enables formation, 2 speed, 3
+		// Legendary difficulty, 4 match length.
 		if (unlocked.ToCharArray () [0] == '1') {
 			GameObject.Find ("formation").GetComponent<Button> ().interactable = true;
 		}
-		if (unlocked.ToCharArray () [3] == '1') {
+		if (unlocked.ToCharArray () [2] == '1') {
 			GameObject.Find ("Property3").transform.FindChild ("L").GetComponent<Button> ().interactable = true;
 			GameObject.Find ("Property3").transform.FindChild ("R").GetComponent<Button> ().interactable = true;
 		}
-		if (unlocked.ToCharArray () [5] == '1') {
+		if (unlocked.ToCharArray () [4] == '1') {
 			GameObject.Find ("Property4").transform.FindChild ("L").GetComponent<Button> ().interactable = true;
 			GameObject.Find ("Property4").transform.FindChild ("R").GetComponent<Button> ().interactable = true;
 		}
@@ -835,7 +834,7 @@ public class LeagueButtons : MonoBehaviour {
 		pro4[8] = "18 Minutes";
 		pro4[9] = "20 Minutes";
 
-		if (unlocked.ToCharArray () [4] == '1') {
+		if (unlocked.ToCharArray () [3] == '1') {
 			pro5 = new string[4];
 			pro5[0] = "Normal";
 			pro5[1] = "Hard";

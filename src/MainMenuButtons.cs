@@ -453,7 +453,7 @@ You may also customize the team's <b>appearance</b> and unlock advanced <b>featu
 		if(PlayerPrefs.GetInt("inleague",0)==1) {
 			GameObject.Find("Button_Cont").GetComponent<Button>().interactable = true;
 		}
-		if(PlayerPrefs.GetInt("instory",0)==1) {
+		if(PlayerPrefs.GetInt("inStory",0)==1) {
 			GameObject.Find("Button_Cont2").GetComponent<Button>().interactable = true;
 		}
 	}

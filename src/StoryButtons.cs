@@ -252,9 +252,8 @@ public class StoryButtons : MonoBehaviour {
 	
 	// Each schedule entry is a 1-based team number stored as text, and 1 is subtracted to get the
 	// "opponent" index. Stage 3, level 2 reads "15", which gives opponent 14. int.Parse throws on
-	// any cell that is not a number, and storyStage must stay within 1..20 and storyLevel within
-	// 1..6.
-	int currentOpp=int.Parse (opps[currStage-1][currLev-1])-1;
+	// any cell that is not a number. storyLevel 7 (the story finished) keeps the last opponent.
+	int currentOpp=int.Parse (opps[currStage-1][Mathf.Min(currLev,6)-1])-1;
 	// This floor value is always overwritten by the range checks below.
 	int difficult=(int)Mathf.Floor(currStage/5);
 	
@@ -309,62 +308,6 @@ public class StoryButtons : MonoBehaviour {
 		GameObject.Find("Property1").transform.FindChild("Image1").GetComponent<Image>().sprite=pro1[PlayerPrefs.GetInt("weather")];
 		
 		setTeam();
-		
-		// The league is treated as finished when the last stage is reached and leagueTeams[6] has
-		// played 12 games. Its position (1-7) then picks a coin reward, from 10 for 7th up to
-		// 10000 for 1st.
-		if (currStage==20 && leagueTeams[6].games_played==12){
-		
-			// These objects are destroyed because no further match can be started from this screen
-			// once the league is over.
-			Destroy(GameObject.Find ("Coins Panel").gameObject);
-			Destroy(GameObject.Find ("Property1").gameObject);
-			Destroy(GameObject.Find ("Property2").gameObject);
-			Destroy(GameObject.Find ("MugA").gameObject);
-			Destroy(GameObject.Find ("Button_Play").gameObject);
-			Destroy(GameObject.Find ("Field").gameObject);
-			
-			int my_pos=leagueTeams[6].position;
-			
-			int my_monz=0;
-			
-			if (my_pos==7){
-				my_monz=10;
-			}
-			if (my_pos==6){
-				my_monz=100;
-			}
-			if (my_pos==5){
-				my_monz=200;
-			}
-			if (my_pos==4){
-				my_monz=500;
-			}
-			if (my_pos==3){
-				my_monz=1000;
-			}
-			if (my_pos==2){
-				my_monz=2000;
-			}
-			if (my_pos==1){
-				my_monz=10000;
-			}
-			
-			GameObject.Find("Stage").transform.GetChild (0).GetComponent<Text>().text="Rank: "+leagueTeams[6].position+"/7";
-			GameObject.Find("Property6").transform.GetChild (0).GetComponent<Text>().text="Coins: "+my_monz;
-			
-			// fin_league makes sure the reward and stats are credited only once, however often the
-			// screen is reopened after the league ends.
-			if (PlayerPrefs.GetInt("fin_league",0)==0){
-				
-				PlayerPrefs.SetInt("coins",PlayerPrefs.GetInt("coins")+my_monz);
-				PlayerPrefs.SetInt("stat_20_tc",PlayerPrefs.GetInt("stat_20_tc")+my_monz);
-				if(my_pos==1)PlayerPrefs.SetInt("stat_21_tl",PlayerPrefs.GetInt("stat_21_tl")+1);
-				
-				PlayerPrefs.SetInt("fin_league",1);
-				
-			}
-		}
 	}
 	
 	void Start () {
@@ -380,18 +323,18 @@ public class StoryButtons : MonoBehaviour {
 		
 		unlocked=PlayerPrefs.GetString("unlock_features","0000000");
 		
-		// unlock_features is read as one flag per character: index 0 is formation, 3 is game
-		// speed, 4 is the Legendary difficulty and 5 is match length. The default "0000000" leaves
+		// unlock_features is read as one flag per character: index 0 is formation, 2 is game
+		// speed, 3 is the Legendary difficulty and 4 is match length. The default "0000000" leaves
 		// all of them locked.
 		if(unlocked.ToCharArray()[0]=='1'){
 			GameObject.Find("formation").GetComponent<Button>().interactable=true;
 		}
 		
-		if(unlocked.ToCharArray()[3]=='1'){
+		if(unlocked.ToCharArray()[2]=='1'){
 			GameObject.Find("Property3").transform.FindChild("L").GetComponent<Button>().interactable=true;
 			GameObject.Find("Property3").transform.FindChild("R").GetComponent<Button>().interactable=true;
 		}
-		if(unlocked.ToCharArray()[5]=='1'){
+		if(unlocked.ToCharArray()[4]=='1'){
 			GameObject.Find("Property4").transform.FindChild("L").GetComponent<Button>().interactable=true;
 			GameObject.Find("Property4").transform.FindChild("R").GetComponent<Button>().interactable=true;
 		}
@@ -409,7 +352,7 @@ public class StoryButtons : MonoBehaviour {
 		
 		// When Legendary is unlocked it sits at index 2 and Easy moves to 3. Stored difficulty
 		// indexes therefore mean different labels depending on this flag.
-		if(unlocked.ToCharArray()[4]=='1'){
+		if(unlocked.ToCharArray()[3]=='1'){
 			pro5=new string[4];
 			pro5[0]="Normal";pro5[1]="Hard";pro5[2]="Legendary";pro5[3]="Easy";
 		}else{

@@ -136,6 +136,7 @@ public class TeamMenuButtons : MonoBehaviour {
 
 		myNameField = GameObject.Find ("InputField").GetComponent<InputField> ();
 		myTeamName = PlayerPrefs.GetString ("team_name", "My Team");
+		Invoke ("fixer", 0.1f);
 		currg = PlayerPrefs.GetInt ("gender", 0);
 		if (currg == 0) {
 			GameObject.Find ("gender").transform.GetChild (0).GetComponent<Text> ().text = "Male";

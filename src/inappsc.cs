@@ -161,7 +161,7 @@ sen=n;
 GameObject.Find("Panel_inapp").transform.FindChild("Exp").GetComponent<Text>().text=exps[n];
 		
 		GameObject.Find("Panel_inapp").transform.FindChild("Exp").GetComponent<arabicSet>().s=exps[n];
-		GameObject.Find("Panel_inapp").transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
+		if(PlayerPrefs.GetInt("lang",0)==0) GameObject.Find("Panel_inapp").transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
 
 		GameObject.Find("Panel_inapp").transform.FindChild("Button_Save").GetComponent<Button>().interactable=true;
 	

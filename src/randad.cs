@@ -17,12 +17,12 @@ public class randad : MonoBehaviour {
 		if (PlayerPrefs.GetInt ("lang", 0) == 0) {
 			GetComponent<RawImage> ().texture = ads[ind];
 		}else {
-			// English art sits four slots later.
-			GetComponent<RawImage> ().texture = ads [ind + 4];
+			// English art (and its link) sits four slots later.
+			ind += 4;
+			GetComponent<RawImage> ().texture = ads [ind];
 		}
 
-		// Entries 0..3 serve Arabic and 4..7 English, matching the texture layout, but clickd
-		// opens urls[ind] without the +4 offset.
+		// Entries 0..3 serve Arabic and 4..7 English, matching the texture layout.
 		urls = new string[8];
 		// Any platform other than Android gets the second set of links.
 		if(Application.platform == RuntimePlatform.Android) {

@@ -387,7 +387,7 @@ public class spendsc : MonoBehaviour {
 			temp.GetComponent<RectTransform>().anchoredPosition = new Vector3(0,0,0);
 			temp.GetComponent<RectTransform>().localScale = new Vector3(0.5f,0.5f,0.5f);
 
-			int coinsSub = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text.Substring(6));
+			int coinsSub = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text);
 
 			// The balance is read without a default here. The subtraction assumes the spend button
 			// was only enabled when coins were greater than or equal to the price.
@@ -478,7 +478,7 @@ public class spendsc : MonoBehaviour {
 			temp3.GetComponent<RectTransform>().anchoredPosition = new Vector3(0,0,0);
 			temp3.GetComponent<RectTransform>().localScale = new Vector3(0.35f,0.35f,0.35f);
 
-			int coinsSub3 = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text.Substring(6));
+			int coinsSub3 = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text);
 
 			PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins")-coinsSub3);
 
@@ -513,7 +513,7 @@ public class spendsc : MonoBehaviour {
 			PlayerPrefs.SetInt ("gem_no", PlayerPrefs.GetInt ("gem_no", 1) + 1);
 
 
-			int coinsSubGem = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text.Substring(6));
+			int coinsSubGem = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text);
 
 			PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins")-coinsSubGem);
 
@@ -561,7 +561,7 @@ public class spendsc : MonoBehaviour {
 			temp4.GetComponent<RectTransform>().anchoredPosition = new Vector3(0,25,0);
 			temp4.GetComponent<RectTransform>().localScale = new Vector3(0.5f,0.5f,0.5f);
 
-			int coinsSub4 = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text.Substring(6));
+			int coinsSub4 = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text);
 
 			PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins")-coinsSub4);
 
@@ -597,7 +597,7 @@ public class spendsc : MonoBehaviour {
 			temp5.GetComponent<RectTransform>().anchoredPosition = new Vector3(0,25,0);
 			temp5.GetComponent<RectTransform>().localScale = new Vector3(0.5f,0.5f,0.5f);
 
-			int coinsSub5 = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text.Substring(6));
+			int coinsSub5 = int.Parse(transform.FindChild ("CostText").GetComponent<Text> ().text);
 
 			PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins")-coinsSub5);
 
@@ -894,9 +894,9 @@ public class spendsc : MonoBehaviour {
 		colors[ind].colors = cb2;
 		ret = colors[ind];
 		transform.FindChild("Exp").GetComponent<Text>().text = sarr[ind];
-		// arabicSet reshapes the text for display. Start2 must run after s is set.
+		// In Arabic arabicSet reshapes the text for display. Start2 must run after s is set.
 		transform.FindChild("Exp").GetComponent<arabicSet>().s = sarr[ind];
-		transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
+		if (PlayerPrefs.GetInt ("lang", 0) == 0) transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
 		transform.FindChild("CostText").GetComponent<Text>().text =string.Empty+iarr[ind];
 		if (iarr[ind] <= PlayerPrefs.GetInt("coins"))
 		{
@@ -958,8 +958,9 @@ public class spendsc : MonoBehaviour {
 		}
 
 
+		transform.FindChild("Exp").GetComponent<Text>().text = sarr[ind];
 		transform.FindChild("Exp").GetComponent<arabicSet>().s = sarr[ind];
-		transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
+		if (PlayerPrefs.GetInt ("lang", 0) == 0) transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
 		transform.FindChild("CostText").GetComponent<Text>().text =string.Empty+iarr[ind];
 		if (iarr[ind] <= PlayerPrefs.GetInt("coins"))
 		{
@@ -1013,7 +1014,7 @@ public class spendsc : MonoBehaviour {
 		ret = Ms[ind];
 		transform.FindChild("Exp").GetComponent<Text>().text = sarr[ind];
 		transform.FindChild("Exp").GetComponent<arabicSet>().s = sarr[ind];
-		transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
+		if (PlayerPrefs.GetInt ("lang", 0) == 0) transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
 		transform.FindChild("CostText").GetComponent<Text>().text =string.Empty+iarr[ind];
 		if (iarr[ind] <= PlayerPrefs.GetInt("coins"))
 		{
@@ -1075,7 +1076,7 @@ public class spendsc : MonoBehaviour {
 		ret = flags[ind];
 		transform.FindChild("Exp").GetComponent<Text>().text = sarr[ind];
 		transform.FindChild("Exp").GetComponent<arabicSet>().s = sarr[ind];
-		transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
+		if (PlayerPrefs.GetInt ("lang", 0) == 0) transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
 		transform.FindChild("CostText").GetComponent<Text>().text =string.Empty+iarr[ind];
 		if (iarr[ind] <= PlayerPrefs.GetInt("coins"))
 		{
@@ -1124,7 +1125,7 @@ public class spendsc : MonoBehaviour {
 		ret = specials[ind];
 		transform.FindChild("Exp").GetComponent<Text>().text = sarr[ind];
 		transform.FindChild("Exp").GetComponent<arabicSet>().s = sarr[ind];
-		transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
+		if (PlayerPrefs.GetInt ("lang", 0) == 0) transform.FindChild("Exp").GetComponent<arabicSet>().Start2();
 		transform.FindChild("CostText").GetComponent<Text>().text =string.Empty+iarr[ind];
 		if (iarr[ind] <= PlayerPrefs.GetInt("coins"))
 		{
