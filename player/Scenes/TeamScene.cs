@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 // Scene 5: "Team". The team screen: TeamMenuButtons opens its panels (coin packs, flags, special
@@ -32,10 +33,8 @@ public static class TeamScene
 		packs.spritelist = SceneKit.Sprites("pack", 6);
 		packs.exps = new string[6];
 		packs.mybutton = SceneKit.ButtonPrefab("PackButton");
-		SceneKit.Scroller("Scroller", inapp);
-		SceneKit.Button("Button_Save", inapp, packs.SavedSp);
+		Picker(inapp, packs.SavedSp, t);
 		SceneKit.ArText("Exp", inapp, string.Empty, string.Empty);
-		SceneKit.Button("Close", inapp, () => t.Clicked("close"));
 
 		SceneKit.Button("Close", SceneKit.Flags("Panel_Flags", c).gameObject, () => t.Clicked("close"));
 
@@ -45,11 +44,9 @@ public static class TeamScene
 		powers.spritelist = SceneKit.Sprites("special", 6);
 		powers.exps = new string[6];
 		powers.mybutton = SceneKit.ButtonPrefab("SpecialButton");
-		SceneKit.Scroller("Scroller", special);
-		SceneKit.Button("Button_Save", special, powers.SavedSp);
+		Picker(special, powers.SavedSp, t);
 		SceneKit.Text("Exp", special);
 		for (int i = 1; i <= 6; i++) SceneKit.Obj("inp" + i, special).AddComponent<RawImage>();
-		SceneKit.Button("Close", special, () => t.Clicked("close"));
 
 		// Skill gems: one raises a team stat by a level.
 		GameObject gems = SceneKit.Panel("Panel_Stats", c);
@@ -70,6 +67,14 @@ public static class TeamScene
 		SceneKit.Button("Close", career, () => t.Clicked("close"));
 
 		Shop(spend, t);
+	}
+
+	// A list panel's picker parts: its Scroller, Button_Save (save) and Close.
+	static void Picker(GameObject panel, UnityAction save, TeamMenuButtons t)
+	{
+		SceneKit.Scroller("Scroller", panel);
+		SceneKit.Button("Button_Save", panel, save);
+		SceneKit.Button("Close", panel, () => t.Clicked("close"));
 	}
 
 	// Panel_Spend: spendsc's six tabs (flags, kits, abilities, specials, team level, game modes).
