@@ -101,15 +101,15 @@ public static partial class SceneKit
 		return c;
 	}
 
-	// The nation/kit picker colorchangesc.docheck2 draws: flag, kit mugs, name, price and the
-	// gender buttons. select(gender) is what picking a kit calls ("male"/"female").
+	// The nation/kit picker colorchangesc.docheck2 draws: flag, kit mugs (the male kit on mugF, the
+	// female one on mugM, whose Button docheck2 greys out), name, price and the gender buttons that
+	// pick a kit through select ("male"/"female").
 	public static void KitPicker(colorchangesc c, GameObject parent, UnityAction<string> select)
 	{
 		GameObject color = c.gameObject;
-		Image("MugH", parent);
 		Image("MugHb", parent);
-		Button("mugF", Obj("mugFp", parent), () => select("male"));
-		Button("mugM", Obj("mugMp", parent), () => select("female"));
+		Image("mugF", Obj("mugFp", parent));
+		Button("mugM", Obj("mugMp", parent), null);
 		ArText("Textccc", parent, "UAE", "الإمارات");
 		Labelled("Buttonmale", color, "Male", "رجال", () => select("male"));
 		Image("Buttonmale2", color);
@@ -181,11 +181,12 @@ public static partial class SceneKit
 		}
 	}
 
-	// What TeamMenuButtons (Team, myteam2) finds: coins, the team name field, the gender button
-	// (gender is its onClick, or none), the kit picker, Back; the CoinsText label goes under
-	// coinsParent. Picking a kit goes through colorchangesc.Mugs, which also saves it as the kit the
-	// matches use (myhomekit).
-	public static colorchangesc TeamHub(TeamMenuButtons t, GameObject coinsParent, UnityAction gender)
+	// What TeamMenuButtons (Team, myteam2, Souq2) finds: coins, the team name field, the gender
+	// button (gender is its onClick, or none), the kits it draws (MugH and color/MugA), Back; the
+	// CoinsText label goes under coinsParent. With picker, the nation/kit picker too, where picking
+	// a kit goes through colorchangesc.Mugs, which also saves it as the kit the matches use
+	// (myhomekit).
+	public static colorchangesc TeamHub(TeamMenuButtons t, GameObject coinsParent, UnityAction gender, bool picker)
 	{
 		GameObject c = t.gameObject;
 		Faders(c);
@@ -195,7 +196,8 @@ public static partial class SceneKit
 		Field("InputField", c, v => t.nameChange(), v => t.nameChangeSave());
 		Labelled("gender", c, "Male", null, gender);
 		colorchangesc k = Kits(c, true);
-		KitPicker(k, c, k.Mugs);
+		Image("MugH", c);
+		if (picker) KitPicker(k, c, k.Mugs);
 		Button("Back", c, () => t.Clicked("Back"));
 		return k;
 	}

@@ -9,7 +9,7 @@ public static class MyTeam2Scene
 	{
 		TeamMenuButtons t = SceneKit.Script<TeamMenuButtons>("Canvas");
 		GameObject c = t.gameObject;
-		colorchangesc k = SceneKit.TeamHub(t, c, null);
+		colorchangesc k = SceneKit.TeamHub(t, c, null, true);
 		SceneKit.Button("HL2", c, () => k.docheck2("HL2"));
 		SceneKit.Button("HR2", c, () => k.docheck2("HR2"));
 	}

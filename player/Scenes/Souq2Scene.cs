@@ -1,20 +1,20 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 // Scene 7: "Souq2". newsouq sells special powers, abilities, features and upgrade points in four
-// tabs (Panel_Stats); Back goes to team_prev.
+// tabs (Panel_Stats); TeamMenuButtons goes back to team_prev.
 public static class Souq2Scene
 {
 	public static void Build()
 	{
-		GameObject c = SceneKit.Obj("Canvas");
-		SceneKit.Faders(c);
-		SceneKit.Coins(c);
+		// TeamMenuButtons shows the coins (currmon) and takes Back (and Escape) to team_prev. It looks
+		// up the team screen's header too, which the shop does not show.
+		TeamMenuButtons t = SceneKit.Script<TeamMenuButtons>("Canvas");
+		GameObject c = t.gameObject;
+		SceneKit.TeamHub(t, c, null, false);
+		foreach (Text header in c.GetComponentsInChildren<Text>())
+			if (header.name != "currmon") header.enabled = false;
 		newsouq shop = c.AddComponent<newsouq>();
-		// Back is TeamMenuButtons.Clicked("Back"); disabled, its Start (which looks up the Team
-		// screen's objects) does not run, and its handler still does.
-		TeamMenuButtons back = c.AddComponent<TeamMenuButtons>();
-		back.enabled = false;
-		SceneKit.Button("Back", c, () => back.Clicked("Back"));
 		SceneKit.Labelled("pricer2", c, string.Empty, null, shop.buy);
 
 		// Panel_Stats: tab0..tab3 at children 0..3 (tab counts down: tab3 is row 0), the selected
@@ -22,10 +22,10 @@ public static class Souq2Scene
 		GameObject mother = SceneKit.Obj("Panel_Stats", c);
 		string[] english = { "Points", "Features", "Abilities", "Powers" };
 		string[] arabic = { "نقاط", "مميزات", "قدرات", "قوى خارقة" };
-		for (int t = 0; t < 4; t++)
+		for (int i = 0; i < 4; i++)
 		{
-			int tab = t;
-			SceneKit.Labelled("tab" + t, mother, english[t], arabic[t], () => shop.pretab(tab));
+			int tab = i;
+			SceneKit.Labelled("tab" + i, mother, english[i], arabic[i], () => shop.pretab(tab));
 		}
 		SceneKit.ArText("Text", SceneKit.Obj("Selected", mother), english[3], arabic[3]);
 		SceneKit.ArText("desc", mother, string.Empty, string.Empty);

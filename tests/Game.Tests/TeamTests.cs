@@ -33,11 +33,12 @@ public class TeamTests : MenuFixture
 		Assert.Equal("500", Shown("pricercolor/Text"));
 		Assert.Equal("pricercolor is not interactable", Do("click pricercolor"));
 		PlayerPrefs.SetInt("coins", 600);
-		Click("HR2", "HL2", "pricercolor", "mugF");
+		Click("HR2", "HL2", "pricercolor", "Buttonfem");
 		Assert.Equal(100, PlayerPrefs.GetInt("coins"));
 		Assert.Equal("100", Shown("currmon"));
 		Assert.Equal("000011000", PlayerPrefs.GetString("unlock_colors_home"));
 		Assert.Equal(4, PlayerPrefs.GetInt("myhomekit"));
+		Assert.Equal(1, PlayerPrefs.GetInt("gender"));
 	}
 
 	[Fact]
