@@ -20,7 +20,7 @@ public class LeagueTests : MenuFixture
 		Assert.True(Enumerable.Range(0, 6).Sum(t => PlayerPrefs.GetInt("team_" + t + "_goals_for")) > 0);
 		Assert.Equal(SceneKit.Nations[PlayerPrefs.GetInt("opponent")], Shown("Coins Panel/Text"));
 		string kit = (PlayerPrefs.GetInt("isHome") == 1 ? "home" : "away") + "5";
-		Assert.Equal(kit, GameObject.Find("MugMe").GetComponent<Image>().sprite.name);
+		Assert.Equal(kit, SpriteOf("MugMe"));
 	}
 
 	[Fact]

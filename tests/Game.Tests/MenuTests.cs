@@ -51,6 +51,9 @@ public abstract class MenuFixture : HostFixture
 	}
 
 	protected static string Scene() { return Application.loadedLevelName; }
+
+	// The name of the sprite the Image named name shows.
+	protected static string SpriteOf(string name) { return GameObject.Find(name).GetComponent<Image>().sprite.name; }
 }
 
 // The main menu and the exhibition screen.

@@ -49,7 +49,7 @@ public class TeamTests : MenuFixture
 		GameObject.Find("Panel_Flags/Scroller/GreyPanel/ScrollPanel").transform.GetChild(2).GetComponent<Button>().onClick.Invoke();
 		Do("wait 0.1");
 		Assert.Equal(2, PlayerPrefs.GetInt("mylogo"));
-		Assert.Equal("flag2", GameObject.Find("edit_flag").GetComponent<Image>().sprite.name);
+		Assert.Equal("flag2", SpriteOf("edit_flag"));
 		Assert.Equal("PanelUp", Played("Panel_Flags"));
 	}
 
@@ -63,7 +63,7 @@ public class TeamTests : MenuFixture
 		Assert.StartsWith("<b>Recharge:</b>", Shown("Panel_Special/Exp"));
 		Click("Panel_Special/Button_Save");
 		Assert.Equal(1, PlayerPrefs.GetInt("myspecial"));
-		Assert.Equal("special1", GameObject.Find("SpecPow").GetComponent<Image>().sprite.name);
+		Assert.Equal("special1", SpriteOf("SpecPow"));
 		Assert.Equal("PanelUp", Played("Panel_Special"));
 	}
 
