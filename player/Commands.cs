@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 // The player's commands, one a line. PATH is an object's name or the end of its path ("a/b"); only
 // what is shown (active) can be used. A PATH or TEXT with spaces may be put in double quotes.
 //   wait S          run frames for S seconds
-//   click PATH      press a Button (its onClick, if interactable)
+//   click PATH      press a Button (its onClick, if interactable and its image is shown)
 //   slide PATH V    set a Slider's value
 //   type PATH TEXT  type into an InputField, then end the edit
 //   touch X Y S     hold a touch at screen X,Y (origin bottom-left) for S seconds, then release
@@ -85,6 +85,9 @@ public static class Commands
 		T target = Object.FindObjectsOfType<T>().FirstOrDefault(c => Matches(c.transform, path));
 		if (target == null) return "no " + typeof(T).Name + " " + path + " is shown";
 		if (!target.interactable) return path + " is not interactable";
+		// A control whose own image is switched off is not drawn, so a touch cannot reach it.
+		Image image = target.GetComponent<Image>();
+		if (image != null && !image.enabled) return path + " is hidden";
 		Host.Safely(() => use(target));
 		Host.Step();
 		return string.Empty;
@@ -97,7 +100,8 @@ public static class Commands
 		foreach (Text t in Object.FindObjectsOfType<Text>())
 			if (t.enabled) sb.Append("\ntext ").Append(PathOf(t.transform)).Append(": ").Append(t.text.Replace("\n", "\\n"));
 		foreach (Button b in Object.FindObjectsOfType<Button>())
-			sb.Append("\nbutton ").Append(PathOf(b.transform)).Append(b.interactable ? string.Empty : " (not interactable)");
+			sb.Append("\nbutton ").Append(PathOf(b.transform)).Append(b.interactable ? string.Empty : " (not interactable)")
+				.Append(b.GetComponent<Image>() == null || b.GetComponent<Image>().enabled ? string.Empty : " (hidden)");
 		return sb.ToString();
 	}
 

@@ -39,9 +39,12 @@ public static class Program
 		return 0;
 	}
 
-	// Registers the scenes and resets the host for a fresh start (tests call this too).
+	// Registers the scenes and resets the host for a fresh start (tests call this too). A fresh start
+	// also gives the game's scripts fresh statics, as a new process would.
 	public static void Boot(string prefsFile, int seed, SystemLanguage language)
 	{
+		foreach (Type type in typeof(MainGame).Assembly.GetTypes())
+			if (type.TypeInitializer != null && !type.IsGenericTypeDefinition) type.TypeInitializer.Invoke(null, null);
 		SceneList.Register();
 		Host.PrefsFile = prefsFile;
 		Host.SystemLanguage = language;

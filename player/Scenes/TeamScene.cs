@@ -33,8 +33,10 @@ public static class TeamScene
 		packs.spritelist = SceneKit.Sprites("pack", 6);
 		packs.exps = new string[6];
 		packs.mybutton = SceneKit.ButtonPrefab("PackButton");
-		Picker(inapp, packs.SavedSp, t);
-		SceneKit.ArText("Exp", inapp, string.Empty, string.Empty);
+		// Buying the chosen pack is a purchase: it goes to the store through spendsc.inappDo (the
+		// pack shown in Exp), and only a paid purchase would credit the coins (inappsc.SavedSp).
+		arabicSet chosen = SceneKit.ArText("Exp", inapp, string.Empty, string.Empty).GetComponent<arabicSet>();
+		Picker(inapp, () => spend.GetComponent<spendsc>().inappDo(System.Array.IndexOf(packs.exps, chosen.s)), t);
 
 		SceneKit.Button("Close", SceneKit.Flags("Panel_Flags", c).gameObject, () => t.Clicked("close"));
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Hosting;
 using UnityEngine.UI;
 using Xunit;
 
@@ -114,6 +115,9 @@ public class TeamTests : MenuFixture
 		Assert.Equal("PanelDown", Played("Panel_inapp"));
 		Assert.Equal("100 for 1$", Shown("Panel_inapp/Exp"));
 		Assert.True(GameObject.Find("Panel_inapp/Button_Save").GetComponent<Button>().interactable);
+		Click("Panel_inapp/Button_Save");
+		Assert.Contains("purchase asked: freee_buy_0 (unpaid)", Host.Log);
+		Assert.Equal(0, PlayerPrefs.GetInt("coins"));
 	}
 
 	[Fact]
