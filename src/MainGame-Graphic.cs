@@ -336,7 +336,7 @@ public partial class MainGame : MonoBehaviour
 
     public bool humanHasBall()
     {
-        return ballPlayer == controlPlayer;
+        return ballPlayer != null && ballPlayer == controlPlayer;
     }
 
     public void fillStamina()
@@ -476,7 +476,7 @@ public partial class MainGame : MonoBehaviour
 
     void retForce()
     {
-        CancelInvoke("retforce");
+        CancelInvoke("retForce");
         // The field is removed once its time is up, or when halfTimeTimer drops below its starting
         // value; otherwise the check runs again in one second.
         if(halfTimeTimer >= tar || halfTimeTimer < halfbef)
@@ -540,7 +540,7 @@ public partial class MainGame : MonoBehaviour
         }
         // Every player is knocked down regardless of team, but the shot is taken only when a
         // human-team player holds the ball.
-        if(!ballPlayer.team.isHumanControlled)
+        if(ballPlayer == null || !ballPlayer.team.isHumanControlled)
         {
             return;
         }

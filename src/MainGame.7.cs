@@ -53,9 +53,7 @@ public partial class MainGame : MonoBehaviour
             component2 = GameObject.Find("Button Keeper").GetComponent<RectTransform>();
             dpadActionButtonRect5 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
             dpadActionButtonRect5 = new Rect(dpadActionButtonRect5.x * 1f, dpadActionButtonRect5.y * 1f, dpadActionButtonRect5.width * (float)Screen.height / 1080f, dpadActionButtonRect5.height * (float)Screen.height / 1080f);
-            // In this layout rect 6 is built from the same "Button Keeper" transform as rect 5, so
-            // rects 5 and 6 come out identical. The other layout takes rect 6 from "Button
-            // Sprint".
+            component2 = GameObject.Find("Button Sprint").GetComponent<RectTransform>();
             dpadActionButtonRect6 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
             dpadActionButtonRect6 = new Rect(dpadActionButtonRect6.x * 1f, dpadActionButtonRect6.y * 1f, dpadActionButtonRect6.width * (float)Screen.height / 1080f, dpadActionButtonRect6.height * (float)Screen.height / 1080f);
         }
@@ -232,15 +230,13 @@ public partial class MainGame : MonoBehaviour
                             inputActionTapType = 3;
                             break;
                         }
-                        // The width used here is rect 3's, not rect 4's. The rects share a size
-                        // only if the buttons are the same size.
-                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect4.x && touch2.position.x < dpadActionButtonRect4.x + dpadActionButtonRect3.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect4.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect4.y - dpadActionButtonRect4.height)
+                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect4.x && touch2.position.x < dpadActionButtonRect4.x + dpadActionButtonRect4.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect4.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect4.y - dpadActionButtonRect4.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 4;
                             break;
                         }
-                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect5.x && touch2.position.x < dpadActionButtonRect5.x + dpadActionButtonRect3.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect5.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect5.y - dpadActionButtonRect5.height)
+                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect5.x && touch2.position.x < dpadActionButtonRect5.x + dpadActionButtonRect5.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect5.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect5.y - dpadActionButtonRect5.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 5;

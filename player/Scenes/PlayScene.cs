@@ -48,8 +48,9 @@ public static class PlayScene
 		}
 
 		// The touch controls: MainGame hit-tests touches against the action buttons' rects, laid
-		// out at 1080 pixels high from the bottom right; each pair shares a place and shows the
-		// icon for attack (a1, a2, k2) or defence (d1, d2, k1).
+		// out at 1080 pixels high from the bottom right; shoot and tackle, pass and switch share a
+		// place and show the icon for attack (a1, a2) or defence (d1, d2); sprint (k2) sits above
+		// pass, the keeper switch (k1) above shoot.
 		GameObject buttons = SceneKit.Obj("Buttons", canvas);
 		Image dpadder = SceneKit.Image("Dpadder", buttons);
 		GameObject right = SceneKit.Obj("Right Buttons", buttons);
@@ -57,7 +58,7 @@ public static class PlayScene
 		GameObject d1 = ActionButton("Button Circle", right, -200f, 300f, 220f, "Tackle");
 		GameObject a2 = ActionButton("Button X", right, -450f, 180f, 200f, "Pass");
 		GameObject d2 = ActionButton("Button Triangle", right, -450f, 180f, 200f, "Switch");
-		GameObject k2 = ActionButton("Button Sprint", right, -150f, 600f, 160f, "Sprint");
+		GameObject k2 = ActionButton("Button Sprint", right, -450f, 450f, 160f, "Sprint");
 		GameObject k1 = ActionButton("Button Keeper", right, -150f, 600f, 160f, "Keeper");
 
 		GameObject main = SceneKit.Obj("MainGame");
