@@ -14,9 +14,10 @@ using Object = UnityEngine.Object;
 //   click PATH      press a Button (its onClick, if interactable and its image is shown)
 //   slide PATH V    set a Slider's value
 //   type PATH TEXT  type into an InputField, then end the edit
-//   touch X Y S     hold a touch at screen X,Y (origin bottom-left) for S seconds, then release
+//   touch X Y S     hold a touch at screen X,Y (origin bottom-left) for S seconds, then release;
+//                   touch X Y S X2 Y2 drags it to X2,Y2 over the S seconds
 //   key KEY S       hold a key (a KeyCode name) for S seconds
-//   show            the scene, its active Texts and Buttons
+//   show            the scene, its active Texts, Sliders and Buttons
 //   prefs           every PlayerPrefs key and value
 //   quit            quit the application
 public static class Commands
@@ -50,10 +51,22 @@ public static class Commands
 					f.onEndEdit.Invoke(f.text);
 				});
 			case "touch":
-				float x, y;
-				if (args.Count != 4 || !Number(args[1], out x) || !Number(args[2], out y) || !Number(args[3], out s)) return "usage: touch X Y S";
+				float x, y, x2 = 0, y2 = 0;
+				bool drag = args.Count == 6 && Number(args[4], out x2) && Number(args[5], out y2);
+				if ((args.Count != 4 && !drag) || !Number(args[1], out x) || !Number(args[2], out y) || !Number(args[3], out s)) return "usage: touch X Y S [X2 Y2]";
 				Host.SetTouch(0, new Vector2(x, y), TouchPhase.Began);
-				Host.Run(Math.Max(s, Host.FrameStep));
+				if (drag)
+				{
+					// The finger moves in a straight line to X2,Y2 over the S seconds.
+					int frames = Math.Max(1, (int)Math.Round(s / Host.FrameStep));
+					for (int i = 1; i <= frames; i++)
+					{
+						Host.Step();
+						float f = (float)i / frames;
+						Host.SetTouch(0, new Vector2(x + (x2 - x) * f, y + (y2 - y) * f), TouchPhase.Moved);
+					}
+				}
+				else Host.Run(Math.Max(s, Host.FrameStep));
 				Host.ReleaseTouch(0);
 				Host.Step();
 				return string.Empty;
@@ -99,6 +112,8 @@ public static class Commands
 		sb.Append("scene ").Append(Application.loadedLevelName).Append(" (").Append(Application.loadedLevel).Append(')');
 		foreach (Text t in Object.FindObjectsOfType<Text>())
 			if (t.enabled) sb.Append("\ntext ").Append(PathOf(t.transform)).Append(": ").Append(t.text.Replace("\n", "\\n"));
+		foreach (Slider sl in Object.FindObjectsOfType<Slider>())
+			sb.Append("\nslider ").Append(PathOf(sl.transform)).Append(": ").Append(sl.value.ToString("0.00", CultureInfo.InvariantCulture));
 		foreach (Button b in Object.FindObjectsOfType<Button>())
 			sb.Append("\nbutton ").Append(PathOf(b.transform)).Append(b.interactable ? string.Empty : " (not interactable)")
 				.Append(b.GetComponent<Image>() == null || b.GetComponent<Image>().enabled ? string.Empty : " (hidden)");

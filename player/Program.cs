@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -39,16 +42,30 @@ public static class Program
 		return 0;
 	}
 
+	// The game scripts' static fields as they were at the first start.
+	static List<KeyValuePair<FieldInfo, object>> firstStatics;
+
 	// Registers the scenes and resets the host for a fresh start (tests call this too). A fresh start
-	// also gives the game's scripts fresh statics, as a new process would.
+	// also gives the game's scripts back the statics they had at the first start, as a new process would.
 	public static void Boot(string prefsFile, int seed, SystemLanguage language)
 	{
-		foreach (Type type in typeof(MainGame).Assembly.GetTypes())
-			if (type.TypeInitializer != null && !type.IsGenericTypeDefinition) type.TypeInitializer.Invoke(null, null);
+		if (firstStatics == null)
+			firstStatics = typeof(MainGame).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly)
+				.Select(f => new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null)))).ToList();
+		else
+			foreach (KeyValuePair<FieldInfo, object> f in firstStatics) f.Key.SetValue(null, Copy(f.Value));
 		SceneList.Register();
 		Host.PrefsFile = prefsFile;
 		Host.SystemLanguage = language;
 		Host.Reset();
 		Host.Seed(seed);
+	}
+
+	static object Copy(object value)
+	{
+		Array array = value as Array;
+		return array != null ? array.Clone() : value;
 	}
 }
