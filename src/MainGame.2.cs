@@ -330,9 +330,9 @@ public partial class MainGame : MonoBehaviour
         PlayerPrefs.SetInt("stat_11_st", PlayerPrefs.GetInt("stat_11_st", 0) + tackles_intercepted);
         PlayerPrefs.SetInt("stat_24_km", PlayerPrefs.GetInt("stat_24_km", 0) + distance_ran);
         PlayerPrefs.SetInt("stat_4_st", PlayerPrefs.GetInt("stat_4_st", 0) + shots_taken);
-        // Percent of total running distance done by this side, kept only when it beats the stored
-        // best. For example, 600 against 400 gives 60.
-        int a1 = (int)(100 * distance_ran) / (distance_ran + their_distance_ran);
+        // Possession: this side's percent of the frames either side carried the ball, kept only
+        // when it beats the stored best. For example, 600 against 400 gives 60; none at all, 0.
+        int a1 = (int)(100 * distance_ran) / System.Math.Max(distance_ran + their_distance_ran, 1);
         if (a1 > PlayerPrefs.GetInt("stat_26_mp", 0))
             PlayerPrefs.SetInt("stat_26_mp", a1);
         // Dribbles count as the opponents' tackles that did not succeed. The same figure feeds the
@@ -496,9 +496,9 @@ public partial class MainGame : MonoBehaviour
         // The coins go into the total here. upCoins later only changes the shown text and does not
         // add the doubled amount.
         PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins", 0) + (int)Mathf.Round(vhere));
-        string s2 = "<b>Goals Conceded: </b>" + theirscore.ToString() + "\n<b>Shots Saved:</b> " + shots_saved.ToString() + " (" + achval.ToString("00.0") + "%)\n<b>Tackles Made: </b>" + tackles_made.ToString() + "\n<b>Successful Tackles: </b>" + tackles_intercepted.ToString() + " (" + a3.ToString("00.0") + "%)\n\n<b>Distance Ran:</b> " + (distance_ran / 1000f).ToString("0.0") + "km\n<b>Dribbles Made:</b> " + ((their_tackles_made - their_tackles_intercepted)).ToString() + "\n<b>Possession:</b> " + (100f * distance_ran / (distance_ran + their_distance_ran)).ToString("00") + "%\n\n<b>Difficulty Multiplier:</b> x" + diffmulti + "\n";
+        string s2 = "<b>Goals Conceded: </b>" + theirscore.ToString() + "\n<b>Shots Saved:</b> " + shots_saved.ToString() + " (" + achval.ToString("00.0") + "%)\n<b>Tackles Made: </b>" + tackles_made.ToString() + "\n<b>Successful Tackles: </b>" + tackles_intercepted.ToString() + " (" + a3.ToString("00.0") + "%)\n\n<b>Distance Ran:</b> " + (distance_ran / 1000f).ToString("0.0") + "km\n<b>Dribbles Made:</b> " + ((their_tackles_made - their_tackles_intercepted)).ToString() + "\n<b>Possession:</b> " + (100f * distance_ran / Mathf.Max(distance_ran + their_distance_ran, 1)).ToString("00") + "%\n\n<b>Difficulty Multiplier:</b> x" + diffmulti + "\n";
         if (PlayerPrefs.GetInt("lang", 0) == 0)
-            s2 = theirscore.ToString() + "<b> :ﻢﺼﺨﻟﺍ ﻑﺍﺪﻫﺃ" + "</b>" + "\n<b></b>" + " (%" + achval.ToString("00.0") + ") " + shots_saved.ToString() + "<b> :ﺕﺎﻳﺪﺼﺘﻟﺍ" + "</b>" + "\n<b></b>" + tackles_made.ToString() + "<b> :ﺕﻼﻣﺮﻔﻟﺍ" + "</b>" + "\n<b></b>" + "(%" + a3.ToString("00.0") + ") " + tackles_intercepted.ToString() + "<b> :ﺔﺤﺟﺎﻨﻟﺍ ﺕﻼﻣﺮﻔﻟﺍ" + "</b>" + "\n\n<b></b>" + "ﻢﻛ " + (distance_ran / 1000f).ToString("0.0") + "<b> :ﺓﺎﻄﻐﻤﻟﺍ ﺔﻓﺎﺴﻤﻟﺍ" + "</b>" + "\n<b></b>" + (their_tackles_made - their_tackles_intercepted).ToString() + "<b> :ﺢﺟﺎﻨﻟﺍ ﺭﻭﺮﻤﻟﺍ" + "</b>" + "\n<b></b>" + "%" + (100f * distance_ran / (distance_ran + their_distance_ran)).ToString("00") + "<b> :ﺫﺍﻮﺤﺘﺳﻹﺍ ﺔﺒﺴﻧ" + "</b>" + "\n\n<b></b>" + "" + diffmulti + "x<b> :ﺔﺑﻮﻌﺼﻟﺍ ﻞﻣﺎﻌﻣ" + "</b>" + "\n";
+            s2 = theirscore.ToString() + "<b> :ﻢﺼﺨﻟﺍ ﻑﺍﺪﻫﺃ" + "</b>" + "\n<b></b>" + " (%" + achval.ToString("00.0") + ") " + shots_saved.ToString() + "<b> :ﺕﺎﻳﺪﺼﺘﻟﺍ" + "</b>" + "\n<b></b>" + tackles_made.ToString() + "<b> :ﺕﻼﻣﺮﻔﻟﺍ" + "</b>" + "\n<b></b>" + "(%" + a3.ToString("00.0") + ") " + tackles_intercepted.ToString() + "<b> :ﺔﺤﺟﺎﻨﻟﺍ ﺕﻼﻣﺮﻔﻟﺍ" + "</b>" + "\n\n<b></b>" + "ﻢﻛ " + (distance_ran / 1000f).ToString("0.0") + "<b> :ﺓﺎﻄﻐﻤﻟﺍ ﺔﻓﺎﺴﻤﻟﺍ" + "</b>" + "\n<b></b>" + (their_tackles_made - their_tackles_intercepted).ToString() + "<b> :ﺢﺟﺎﻨﻟﺍ ﺭﻭﺮﻤﻟﺍ" + "</b>" + "\n<b></b>" + "%" + (100f * distance_ran / Mathf.Max(distance_ran + their_distance_ran, 1)).ToString("00") + "<b> :ﺫﺍﻮﺤﺘﺳﻹﺍ ﺔﺒﺴﻧ" + "</b>" + "\n\n<b></b>" + "" + diffmulti + "x<b> :ﺔﺑﻮﻌﺼﻟﺍ ﻞﻣﺎﻌﻣ" + "</b>" + "\n";
         // t2up keeps the left panel text without the coin line, so upCoins can append a doubled
         // figure without repeating it.
         t2up = s2;
