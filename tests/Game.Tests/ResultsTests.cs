@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Hosting;
+using UnityEngine.UI;
 using Xunit;
 
 // The end of a match in scene Play: the end panel's buttons (gamebuttonsSc), the league booking,
@@ -60,6 +61,119 @@ public class ResultsTests : MenuFixture
 			if (game.matchPaused && game.gameState == MainGame.gameStates.GSTATE_HALF_TIME && state != game.gameState) Do("click Button_continue");
 		}
 		Assert.Equal(state, game.gameState);
+	}
+
+	static int Interstitials() { return Host.Log.Count(l => l == "interstitial shown"); }
+
+	static int Row(int team, string value) { return PlayerPrefs.GetInt("team_" + team + "_" + value); }
+
+	static int Table(string value) { return Enumerable.Range(0, 7).Sum(t => Row(t, value)); }
+
+	[Fact]
+	public void PauseRestartsTheMatchOrQuitsToTheMainMenu()
+	{
+		StartMatch("", "Button_Play", "Button_Exhibition", "Button_Play");
+		PlayUntil(MainGame.gameStates.GSTATE_PLAY);
+		Do("wait 5");
+		Assert.NotEqual("1st 00:00", Shown("timed"));
+		Click("Button_pause", "Button_restart");
+		Assert.Equal(MainGame.gameStates.GSTATE_KICK_OFF, game.gameState);
+		Assert.Equal("1st 00:00", Shown("timed"));
+		Assert.Equal("0-0", Shown("scored"));
+		Assert.False(game.matchPaused);
+		Assert.Equal("PauseUp", Played("PausePanel"));
+		Click("Button_pause", "Button_quit");
+		Assert.Equal("MainMenu", Scene());
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void LeagueResultIsBookedForBothSidesAndTheNextVisitDrawsTheNextStage()
+	{
+		StartMatch("", "Button_Play", "Button_League", "Button_NewLeague", "Button_Play");
+		int stage = PlayerPrefs.GetInt("leagueStage"), opponent = PlayerPrefs.GetInt("opponent");
+		bool home = PlayerPrefs.GetInt("isHome") == 1;
+		PlayUntil(MainGame.gameStates.GSTATE_PRE_MATCH_RESULTS);
+		int my = game.myscore, their = game.theirscore;
+		Click("Button_quit2");
+		Assert.Equal("League", Scene());
+		Assert.Equal(new[] { 1, my, their, my > their ? 3 : my == their ? 1 : 0 },
+			new[] { "games_played", "goals_for", "goals_against", "points" }.Select(v => Row(6, v)));
+		Assert.Equal(home ? "6" + opponent + my.ToString("000") + their.ToString("000") : opponent + "6" + their.ToString("000") + my.ToString("000"),
+			PlayerPrefs.GetString("match_me"));
+		// The opponent's row took the same match: every match in the table has two sides.
+		Assert.Equal(Table("goals_for"), Table("goals_against"));
+		Assert.Equal(Table("games_won"), Table("games_lost"));
+		Assert.Equal(Table("games_played"), 2 * Table("games_won") + Table("games_drawn"));
+		Assert.InRange(PlayerPrefs.GetInt("leagueStage"), stage + 1, stage + 2);
+		Assert.Equal("Stage: " + (PlayerPrefs.GetInt("leagueStage") - 1) + "/14", Shown("Stage/Text"));
+		Assert.Equal(0, PlayerPrefs.GetInt("league_dirty"));
+	}
+
+	[Fact]
+	public void StoryLevelAdvancesOnAWinOnly()
+	{
+		// A team raised to the top in every stat, at the last level of the first stage.
+		StartMatch("stat_1=5 stat_2=5 stat_3=5 stat_4=5 stat_5=5 stat_6=5 storyStage=1 storyLevel=6",
+			"Button_Play", "Button_Story", "storypress1", "Button_Play");
+		int won = 0, lost = 0;
+		while ((won == 0 || lost == 0) && won + lost < 8)
+		{
+			int stage = PlayerPrefs.GetInt("storyStage"), level = PlayerPrefs.GetInt("storyLevel");
+			PlayUntil(MainGame.gameStates.GSTATE_PRE_MATCH_RESULTS);
+			bool win = game.myscore > game.theirscore;
+			string score = game.myscore + "-" + game.theirscore;
+			Click("Button_quit2");
+			Assert.Equal("Story", Scene());
+			Assert.Equal(win && level == 6 ? stage + 1 : stage, PlayerPrefs.GetInt("storyStage"));
+			Assert.Equal(win ? level % 6 + 1 : level, PlayerPrefs.GetInt("storyLevel"));
+			Assert.Equal(win ? score : "", PlayerPrefs.GetString("story_res_" + stage + "_" + level));
+			Assert.Equal("Stage: " + PlayerPrefs.GetInt("storyLevel") + "/6", Shown("Stage/Text"));
+			if (win) won++; else lost++;
+			Click("storypress" + PlayerPrefs.GetInt("storyStage"), "Button_Play");
+			game = Object.FindObjectOfType<MainGame>();
+		}
+		Assert.True(won > 0 && lost > 0);
+	}
+
+	[Fact]
+	public void InterstitialsAtHalfAndFullTimeUntilAdsAreRemoved()
+	{
+		StartMatch("", "Button_Play", "Button_Exhibition", "Button_Play");
+		PlayUntil(MainGame.gameStates.GSTATE_HALF_TIME);
+		Assert.Equal(1, Interstitials());
+		PlayUntil(MainGame.gameStates.GSTATE_PRE_MATCH_RESULTS);
+		Assert.Equal(2, Interstitials());
+		Click("Button_quit2");
+		Assert.Equal("Exhibition", Scene());
+		// Remove ads, as the shop writes it when bought.
+		PlayerPrefs.SetString("unlock_features", "000001");
+		Click("Button_Play");
+		game = Object.FindObjectOfType<MainGame>();
+		PlayUntil(MainGame.gameStates.GSTATE_PRE_MATCH_RESULTS);
+		Assert.Equal(2, Interstitials());
+	}
+
+	[Fact]
+	public void DoubleCoinsPaysOnceAMatchForAFinishedAdOnly()
+	{
+		StartMatch("", "Button_Play", "Button_Exhibition", "Button_Play");
+		PlayUntil(MainGame.gameStates.GSTATE_PRE_MATCH_RESULTS);
+		int coins = PlayerPrefs.GetInt("coins"), earned = int.Parse(Shown("Textres2"));
+		// No ad is ready (as in the player), then one is skipped: neither pays, the button stays.
+		Click("Buttoncodoub");
+		Advertisement.MakeReadyForTest(ShowResult.Skipped);
+		Click("Buttoncodoub");
+		Assert.Equal(coins, PlayerPrefs.GetInt("coins"));
+		Advertisement.MakeReadyForTest(ShowResult.Finished);
+		Click("Buttoncodoub");
+		Assert.Equal(coins + earned, PlayerPrefs.GetInt("coins"));
+		Assert.EndsWith("<b>Coins Earned:</b><color=green> " + 2 * earned + "</color>", Shown("Panel_left/Text"));
+		Advertisement.MakeReadyForTest(ShowResult.Finished);
+		Assert.Equal("Buttoncodoub is not interactable", Do("click Buttoncodoub"));
+		Click("Button_restart2");
+		Assert.Equal(MainGame.gameStates.GSTATE_KICK_OFF, game.gameState);
+		Assert.True(GameObject.Find("Buttoncodoub").GetComponent<Button>().interactable);
 	}
 
 	[Fact]
