@@ -17,6 +17,7 @@ using Object = UnityEngine.Object;
 //   touch X Y S     hold a touch at screen X,Y (origin bottom-left) for S seconds, then release;
 //                   touch X Y S X2 Y2 drags it to X2,Y2 over the S seconds
 //   key KEY S       hold a key (a KeyCode name) for S seconds
+//   touch ... & key ... & touch ...   hold several fingers and keys at once, each for its own S
 //   show            the scene, its active Texts, Sliders and Buttons
 //   prefs           every PlayerPrefs key and value
 //   quit            quit the application
@@ -29,6 +30,7 @@ public static class Commands
 		if (args.Count == 0 || args[0].StartsWith("#")) return string.Empty;
 		string rest = string.Join(" ", args.Skip(1));
 		float s;
+		if (args[0] == "touch" || args[0] == "key") return Hold(line.Split('&'));
 		switch (args[0])
 		{
 			case "wait":
@@ -50,35 +52,6 @@ public static class Commands
 					f.text = text;
 					f.onEndEdit.Invoke(f.text);
 				});
-			case "touch":
-				float x, y, x2 = 0, y2 = 0;
-				bool drag = args.Count == 6 && Number(args[4], out x2) && Number(args[5], out y2);
-				if ((args.Count != 4 && !drag) || !Number(args[1], out x) || !Number(args[2], out y) || !Number(args[3], out s)) return "usage: touch X Y S [X2 Y2]";
-				Host.SetTouch(0, new Vector2(x, y), TouchPhase.Began);
-				if (drag)
-				{
-					// The finger moves in a straight line to X2,Y2 over the S seconds.
-					int frames = Math.Max(1, (int)Math.Round(s / Host.FrameStep));
-					for (int i = 1; i <= frames; i++)
-					{
-						Host.Step();
-						float f = (float)i / frames;
-						Host.SetTouch(0, new Vector2(x + (x2 - x) * f, y + (y2 - y) * f), TouchPhase.Moved);
-					}
-				}
-				else Host.Run(Math.Max(s, Host.FrameStep));
-				Host.ReleaseTouch(0);
-				Host.Step();
-				return string.Empty;
-			case "key":
-				KeyCode key;
-				if (args.Count != 3 || !Number(args[2], out s)) return "usage: key KEY S";
-				if (!Enum.TryParse(args[1], true, out key)) return "unknown key " + args[1];
-				Host.SetKey(key, true);
-				Host.Run(Math.Max(s, Host.FrameStep));
-				Host.SetKey(key, false);
-				Host.Step();
-				return string.Empty;
 			case "show":
 				return Show();
 			case "prefs":
@@ -102,6 +75,65 @@ public static class Commands
 		Image image = target.GetComponent<Image>();
 		if (image != null && !image.enabled) return path + " is hidden";
 		Host.Safely(() => use(target));
+		Host.Step();
+		return string.Empty;
+	}
+
+	// A finger (finger >= 0) or a key held for some seconds; a finger may move from one place to another.
+	class Held
+	{
+		public int finger = -1;
+		public KeyCode key;
+		public Vector2 from, to;
+		public int frames;
+	}
+
+	// touch and key, alone or several at once ("touch X Y S & key KEY S"): all go down in the same
+	// frame and each is let go after its own seconds; then one more frame runs.
+	static string Hold(string[] parts)
+	{
+		List<Held> held = new List<Held>();
+		foreach (string part in parts)
+		{
+			List<string> args = Split(part);
+			Held h = new Held();
+			float x, y, s, x2 = 0, y2 = 0;
+			if (args.Count > 0 && args[0] == "touch")
+			{
+				bool drag = args.Count == 6 && Number(args[4], out x2) && Number(args[5], out y2);
+				if ((args.Count != 4 && !drag) || !Number(args[1], out x) || !Number(args[2], out y) || !Number(args[3], out s)) return "usage: touch X Y S [X2 Y2]";
+				h.finger = held.Count(o => o.finger >= 0);
+				h.from = new Vector2(x, y);
+				h.to = drag ? new Vector2(x2, y2) : h.from;
+			}
+			else if (args.Count > 0 && args[0] == "key")
+			{
+				if (args.Count != 3 || !Number(args[2], out s)) return "usage: key KEY S";
+				if (!Enum.TryParse(args[1], true, out h.key)) return "unknown key " + args[1];
+			}
+			else return "only touch and key can be held together";
+			h.frames = Math.Max(1, (int)Math.Round(s / Host.FrameStep));
+			held.Add(h);
+		}
+		foreach (Held h in held)
+			if (h.finger >= 0) Host.SetTouch(h.finger, h.from, TouchPhase.Began);
+			else Host.SetKey(h.key, true);
+		for (int i = 1; i <= held.Max(h => h.frames); i++)
+		{
+			Host.Step();
+			foreach (Held h in held.Where(h => i <= h.frames))
+			{
+				if (h.finger >= 0 && h.from != h.to)
+				{
+					// A drag: the finger moves in a straight line over its seconds.
+					float f = (float)i / h.frames;
+					Host.SetTouch(h.finger, new Vector2(h.from.x + (h.to.x - h.from.x) * f, h.from.y + (h.to.y - h.from.y) * f), TouchPhase.Moved);
+				}
+				if (i < h.frames) continue;
+				if (h.finger >= 0) Host.ReleaseTouch(h.finger);
+				else Host.SetKey(h.key, false);
+			}
+		}
 		Host.Step();
 		return string.Empty;
 	}
