@@ -87,6 +87,7 @@ public class ExhibitionMenuButtons : MonoBehaviour {
 
 		}else if(name == "souqer"){
 			GameObject.Find("Fader").GetComponent<Animator>().Play("FadeOut");
+			PlayerPrefs.SetInt("team_prev",Application.loadedLevel);
 			Application.LoadLevelAsync ("souq2");
 		}else if(name == "Back"){
 			GameObject.Find("Fader").GetComponent<Animator>().Play("FadeOut");

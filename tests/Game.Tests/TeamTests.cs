@@ -125,7 +125,9 @@ public class TeamTests : MenuFixture
 	{
 		Go("", "Button_Souq", "Back");
 		Assert.Equal("MainMenu", Scene());
-		Click("Button_Play", "Button_Exhibition", "Button_EditTeam", "Back");
+		Click("Button_Play", "Button_Exhibition", "Button_Souq", "Back");
+		Assert.Equal("Exhibition", Scene());
+		Click("Button_EditTeam", "Back");
 		Assert.Equal("Exhibition", Scene());
 	}
 
