@@ -18,7 +18,8 @@ using Object = UnityEngine.Object;
 //                   touch X Y S X2 Y2 drags it to X2,Y2 over the S seconds
 //   key KEY S       hold a key (a KeyCode name) for S seconds
 //   touch ... & key ... & touch ...   hold several fingers and keys at once, each for its own S
-//   show            the scene, its active Texts, Sliders and Buttons
+//   show            the scene, its active Texts, Sliders and Buttons; in a match also the ball
+//                   and the controlled player
 //   prefs           every PlayerPrefs key and value
 //   quit            quit the application
 public static class Commands
@@ -144,12 +145,27 @@ public static class Commands
 		sb.Append("scene ").Append(Application.loadedLevelName).Append(" (").Append(Application.loadedLevel).Append(')');
 		foreach (Text t in Object.FindObjectsOfType<Text>())
 			if (t.enabled) sb.Append("\ntext ").Append(PathOf(t.transform)).Append(": ").Append(t.text.Replace("\n", "\\n"));
+		// In a match, what the pitch shows: the ball, and the player under the control marker.
+		MainGame game = Object.FindObjectOfType<MainGame>();
+		if (game != null && game.Ball != null)
+		{
+			sb.Append("\nball at ").Append(At(game.Ball.pos));
+			GBSprite c = game.ControlPlayer;
+			if (c != null)
+				sb.Append("\ncontrolled ").Append(c.type).Append(" at ").Append(At(c.pos)).Append(' ').Append(c.state)
+					.Append(c == game.BallPlayer ? " with the ball" : string.Empty);
+		}
 		foreach (Slider sl in Object.FindObjectsOfType<Slider>())
 			sb.Append("\nslider ").Append(PathOf(sl.transform)).Append(": ").Append(sl.value.ToString("0.00", CultureInfo.InvariantCulture));
 		foreach (Button b in Object.FindObjectsOfType<Button>())
 			sb.Append("\nbutton ").Append(PathOf(b.transform)).Append(b.interactable ? string.Empty : " (not interactable)")
 				.Append(b.GetComponent<Image>() == null || b.GetComponent<Image>().enabled ? string.Empty : " (hidden)");
 		return sb.ToString();
+	}
+
+	static string At(Vector2 pos)
+	{
+		return string.Format(CultureInfo.InvariantCulture, "{0:0},{1:0}", pos.x, pos.y);
 	}
 
 	static bool Matches(Transform t, string path)
