@@ -139,8 +139,6 @@ public class ControlsTests : HostFixture
 		Assert.Same(player, game.ControlPlayer);
 		Assert.True(player.pos.y - from.y > 100f, "moved " + (player.pos - from));
 		Assert.True(Mathf.Abs(player.pos.x - from.x) < 10f, "moved " + (player.pos - from));
-		Do("key Escape 0.1");
-		Do("click Button_righth");
 	}
 
 	[Fact]

@@ -10,12 +10,11 @@ public class GuiTests : HostFixture
 	MainGame game;
 	GBGuiManager gui;
 
-	// Starts a match with the first formation and pauses it with the GUI's pause menu, as the
-	// HUD's pause callback does.
+	// Starts a match (first formation, the default) and pauses it with the GUI's pause menu, as
+	// the HUD's pause callback does.
 	void PauseMatch()
 	{
 		Start();
-		PlayerPrefs.SetInt("humanTeamFormation", (int)GBTeam.formations.f123);
 		Host.LoadScene(8);
 		Do("wait 1");
 		game = Object.FindObjectOfType<MainGame>();

@@ -90,8 +90,6 @@ public class MenuTests : MenuFixture
 		Assert.Equal(0.8f, PlayerPrefs.GetFloat("sfxVolume"), 3);
 		Assert.Equal(1, PlayerPrefs.GetInt("touchLayout"));
 		Assert.Equal(2, PlayerPrefs.GetInt("switchsettings"));
-		// Back to the defaults: GBSettings keeps them in statics, which outlive a test's game.
-		Click("Left2", "Button_righth");
 	}
 
 	[Fact]
