@@ -18,24 +18,9 @@ public class ControlsTests : HostFixture
 	Vector2 passAt = PassOrSwitch, dpadAt = new Vector2(300f, 360f);
 	bool dragging;
 
-	// Scene Play loaded, before its first frame, with what the Exhibition screen leaves when Play is
-	// pressed (its defaults, opponent 3) and these prefs.
-	void LoadPlay(Action prefs)
-	{
-		Start();
-		foreach (string key in new[] { "weather", "ballResourceType", "game_speed", "match_length", "difficulty", "humanTeamFormation" })
-			PlayerPrefs.SetInt(key, 0);
-		PlayerPrefs.SetInt("isHome", 1);
-		PlayerPrefs.SetInt("isExhibition", 1);
-		PlayerPrefs.SetInt("opponent", 3);
-		if (prefs != null) prefs();
-		Host.LoadScene(8);
-		game = UnityEngine.Object.FindObjectOfType<MainGame>();
-	}
-
 	void StartMatch(Action prefs = null)
 	{
-		LoadPlay(prefs);
+		game = LoadExhibitionMatch(prefs);
 		Do("wait 1");
 	}
 
@@ -310,7 +295,7 @@ public class ControlsTests : HostFixture
 	[Fact]
 	public void VolcanoWithTheBallLooseKnocksEverybodyDownWithoutAShot()
 	{
-		LoadPlay(Specials);
+		game = LoadExhibitionMatch(Specials);
 		Assert.False(game.humanHasBall());
 		Do("wait 1");
 		PlayUntil(SpecialReady, 120f);

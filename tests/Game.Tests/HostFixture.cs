@@ -21,6 +21,21 @@ public abstract class HostFixture : IDisposable
 		Host.LoadScene(0);
 	}
 
+	// Scene Play loaded, before its first frame, with the prefs the Exhibition screen leaves when
+	// Play is pressed (its defaults, opponent 3) and then the test's own.
+	protected MainGame LoadExhibitionMatch(Action prefs = null)
+	{
+		Start();
+		foreach (string key in new[] { "weather", "ballResourceType", "game_speed", "match_length", "difficulty", "humanTeamFormation" })
+			PlayerPrefs.SetInt(key, 0);
+		PlayerPrefs.SetInt("isHome", 1);
+		PlayerPrefs.SetInt("isExhibition", 1);
+		PlayerPrefs.SetInt("opponent", 3);
+		if (prefs != null) prefs();
+		Host.LoadScene(8);
+		return UnityEngine.Object.FindObjectOfType<MainGame>();
+	}
+
 	// A player's command line, as typed into the player.
 	protected static string Do(string line)
 	{

@@ -11,22 +11,10 @@ public class MatchTests : HostFixture
 {
 	MainGame game;
 
-	// The prefs the Exhibition screen leaves when Play is pressed (its defaults, opponent 3).
 	void StartExhibitionMatch()
 	{
-		Start();
-		PlayerPrefs.SetInt("isHome", 1);
-		PlayerPrefs.SetInt("weather", 0);
-		PlayerPrefs.SetInt("ballResourceType", 0);
-		PlayerPrefs.SetInt("game_speed", 0);
-		PlayerPrefs.SetInt("match_length", 0);
-		PlayerPrefs.SetInt("difficulty", 0);
-		PlayerPrefs.SetInt("humanTeamFormation", 0);
-		PlayerPrefs.SetInt("isExhibition", 1);
-		PlayerPrefs.SetInt("opponent", 3);
-		Host.LoadScene(8);
+		game = LoadExhibitionMatch();
 		Do("wait 1");
-		game = Object.FindObjectOfType<MainGame>();
 	}
 
 	static string Text(string name)
