@@ -72,9 +72,7 @@ public static class Commands
 		T target = Object.FindObjectsOfType<T>().FirstOrDefault(c => Matches(c.transform, path));
 		if (target == null) return "no " + typeof(T).Name + " " + path + " is shown";
 		if (!target.interactable) return path + " is not interactable";
-		// A control whose own image is switched off is not drawn, so a touch cannot reach it.
-		Image image = target.GetComponent<Image>();
-		if (image != null && !image.enabled) return path + " is hidden";
+		if (Hidden(target)) return path + " is hidden";
 		Host.Safely(() => use(target));
 		Host.Step();
 		return string.Empty;
@@ -159,8 +157,15 @@ public static class Commands
 			sb.Append("\nslider ").Append(PathOf(sl.transform)).Append(": ").Append(sl.value.ToString("0.00", CultureInfo.InvariantCulture));
 		foreach (Button b in Object.FindObjectsOfType<Button>())
 			sb.Append("\nbutton ").Append(PathOf(b.transform)).Append(b.interactable ? string.Empty : " (not interactable)")
-				.Append(b.GetComponent<Image>() == null || b.GetComponent<Image>().enabled ? string.Empty : " (hidden)");
+				.Append(Hidden(b) ? " (hidden)" : string.Empty);
 		return sb.ToString();
+	}
+
+	// A control whose own image is switched off is not drawn, so a touch cannot reach it.
+	static bool Hidden(Component control)
+	{
+		Image image = control.GetComponent<Image>();
+		return image != null && !image.enabled;
 	}
 
 	static string At(Vector2 pos)
