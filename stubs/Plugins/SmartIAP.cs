@@ -1,5 +1,5 @@
 // Stands in for the in-app billing wrapper (SmartIAPLib.SmartIAP). No store here: a purchase asked is printed
-// through the host and answered unpaid, so nothing is ever credited; only a test's own call may set Paid.
+// through the host and answered unpaid, so nothing is ever credited.
 using UnityEngine.Hosting;
 
 namespace SmartIAPLib
@@ -7,8 +7,6 @@ namespace SmartIAPLib
 	public class SmartIAP
 	{
 		static SmartIAP instance;
-
-		public bool Paid;
 
 		static SmartIAP()
 		{
@@ -23,7 +21,7 @@ namespace SmartIAPLib
 
 		public void Purchase(string productId)
 		{
-			Host.Print("purchase asked: " + productId + (Paid ? " (paid)" : " (unpaid)"));
+			Host.Print("purchase asked: " + productId + " (unpaid)");
 		}
 	}
 }
