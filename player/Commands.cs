@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 // The player's commands, one a line. PATH is an object's name or the end of its path ("a/b"); only
 // what is shown (active) can be used. A PATH or TEXT with spaces may be put in double quotes.
 //   wait S          run frames for S seconds
-//   click PATH      press a Button (its onClick, if interactable and its image is shown)
+//   click PATH      press a Button (its onClick, if interactable, its image shown and its scale not zero)
 //   slide PATH V    set a Slider's value
 //   type PATH TEXT  type into an InputField, then end the edit
 //   touch X Y S     hold a touch at screen X,Y (origin bottom-left) for S seconds, then release;
@@ -161,11 +161,15 @@ public static class Commands
 		return sb.ToString();
 	}
 
-	// A control whose own image is switched off is not drawn, so a touch cannot reach it.
+	// A control whose own image is switched off, or that is shrunk to nothing (it or a parent at zero
+	// scale), is not drawn, so a touch cannot reach it.
 	static bool Hidden(Component control)
 	{
 		Image image = control.GetComponent<Image>();
-		return image != null && !image.enabled;
+		if (image != null && !image.enabled) return true;
+		for (Transform t = control.transform; t != null; t = t.parent)
+			if (t.localScale.x == 0f || t.localScale.y == 0f) return true;
+		return false;
 	}
 
 	static string At(Vector2 pos)

@@ -40,8 +40,9 @@ public partial class MainGame : MonoBehaviour
         GameObject.Find("Fader").GetComponent<Animator>().Play("FadeOutHalf");
         GameObject.Find("PausePanel").GetComponent<Animator>().Play("PauseDown");
 
-        // Pausing shows an interstitial about one time in four.
-        if(Random.Range(0f,1f) < 0.25f)
+        // Pausing shows an interstitial about one time in four, unless ads were removed (index 5 of
+        // unlock_features, as at half and full time).
+        if(Random.Range(0f,1f) < 0.25f && PlayerPrefs.GetString("unlock_features", "0000000").ToCharArray()[5] == '0')
         {
             AdmobAd.Instance().ShowInterstitialAd();
             Invoke("lad", 0.5f);

@@ -137,7 +137,7 @@ public class ResultsTests : MenuFixture
 	}
 
 	[Fact]
-	public void InterstitialsAtHalfAndFullTimeUntilAdsAreRemoved()
+	public void InterstitialsAtHalfAndFullTimeAndOnPauseUntilAdsAreRemoved()
 	{
 		StartMatch("", "Button_Play", "Button_Exhibition", "Button_Play");
 		PlayUntil(MainGame.gameStates.GSTATE_HALF_TIME);
@@ -146,10 +146,15 @@ public class ResultsTests : MenuFixture
 		Assert.Equal(2, Interstitials());
 		Click("Button_quit2");
 		Assert.Equal("Exhibition", Scene());
-		// Remove ads, as the shop writes it when bought.
+		// Remove ads, as the shop writes it when bought: none at half or full time, nor on pausing.
 		PlayerPrefs.SetString("unlock_features", "000001");
 		Click("Button_Play");
 		game = Object.FindObjectOfType<MainGame>();
+		for (int i = 0; i < 20; i++)
+		{
+			Do("key Escape 0.1");
+			Click("Button_close");
+		}
 		PlayUntil(MainGame.gameStates.GSTATE_PRE_MATCH_RESULTS);
 		Assert.Equal(2, Interstitials());
 	}

@@ -15,15 +15,17 @@ public class TeamTests : MenuFixture
 		Assert.Equal("Eagles", PlayerPrefs.GetString("team_name"));
 	}
 
+	// The Team screen toggles the gender; the nation picker (its price and kit buttons) is the
+	// Nation screen's alone.
 	[Fact]
-	public void GenderAndKitOnTheTeamScreen()
+	public void GenderOnTheTeamScreen()
 	{
-		Go("unlock_colors_home:100001000", "Button_Team", "gender");
+		Go("coins=300", "Button_Team", "gender");
 		Assert.Equal("Female", Shown("gender/Text"));
 		Assert.Equal(1, PlayerPrefs.GetInt("gender"));
-		Click("HR", "HR", "Buttonmale");
-		Assert.Equal(0, PlayerPrefs.GetInt("myhomekit"));
-		Assert.Equal(0, PlayerPrefs.GetInt("gender"));
+		Assert.Equal("no Button pricercolor is shown", Do("click pricercolor"));
+		Assert.Equal("no Button Buttonmale is shown", Do("click Buttonmale"));
+		Assert.Equal(300, PlayerPrefs.GetInt("coins"));
 	}
 
 	[Fact]
@@ -34,7 +36,10 @@ public class TeamTests : MenuFixture
 		Assert.Equal("500", Shown("pricercolor/Text"));
 		Assert.Equal("pricercolor is not interactable", Do("click pricercolor"));
 		PlayerPrefs.SetInt("coins", 600);
-		Click("HR2", "HL2", "pricercolor", "Buttonfem");
+		Click("HR2", "HL2", "pricercolor");
+		// Owned now: the price button shrinks to nothing, so it cannot be pressed again.
+		Assert.Equal("pricercolor is hidden", Do("click pricercolor"));
+		Click("Buttonfem");
 		Assert.Equal(100, PlayerPrefs.GetInt("coins"));
 		Assert.Equal("100", Shown("currmon"));
 		Assert.Equal("000011000", PlayerPrefs.GetString("unlock_colors_home"));
