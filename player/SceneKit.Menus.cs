@@ -183,10 +183,8 @@ public static partial class SceneKit
 
 	// What TeamMenuButtons (Team, myteam2, Souq2) finds: coins, the team name field, the gender
 	// button (gender is its onClick, or none), the kits it draws (MugH and color/MugA), Back; the
-	// CoinsText label goes under coinsParent. With picker, the nation/kit picker too, where picking
-	// a kit goes through colorchangesc.Mugs, which also saves it as the kit the matches use
-	// (myhomekit).
-	public static colorchangesc TeamHub(TeamMenuButtons t, GameObject coinsParent, UnityAction gender, bool picker)
+	// CoinsText label goes under coinsParent.
+	public static colorchangesc TeamHub(TeamMenuButtons t, GameObject coinsParent, UnityAction gender)
 	{
 		GameObject c = t.gameObject;
 		Faders(c);
@@ -197,7 +195,6 @@ public static partial class SceneKit
 		Labelled("gender", c, "Male", null, gender);
 		colorchangesc k = Kits(c, true);
 		Image("MugH", c);
-		if (picker) KitPicker(k, c, k.Mugs);
 		Button("Back", c, () => t.Clicked("Back"));
 		return k;
 	}

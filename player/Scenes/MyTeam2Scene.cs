@@ -9,7 +9,10 @@ public static class MyTeam2Scene
 	{
 		TeamMenuButtons t = SceneKit.Script<TeamMenuButtons>("Canvas");
 		GameObject c = t.gameObject;
-		colorchangesc k = SceneKit.TeamHub(t, c, null, true);
+		colorchangesc k = SceneKit.TeamHub(t, c, null);
+		// Picking a kit goes through colorchangesc.Mugs, which also saves it as the kit the matches
+		// use (myhomekit).
+		SceneKit.KitPicker(k, c, k.Mugs);
 		SceneKit.Button("HL2", c, () => k.docheck2("HL2"));
 		SceneKit.Button("HR2", c, () => k.docheck2("HR2"));
 	}

@@ -11,7 +11,7 @@ public static class Souq2Scene
 		// up the team screen's header too, which the shop does not show.
 		TeamMenuButtons t = SceneKit.Script<TeamMenuButtons>("Canvas");
 		GameObject c = t.gameObject;
-		SceneKit.TeamHub(t, c, null, false);
+		SceneKit.TeamHub(t, c, null);
 		foreach (Text header in c.GetComponentsInChildren<Text>())
 			if (header.name != "currmon") header.enabled = false;
 		newsouq shop = c.AddComponent<newsouq>();

@@ -11,7 +11,7 @@ public static class TeamScene
 		TeamMenuButtons t = SceneKit.Script<TeamMenuButtons>("Canvas");
 		GameObject c = t.gameObject;
 		GameObject spend = SceneKit.Panel("Panel_Spend", c);
-		colorchangesc k = SceneKit.TeamHub(t, spend, t.changeGender, false);
+		colorchangesc k = SceneKit.TeamHub(t, spend, t.changeGender);
 		foreach (string arrow in new[] { "HL", "HR", "AL", "AR" })
 			SceneKit.Button(arrow, c, () => k.Mugs(arrow));
 		SceneKit.Image("edit_flag", c);
