@@ -367,6 +367,7 @@ public class ExhibitionMenuButtons : MonoBehaviour {
 		pros [1] = pro3;
 		pros [2] = pro4;
 		pros [3] = pro5;
+		pros [5] = pro6;
 
 		prosar = new string[6][];
 		pro1ar = new string[3];
@@ -412,6 +413,10 @@ public class ExhibitionMenuButtons : MonoBehaviour {
 		prosar [1] = pro3ar;
 		prosar [2] = pro4ar;
 		prosar [3] = pro5ar;
+		pro6ar = new string[2];
+		pro6ar [0] = "داخل الأرض";
+		pro6ar [1] = "خارج الأرض";
+		prosar [5] = pro6ar;
 
 		// setTeam runs 0.25 s later. It looks up MugA and colorchangesc in the scene.
 		Invoke ("setTeam",0.25f);
