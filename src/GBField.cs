@@ -282,7 +282,7 @@ public class GBField {
 			spriteGameObjectField = null;
 		}
 		
-		if(spriteManagerField != null && spriteManagerField.GetSpritesCount() <= 0 && spriteManagerField.GetBillboardSpritesCount() >= 0) {
+		if(spriteManagerField != null && spriteManagerField.GetSpritesCount() <= 0 && spriteManagerField.GetBillboardSpritesCount() <= 0) {
 			spriteManagerField.CleanUp();
 			GameObject.Destroy( spriteManagerField );
 			spriteManagerField = null;
