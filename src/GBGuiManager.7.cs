@@ -244,7 +244,7 @@ public partial class GBGuiManager
 							else
 								sliderValue += (speed * dt);
 							
-							sliderValue = Mathf.Clamp(sliderValue, minValue, maxValue);
+							SetValue(sliderValue);
 							
 							if( sliderKnob != null )
 								sliderKnob.SetState(states.highlight);
@@ -995,11 +995,11 @@ public partial class GBGuiManager
 			float x = position.x;
 			float y = position.y;
 			
-			// Cells fill left to right, three per row. Cells are a third wide but half high, while
-			// rows step down by a third, so cells overlap each other vertically.
+			// Cells fill left to right, three per row. Cells are a third wide and a third high, and
+			// rows step down by a third, so the cells tile the rectangle.
 			for( int i=0; i < 9; i++ )
 			{
-				images[i] = AddImage( new Rect(x, y, position.width/3, position.height/2), visible );
+				images[i] = AddImage( new Rect(x, y, position.width/3, position.height/3), visible );
 				image = images[i];
 				if( image != null && image.animaManager != null )
 				{
