@@ -186,6 +186,13 @@ public class GBSettings
 		PlayerPrefs.SetInt("aiMatchCount", aiMatchCount);
 
 		PlayerPrefs.SetInt("gameSpeed", (int)gameSpeed);
+		// Stored under the key and numbering that LoadSettings reads: 0=NORMAL, 1=FAST, 2=FASTER, 3=SLOWER, 4=SLOW
+		int speedSetting = 0;
+		if (gameSpeed == MainGame.gameSpeeds.GSPEED_FAST) speedSetting = 1;
+		if (gameSpeed == MainGame.gameSpeeds.GSPEED_FASTER) speedSetting = 2;
+		if (gameSpeed == MainGame.gameSpeeds.GSPEED_SLOWER) speedSetting = 3;
+		if (gameSpeed == MainGame.gameSpeeds.GSPEED_SLOW) speedSetting = 4;
+		PlayerPrefs.SetInt("game_speed", speedSetting);
 		PlayerPrefs.SetInt("gameDifficulty", (int)gameDifficulty);
 		PlayerPrefs.SetInt("humanTeamFormation", (int)humanTeamFormation);
 	
