@@ -785,11 +785,11 @@ public partial class MainGame : MonoBehaviour {
 				// direction.
 				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 225f, 315f ) ) * maxGoalkeeperJumpForce;
 			} else {
-				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( starHeightAboveBall, 135f ) ) * maxGoalkeeperJumpForce;
+				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 45f, 135f ) ) * maxGoalkeeperJumpForce;
 			}
 		} else {
 			if( player.team.playDirection > 0 ) {
-				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( starHeightAboveBall, 135f ) ) * jumpHeaderForce;
+				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 45f, 135f ) ) * jumpHeaderForce;
 			} else {
 				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 225f, 315f ) ) * jumpHeaderForce;
 			}
