@@ -321,7 +321,7 @@ public partial class MainGame : MonoBehaviour
                         if(passPos.x > maxPotentialPassX) passPos.x = maxPotentialPassX;
                         passPosIsPredicted = true;
                     }
-                    else if(potPasPlayer.pos.x > minPotentialPassX)
+                    else if(ai.team.playDirection <= 0.0f && potPasPlayer.pos.x > minPotentialPassX)
                     {
                         passPos.x -= dist;
                         if(passPos.x < minPotentialPassX) passPos.x = minPotentialPassX;
