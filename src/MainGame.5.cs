@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 using SmartIAPLib;
@@ -12,6 +13,8 @@ using AdmobAdLib;
 
 public partial class MainGame : MonoBehaviour
 {
+    // Speed scale each computer parent team had before a league or story match scaled it.
+    private Dictionary<GBTeam.GBParentTeam, float> parentSpeedScaleBase = new Dictionary<GBTeam.GBParentTeam, float>();
     /// <summary>
     /// Resets every per-match value, places both teams, ball and goalposts, tunes each team's
     /// tackle, dive and AI values, then enters kick-off and shows the HUD. The restart flag is not
@@ -487,10 +490,16 @@ public partial class MainGame : MonoBehaviour
             {
                 if (isExhibition == false)
                 {
-                    // This multiplies the parent team's speed in place, so it builds up across
-                    // matches on the same parent team. Stage 1 replaces it with a flat 0.75
+                    // This scales the parent team's first-seen speed, so it does not build up
+                    // across matches on the same parent team. Stage 1 replaces it with a flat 0.75
                     // instead.
-                    team.parentTeam.speedScale *= (((storyPlayerStage - 1) * 0.005f) + 0.9f);
+                    float baseSpeedScale;
+                    if (!parentSpeedScaleBase.TryGetValue(team.parentTeam, out baseSpeedScale))
+                    {
+                        baseSpeedScale = team.parentTeam.speedScale;
+                        parentSpeedScaleBase[team.parentTeam] = baseSpeedScale;
+                    }
+                    team.parentTeam.speedScale = baseSpeedScale * (((storyPlayerStage - 1) * 0.005f) + 0.9f);
 
                     if (storyPlayerStage == 1)
                     {

@@ -87,6 +87,19 @@ public class ResultsTests : MenuFixture
 		Assert.Equal(1f, Time.timeScale);
 	}
 
+	// Each start of a league or story match scales the computer side's speed by its stage (here
+	// 18 to 20, a factor of 0.985 to 0.995) from the team's own speed, not from the last match's.
+	[Fact]
+	public void RestartingALeagueMatchScalesTheComputerSpeedAfresh()
+	{
+		StartMatch("storyStage=18", "Button_Play", "Button_League", "Button_NewLeague", "Button_Play");
+		PlayUntil(MainGame.gameStates.GSTATE_PLAY);
+		GBTeam.GBParentTeam computer = game.ControlPlayer.otherTeam.parentTeam;
+		float first = computer.speedScale;
+		for (int i = 0; i < 4; i++) Click("Button_pause", "Button_restart");
+		Assert.InRange(computer.speedScale / first, 0.985f / 0.995f, 0.995f / 0.985f);
+	}
+
 	[Fact]
 	public void LeagueResultIsBookedForBothSidesAndTheNextVisitDrawsTheNextStage()
 	{
