@@ -241,6 +241,8 @@ You may also customize the team's <b>appearance</b> and unlock advanced <b>featu
 			}
 			PlayerPrefs.SetInt("opponent",v);
 			PlayerPrefs.SetInt("difficulty",1);
+			PlayerPrefs.SetInt("isExhibition",1);
+			Application.LoadLevelAsync("Play");
 			return;
 		}
 		if(name == "exhibition") {
