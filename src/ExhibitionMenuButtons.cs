@@ -74,7 +74,7 @@ public class ExhibitionMenuButtons : MonoBehaviour {
 		
 	}
 
-	void PP(){
+	void loadMatch(){
 		Application.LoadLevelAsync("Play");
 	}
 
@@ -103,7 +103,7 @@ public class ExhibitionMenuButtons : MonoBehaviour {
 
 			GameObject.Find("Fader").GetComponent<Animator>().Play("FadeOut");
 			// Loading waits 0.5 s so the fade-out can play first.
-			this.Invoke("PP",0.5f);
+			this.Invoke("loadMatch",0.5f);
 		}else if(name == "formation"){
 			GameObject.Find("FaderPanel").GetComponent<Animator>().Play("FadeOutHalf");
 			GameObject.Find("Panel_Formation").GetComponent<Animation>().Play("PanelDown");

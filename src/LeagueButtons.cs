@@ -68,7 +68,7 @@ public class LeagueButtons : MonoBehaviour {
 
 	}
 
-	private void PP(){
+	private void loadMatch(){
 		PlayerPrefs.SetInt ("forfeight", 1);
 		Application.LoadLevelAsync ("Play");
 	}
@@ -85,7 +85,7 @@ public class LeagueButtons : MonoBehaviour {
 		}
 		if (name == "Play") {
 			GameObject.Find ("Fader").GetComponent<Animator> ().Play ("FadeOut");
-			Invoke ("PP", 0.5f);
+			Invoke ("loadMatch", 0.5f);
 		}
 		if(name == "formation"){
 			GameObject.Find ("FaderPanel").GetComponent<Animator> ().Play ("FadeOutHalf");

@@ -56,7 +56,7 @@ public partial class MainGame : MonoBehaviour
             if (unlock.ToCharArray()[5] == '0')
             {
                 AdmobAd.Instance().ShowInterstitialAd();
-                Invoke("lad", 0.5f);
+                Invoke("loadInterstitial", 0.5f);
                 // Loads the next interstitial right after this one is shown, so one is ready for
                 // full time.
                 AdmobAd.Instance().LoadInterstitialAd(true);

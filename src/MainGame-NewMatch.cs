@@ -52,7 +52,7 @@ public partial class MainGame : MonoBehaviour
         // check.
         GameObject.Find("Buttoncodoub").GetComponent<UnityEngine.UI.Button>().interactable = true;
 
-        Invoke("Sander", 1);
+        Invoke("setSandstorm", 1);
 
         if (Application.loadedLevelName == "Play")
         {

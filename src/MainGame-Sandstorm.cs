@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public partial class MainGame : MonoBehaviour
 {
-	private void Sander()
+	private void setSandstorm()
 	{
 		// The position is a struct copy, so it must be assigned back.
 		Vector3 position = Camera.main.transform.position;

@@ -566,10 +566,10 @@ public partial class MainGame : MonoBehaviour
         GameObject.Find("Panel_right").transform.GetChild(0).GetComponent<Text>().text = s;
         GameObject.Find("Panel_left").transform.GetChild(0).GetComponent<Text>().text = s2 + string.Empty;
         // The leaderboard posts start after a half-second delay through Invoke, so the method name
-        // string must stay "ujj".
-        Invoke("ujj", .5f);
+        // string must stay "reportScores".
+        Invoke("reportScores", .5f);
     }
-    void ujj()
+    void reportScores()
     {
         // Each leaderboard is posted only after the one before it succeeds. One failure skips all
         // the later ones, and nothing is posted when the user is not signed in.
@@ -623,7 +623,7 @@ public partial class MainGame : MonoBehaviour
         PlayerPrefs.SetInt("gem_lev", PlayerPrefs.GetInt("gem_lev", 0) + 1);
         PlayerPrefs.SetInt("gem_no", PlayerPrefs.GetInt("gem_no", 1) + 1); ;
     }
-    private void lad()
+    private void loadInterstitial()
     {
         AdmobAd.Instance().LoadInterstitialAd(true);
     }

@@ -461,7 +461,7 @@ public partial class MainGame : MonoBehaviour
 
 		SetGameState(gameStates.GSTATE_GOAL);
 
-		ts();
+		playGoalSounds();
 		return;
 	} // ScoreGoal
 

@@ -45,7 +45,7 @@ public partial class MainGame : MonoBehaviour
         if(Random.Range(0f,1f) < 0.25f && PlayerPrefs.GetString("unlock_features", "0000000").ToCharArray()[5] == '0')
         {
             AdmobAd.Instance().ShowInterstitialAd();
-            Invoke("lad", 0.5f);
+            Invoke("loadInterstitial", 0.5f);
             // The next interstitial is requested straight after this one is shown, so a later
             // pause has one ready.
             AdmobAd.Instance().LoadInterstitialAd(true);

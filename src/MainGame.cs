@@ -627,7 +627,7 @@ public partial class MainGame : MonoBehaviour
 		EnableDpad(false);
 	}
 
-	void ts(){
+	void playGoalSounds(){
 		SoundManager.PlaySFX(new GameObject(), SoundManager.LoadFromGroup("Goal"));
 		SoundManager.PlaySFX(new GameObject(), "Crowd - goal 1");
 

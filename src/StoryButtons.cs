@@ -423,7 +423,7 @@ public class StoryButtons : MonoBehaviour {
 		PlayerPrefs.SetInt("opponent",currTeam);
 	}
 	
-	void PP()
+	void loadMatch()
 	{
 	
 		// These flags are set before the match scene loads, so leaving a match early is counted
@@ -571,7 +571,7 @@ public class StoryButtons : MonoBehaviour {
 		} else if (name=="Play"){
 			
 			GameObject.Find("Fader").GetComponent<Animator> ().Play ("FadeOut");
-			Invoke("PP",0.5f);
+			Invoke("loadMatch",0.5f);
 			
 		} else if (name=="formation"){
 			

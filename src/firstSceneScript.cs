@@ -23,9 +23,9 @@ public class firstSceneScript : MonoBehaviour
 
         PlayerPrefs.SetInt("skipblink", 0);
         PlayerPrefs.Save();
-		Invoke("l",3);
+		Invoke("loadMainMenu",3);
 	}
-	void l()
+	void loadMainMenu()
 	{
         // Loads the scene at build index 1.
         Application.LoadLevel(1);
