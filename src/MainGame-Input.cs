@@ -18,72 +18,72 @@ public partial class MainGame : MonoBehaviour
             // Screen.width / 2 is integer division before the cast, so on odd widths the dpad area
             // is one pixel short of half.
             dpad.InputArea = new Rect(0f, 0f, (float)(Screen.width / 2), (float)Screen.height);
-            RectTransform component = GameObject.Find("Right Buttons").GetComponent<RectTransform>();
-            component.anchorMax = new Vector2(1f, 0f);
-            component.anchorMin = new Vector2(1f, 0f);
-            component.anchoredPosition = new Vector2(0f, 0f);
-            for (int i = 0; i < component.transform.childCount; i++)
+            RectTransform rightButtons = GameObject.Find("Right Buttons").GetComponent<RectTransform>();
+            rightButtons.anchorMax = new Vector2(1f, 0f);
+            rightButtons.anchorMin = new Vector2(1f, 0f);
+            rightButtons.anchoredPosition = new Vector2(0f, 0f);
+            for (int i = 0; i < rightButtons.transform.childCount; i++)
             {
-                component.transform.GetChild(i).GetComponent<RectTransform>().anchorMax = new Vector2(1f, 0f);
-                component.transform.GetChild(i).GetComponent<RectTransform>().anchorMin = new Vector2(1f, 0f);
+                rightButtons.transform.GetChild(i).GetComponent<RectTransform>().anchorMax = new Vector2(1f, 0f);
+                rightButtons.transform.GetChild(i).GetComponent<RectTransform>().anchorMin = new Vector2(1f, 0f);
                 // Children keep their vertical offset, but x is forced negative so they sit inside
                 // the right edge whatever their earlier layout. The else branch forces it
                 // positive, so switching layouts back and forth stays consistent.
-                component.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition = new Vector2(-1f * Mathf.Abs(component.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition.x), component.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition.y);
+                rightButtons.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition = new Vector2(-1f * Mathf.Abs(rightButtons.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition.x), rightButtons.transform.GetChild(i).GetComponent<RectTransform>().anchoredPosition.y);
             }
-            RectTransform component2 = GameObject.Find("Button X").GetComponent<RectTransform>();
+            RectTransform button = GameObject.Find("Button X").GetComponent<RectTransform>();
             // Screen-space rectangle for hit-testing touches. The button's anchored position, in a
             // layout authored at 1080 pixels tall, is scaled by Screen.height/1080 and offset from
             // the right edge because the buttons are anchored at (1,0). Y is flipped to a top-left
             // origin. Example: on a 1920x1080 screen with anchoredPosition.x = -300 and width 200,
             // x = 1920 + (-300 - 100 + 50) = 1570.
-            dpadActionButtonRect2 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            dpadActionButtonRect2 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             // The first pass kept the unscaled button size, so width and height are rescaled here.
             // The position was already scaled above and must not be multiplied again.
             dpadActionButtonRect2 = new Rect(dpadActionButtonRect2.x * 1f, dpadActionButtonRect2.y * 1f, dpadActionButtonRect2.width * (float)Screen.height / 1080f, dpadActionButtonRect2.height * (float)Screen.height / 1080f);
-            component2 = GameObject.Find("Button Square").GetComponent<RectTransform>();
-            dpadActionButtonRect1 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            button = GameObject.Find("Button Square").GetComponent<RectTransform>();
+            dpadActionButtonRect1 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             dpadActionButtonRect1 = new Rect(dpadActionButtonRect1.x * 1f, dpadActionButtonRect1.y * 1f, dpadActionButtonRect1.width * (float)Screen.height / 1080f, dpadActionButtonRect1.height * (float)Screen.height / 1080f);
-            component2 = GameObject.Find("Button Circle").GetComponent<RectTransform>();
-            dpadActionButtonRect3 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            button = GameObject.Find("Button Circle").GetComponent<RectTransform>();
+            dpadActionButtonRect3 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             dpadActionButtonRect3 = new Rect(dpadActionButtonRect3.x * 1f, dpadActionButtonRect3.y * 1f, dpadActionButtonRect3.width * (float)Screen.height / 1080f, dpadActionButtonRect3.height * (float)Screen.height / 1080f);
-            component2 = GameObject.Find("Button Triangle").GetComponent<RectTransform>();
-            dpadActionButtonRect4 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            button = GameObject.Find("Button Triangle").GetComponent<RectTransform>();
+            dpadActionButtonRect4 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             dpadActionButtonRect4 = new Rect(dpadActionButtonRect4.x * 1f, dpadActionButtonRect4.y * 1f, dpadActionButtonRect4.width * (float)Screen.height / 1080f, dpadActionButtonRect4.height * (float)Screen.height / 1080f);
-            component2 = GameObject.Find("Button Keeper").GetComponent<RectTransform>();
-            dpadActionButtonRect5 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            button = GameObject.Find("Button Keeper").GetComponent<RectTransform>();
+            dpadActionButtonRect5 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             dpadActionButtonRect5 = new Rect(dpadActionButtonRect5.x * 1f, dpadActionButtonRect5.y * 1f, dpadActionButtonRect5.width * (float)Screen.height / 1080f, dpadActionButtonRect5.height * (float)Screen.height / 1080f);
-            component2 = GameObject.Find("Button Sprint").GetComponent<RectTransform>();
-            dpadActionButtonRect6 = new Rect((float)Screen.width + (component2.anchoredPosition.x - component2.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component2.anchoredPosition.y - component2.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component2.rect.width, component2.rect.height);
+            button = GameObject.Find("Button Sprint").GetComponent<RectTransform>();
+            dpadActionButtonRect6 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             dpadActionButtonRect6 = new Rect(dpadActionButtonRect6.x * 1f, dpadActionButtonRect6.y * 1f, dpadActionButtonRect6.width * (float)Screen.height / 1080f, dpadActionButtonRect6.height * (float)Screen.height / 1080f);
         }
         else
         {
-            RectTransform component3 = GameObject.Find("Right Buttons").GetComponent<RectTransform>();
-            component3.anchorMax = new Vector2(0f, 0f);
-            component3.anchorMin = new Vector2(0f, 0f);
-            component3.anchoredPosition = new Vector2(0f, 0f);
+            RectTransform rightButtons = GameObject.Find("Right Buttons").GetComponent<RectTransform>();
+            rightButtons.anchorMax = new Vector2(0f, 0f);
+            rightButtons.anchorMin = new Vector2(0f, 0f);
+            rightButtons.anchoredPosition = new Vector2(0f, 0f);
             dpad.InputArea = new Rect((float)(Screen.width / 2), 0f, (float)(Screen.width / 2), (float)Screen.height);
-            for (int j = 0; j < component3.transform.childCount; j++)
+            for (int j = 0; j < rightButtons.transform.childCount; j++)
             {
-                component3.transform.GetChild(j).GetComponent<RectTransform>().anchorMax = new Vector2(0f, 0f);
-                component3.transform.GetChild(j).GetComponent<RectTransform>().anchorMin = new Vector2(0f, 0f);
-                component3.transform.GetChild(j).GetComponent<RectTransform>().anchoredPosition = new Vector2(Mathf.Abs(component3.transform.GetChild(j).GetComponent<RectTransform>().anchoredPosition.x), component3.transform.GetChild(j).GetComponent<RectTransform>().anchoredPosition.y);
+                rightButtons.transform.GetChild(j).GetComponent<RectTransform>().anchorMax = new Vector2(0f, 0f);
+                rightButtons.transform.GetChild(j).GetComponent<RectTransform>().anchorMin = new Vector2(0f, 0f);
+                rightButtons.transform.GetChild(j).GetComponent<RectTransform>().anchoredPosition = new Vector2(Mathf.Abs(rightButtons.transform.GetChild(j).GetComponent<RectTransform>().anchoredPosition.x), rightButtons.transform.GetChild(j).GetComponent<RectTransform>().anchoredPosition.y);
             }
-            RectTransform component4 = GameObject.Find("Button X").GetComponent<RectTransform>();
+            RectTransform button = GameObject.Find("Button X").GetComponent<RectTransform>();
             // Mirrored layout: the buttons are anchored at the left edge, so there is no
             // Screen.width offset and the 50-unit margin is subtracted instead of added.
-            dpadActionButtonRect2 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
-            component4 = GameObject.Find("Button Circle").GetComponent<RectTransform>();
-            dpadActionButtonRect3 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
-            component4 = GameObject.Find("Button Triangle").GetComponent<RectTransform>();
-            dpadActionButtonRect4 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
-            component4 = GameObject.Find("Button Keeper").GetComponent<RectTransform>();
-            dpadActionButtonRect5 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
-            component4 = GameObject.Find("Button Sprint").GetComponent<RectTransform>();
-            dpadActionButtonRect6 = new Rect((float)Screen.width * 0 + (component4.anchoredPosition.x - component4.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component4.anchoredPosition.y - component4.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component4.rect.width, component4.rect.height);
-            RectTransform component5 = GameObject.Find("Button Square").GetComponent<RectTransform>();
-            dpadActionButtonRect1 = new Rect((float)Screen.width * 0 + (component5.anchoredPosition.x - component5.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (component5.anchoredPosition.y - component5.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, component5.rect.width, component5.rect.height);
+            dpadActionButtonRect2 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            button = GameObject.Find("Button Circle").GetComponent<RectTransform>();
+            dpadActionButtonRect3 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            button = GameObject.Find("Button Triangle").GetComponent<RectTransform>();
+            dpadActionButtonRect4 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            button = GameObject.Find("Button Keeper").GetComponent<RectTransform>();
+            dpadActionButtonRect5 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            button = GameObject.Find("Button Sprint").GetComponent<RectTransform>();
+            dpadActionButtonRect6 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            RectTransform squareButton = GameObject.Find("Button Square").GetComponent<RectTransform>();
+            dpadActionButtonRect1 = new Rect((float)Screen.width * 0 + (squareButton.anchoredPosition.x - squareButton.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (squareButton.anchoredPosition.y - squareButton.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, squareButton.rect.width, squareButton.rect.height);
             dpadActionButtonRect2 = new Rect(dpadActionButtonRect2.x * 1f, dpadActionButtonRect2.y * 1f, dpadActionButtonRect2.width * (float)Screen.height / 1080f, dpadActionButtonRect2.height * (float)Screen.height / 1080f);
             dpadActionButtonRect1 = new Rect(dpadActionButtonRect1.x * 1f, dpadActionButtonRect1.y * 1f, dpadActionButtonRect1.width * (float)Screen.height / 1080f, dpadActionButtonRect1.height * (float)Screen.height / 1080f);
             dpadActionButtonRect3 = new Rect(dpadActionButtonRect3.x * 1f, dpadActionButtonRect3.y * 1f, dpadActionButtonRect3.width * (float)Screen.height / 1080f, dpadActionButtonRect3.height * (float)Screen.height / 1080f);
@@ -185,8 +185,8 @@ public partial class MainGame : MonoBehaviour
                 }
                 for (int i = 0; i < Input.touchCount; i++)
                 {
-                    Touch touch2 = Input.GetTouch(i);
-                    if (touch2.phase == TouchPhase.Ended)
+                    Touch touch = Input.GetTouch(i);
+                    if (touch.phase == TouchPhase.Ended)
                     {
                         // Any touch ending schedules resetcharge a quarter second later. This
                         // gives the release branch time to read chargerate before it is zeroed.
@@ -198,7 +198,7 @@ public partial class MainGame : MonoBehaviour
                         // origin, against rects stored with a top-left origin, hence Screen.height
                         // minus y. Releasing a touch over the sprint button stops sprinting and
                         // ends the scan of touches for this frame.
-                        if (touch2.phase == TouchPhase.Ended && touch2.position.x >= dpadActionButtonRect6.x && touch2.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect6.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
+                        if (touch.phase == TouchPhase.Ended && touch.position.x >= dpadActionButtonRect6.x && touch.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect6.y && touch.position.y > (float)Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
                         {
                             sprint = false;
                             break;
@@ -207,13 +207,13 @@ public partial class MainGame : MonoBehaviour
                         // so a held press can charge first (see the Stationary branch below). The
                         // joystick check does not depend on any touch, but it is only reached
                         // while at least one touch exists.
-                        if (touch2.phase == TouchPhase.Ended && touch2.position.x >= dpadActionButtonRect1.x && touch2.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect1.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKeyUp(KeyCode.JoystickButton2))
+                        if (touch.phase == TouchPhase.Ended && touch.position.x >= dpadActionButtonRect1.x && touch.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect1.y && touch.position.y > (float)Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKeyUp(KeyCode.JoystickButton2))
                         {
                             inputActionTap = true;
                             inputActionTapType = 1;
                             break;
                         }
-                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect2.x && touch2.position.x < dpadActionButtonRect2.x + dpadActionButtonRect2.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect2.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect2.y - dpadActionButtonRect2.height)
+                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect2.x && touch.position.x < dpadActionButtonRect2.x + dpadActionButtonRect2.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect2.y && touch.position.y > (float)Screen.height - dpadActionButtonRect2.y - dpadActionButtonRect2.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 2;
@@ -224,19 +224,19 @@ public partial class MainGame : MonoBehaviour
                     {
                         // When the computer side last had the ball, the touch buttons switch to
                         // defensive actions 3 to 5, which fire on touch-down.
-                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect3.x && touch2.position.x < dpadActionButtonRect3.x + dpadActionButtonRect3.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect3.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect3.y - dpadActionButtonRect3.height)
+                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect3.x && touch.position.x < dpadActionButtonRect3.x + dpadActionButtonRect3.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect3.y && touch.position.y > (float)Screen.height - dpadActionButtonRect3.y - dpadActionButtonRect3.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 3;
                             break;
                         }
-                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect4.x && touch2.position.x < dpadActionButtonRect4.x + dpadActionButtonRect4.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect4.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect4.y - dpadActionButtonRect4.height)
+                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect4.x && touch.position.x < dpadActionButtonRect4.x + dpadActionButtonRect4.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect4.y && touch.position.y > (float)Screen.height - dpadActionButtonRect4.y - dpadActionButtonRect4.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 4;
                             break;
                         }
-                        if (touch2.phase == TouchPhase.Began && touch2.position.x >= dpadActionButtonRect5.x && touch2.position.x < dpadActionButtonRect5.x + dpadActionButtonRect5.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect5.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect5.y - dpadActionButtonRect5.height)
+                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect5.x && touch.position.x < dpadActionButtonRect5.x + dpadActionButtonRect5.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect5.y && touch.position.y > (float)Screen.height - dpadActionButtonRect5.y - dpadActionButtonRect5.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 5;
@@ -250,7 +250,7 @@ public partial class MainGame : MonoBehaviour
                         // it reaches 0.99, about one second, and then fires automatically. Inside
                         // the zone tested by PlayerBeforeZone(..., 4, ...) it fires at once with
                         // no charge.
-                        if (touch2.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch2.position.x >= dpadActionButtonRect1.x && touch2.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect1.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKey(KeyCode.JoystickButton2))
+                        if (touch.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch.position.x >= dpadActionButtonRect1.x && touch.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect1.y && touch.position.y > (float)Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKey(KeyCode.JoystickButton2))
                         {
                             if (PlayerBeforeZone(controlPlayer, 4, controlPlayer.team, true))
                             {
@@ -274,7 +274,7 @@ public partial class MainGame : MonoBehaviour
                         // Sprinting needs sprintlvl1 and a stationary touch on the sprint rect.
                         // Any other touch while the human side had the ball clears sprint, so with
                         // several fingers the result depends on touch order.
-                        if (touch2.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch2.position.x >= dpadActionButtonRect6.x && touch2.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch2.position.y <= (float)Screen.height - dpadActionButtonRect6.y && touch2.position.y > (float)Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
+                        if (touch.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch.position.x >= dpadActionButtonRect6.x && touch.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect6.y && touch.position.y > (float)Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
                         {
                             if (sprintlvl1 == true)
                             {
@@ -332,32 +332,32 @@ public partial class MainGame : MonoBehaviour
             {
                 inputActionTap = true;
             }
-            Vector2 vector = new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y);
-            Vector2 vector2 = new Vector2(vector.x - inputMouseCalibration.x, vector.y - inputMouseCalibration.y);
+            Vector2 mousePos = new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y);
+            Vector2 offset = new Vector2(mousePos.x - inputMouseCalibration.x, mousePos.y - inputMouseCalibration.y);
             // After the controlled player changes, the calibration point is pulled to within 100
             // pixels of the cursor. This keeps the mouse offset inside the range that maps to
             // speed.
             if (inputMousePlayerChanged)
             {
                 inputMousePlayerChanged = false;
-                if (vector2.magnitude > 100f)
+                if (offset.magnitude > 100f)
                 {
-                    Vector2 vector3 = vector2.normalized;
-                    inputMouseCalibration.x = vector.x - vector3.x * 100f;
-                    inputMouseCalibration.y = vector.y - vector3.y * 100f;
+                    Vector2 direction = offset.normalized;
+                    inputMouseCalibration.x = mousePos.x - direction.x * 100f;
+                    inputMouseCalibration.y = mousePos.y - direction.y * 100f;
                 }
             }
             if (controlPlayer != null)
             {
-                vector2 = new Vector2(vector.x - controlPlayer.screenPos.x, vector.y - controlPlayer.screenPos.y);
+                offset = new Vector2(mousePos.x - controlPlayer.screenPos.x, mousePos.y - controlPlayer.screenPos.y);
             }
             // A cursor distance of 0 to 100 pixels maps linearly to speed 0 to inputVectorLength.
             // Below 0.2 the direction is left at zero, giving a dead zone near the player.
-            inputSpeed = GBUtils.Lerp(vector2.magnitude, 0f, 100f, 0f, inputVectorLength);
+            inputSpeed = GBUtils.Lerp(offset.magnitude, 0f, 100f, 0f, inputVectorLength);
             if (inputSpeed > 0.2f)
             {
                 inputSpeed *= inputMouseSensitivity;
-                inputVector = vector2.normalized;
+                inputVector = offset.normalized;
             }
         }
         else if (GBSettings.inputType == 1)
