@@ -37,25 +37,25 @@ public partial class MainGame : MonoBehaviour
             // the right edge because the buttons are anchored at (1,0). Y is flipped to a top-left
             // origin. Example: on a 1920x1080 screen with anchoredPosition.x = -300 and width 200,
             // x = 1920 + (-300 - 100 + 50) = 1570.
-            dpadActionButtonRect2 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect2 = new Rect(Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             // The first pass kept the unscaled button size, so width and height are rescaled here.
             // The position was already scaled above and must not be multiplied again.
-            dpadActionButtonRect2 = new Rect(dpadActionButtonRect2.x * 1f, dpadActionButtonRect2.y * 1f, dpadActionButtonRect2.width * (float)Screen.height / 1080f, dpadActionButtonRect2.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect2 = new Rect(dpadActionButtonRect2.x, dpadActionButtonRect2.y, dpadActionButtonRect2.width * Screen.height / 1080f, dpadActionButtonRect2.height * Screen.height / 1080f);
             button = GameObject.Find("Button Square").GetComponent<RectTransform>();
-            dpadActionButtonRect1 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
-            dpadActionButtonRect1 = new Rect(dpadActionButtonRect1.x * 1f, dpadActionButtonRect1.y * 1f, dpadActionButtonRect1.width * (float)Screen.height / 1080f, dpadActionButtonRect1.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect1 = new Rect(Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect1 = new Rect(dpadActionButtonRect1.x, dpadActionButtonRect1.y, dpadActionButtonRect1.width * Screen.height / 1080f, dpadActionButtonRect1.height * Screen.height / 1080f);
             button = GameObject.Find("Button Circle").GetComponent<RectTransform>();
-            dpadActionButtonRect3 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
-            dpadActionButtonRect3 = new Rect(dpadActionButtonRect3.x * 1f, dpadActionButtonRect3.y * 1f, dpadActionButtonRect3.width * (float)Screen.height / 1080f, dpadActionButtonRect3.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect3 = new Rect(Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect3 = new Rect(dpadActionButtonRect3.x, dpadActionButtonRect3.y, dpadActionButtonRect3.width * Screen.height / 1080f, dpadActionButtonRect3.height * Screen.height / 1080f);
             button = GameObject.Find("Button Triangle").GetComponent<RectTransform>();
-            dpadActionButtonRect4 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
-            dpadActionButtonRect4 = new Rect(dpadActionButtonRect4.x * 1f, dpadActionButtonRect4.y * 1f, dpadActionButtonRect4.width * (float)Screen.height / 1080f, dpadActionButtonRect4.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect4 = new Rect(Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect4 = new Rect(dpadActionButtonRect4.x, dpadActionButtonRect4.y, dpadActionButtonRect4.width * Screen.height / 1080f, dpadActionButtonRect4.height * Screen.height / 1080f);
             button = GameObject.Find("Button Keeper").GetComponent<RectTransform>();
-            dpadActionButtonRect5 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
-            dpadActionButtonRect5 = new Rect(dpadActionButtonRect5.x * 1f, dpadActionButtonRect5.y * 1f, dpadActionButtonRect5.width * (float)Screen.height / 1080f, dpadActionButtonRect5.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect5 = new Rect(Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect5 = new Rect(dpadActionButtonRect5.x, dpadActionButtonRect5.y, dpadActionButtonRect5.width * Screen.height / 1080f, dpadActionButtonRect5.height * Screen.height / 1080f);
             button = GameObject.Find("Button Sprint").GetComponent<RectTransform>();
-            dpadActionButtonRect6 = new Rect((float)Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
-            dpadActionButtonRect6 = new Rect(dpadActionButtonRect6.x * 1f, dpadActionButtonRect6.y * 1f, dpadActionButtonRect6.width * (float)Screen.height / 1080f, dpadActionButtonRect6.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect6 = new Rect(Screen.width + (button.anchoredPosition.x - button.rect.width / 2f + 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect6 = new Rect(dpadActionButtonRect6.x, dpadActionButtonRect6.y, dpadActionButtonRect6.width * Screen.height / 1080f, dpadActionButtonRect6.height * Screen.height / 1080f);
         }
         else
         {
@@ -73,23 +73,23 @@ public partial class MainGame : MonoBehaviour
             RectTransform button = GameObject.Find("Button X").GetComponent<RectTransform>();
             // Mirrored layout: the buttons are anchored at the left edge, so there is no
             // Screen.width offset and the 50-unit margin is subtracted instead of added.
-            dpadActionButtonRect2 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect2 = new Rect(Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             button = GameObject.Find("Button Circle").GetComponent<RectTransform>();
-            dpadActionButtonRect3 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect3 = new Rect(Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             button = GameObject.Find("Button Triangle").GetComponent<RectTransform>();
-            dpadActionButtonRect4 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect4 = new Rect(Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             button = GameObject.Find("Button Keeper").GetComponent<RectTransform>();
-            dpadActionButtonRect5 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect5 = new Rect(Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             button = GameObject.Find("Button Sprint").GetComponent<RectTransform>();
-            dpadActionButtonRect6 = new Rect((float)Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
+            dpadActionButtonRect6 = new Rect(Screen.width * 0 + (button.anchoredPosition.x - button.rect.width / 2f - 50f) * Screen.height / 1080f, Screen.height - (button.anchoredPosition.y - button.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, button.rect.width, button.rect.height);
             RectTransform squareButton = GameObject.Find("Button Square").GetComponent<RectTransform>();
-            dpadActionButtonRect1 = new Rect((float)Screen.width * 0 + (squareButton.anchoredPosition.x - squareButton.rect.width / 2f - 50f) * (float)Screen.height / 1080f, (float)Screen.height - (squareButton.anchoredPosition.y - squareButton.rect.height / 2f) * (float)Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, squareButton.rect.width, squareButton.rect.height);
-            dpadActionButtonRect2 = new Rect(dpadActionButtonRect2.x * 1f, dpadActionButtonRect2.y * 1f, dpadActionButtonRect2.width * (float)Screen.height / 1080f, dpadActionButtonRect2.height * (float)Screen.height / 1080f);
-            dpadActionButtonRect1 = new Rect(dpadActionButtonRect1.x * 1f, dpadActionButtonRect1.y * 1f, dpadActionButtonRect1.width * (float)Screen.height / 1080f, dpadActionButtonRect1.height * (float)Screen.height / 1080f);
-            dpadActionButtonRect3 = new Rect(dpadActionButtonRect3.x * 1f, dpadActionButtonRect3.y * 1f, dpadActionButtonRect3.width * (float)Screen.height / 1080f, dpadActionButtonRect3.height * (float)Screen.height / 1080f);
-            dpadActionButtonRect4 = new Rect(dpadActionButtonRect4.x * 1f, dpadActionButtonRect4.y * 1f, dpadActionButtonRect4.width * (float)Screen.height / 1080f, dpadActionButtonRect4.height * (float)Screen.height / 1080f);
-            dpadActionButtonRect5 = new Rect(dpadActionButtonRect5.x * 1f, dpadActionButtonRect5.y * 1f, dpadActionButtonRect5.width * (float)Screen.height / 1080f, dpadActionButtonRect5.height * (float)Screen.height / 1080f);
-            dpadActionButtonRect6 = new Rect(dpadActionButtonRect6.x * 1f, dpadActionButtonRect6.y * 1f, dpadActionButtonRect6.width * (float)Screen.height / 1080f, dpadActionButtonRect6.height * (float)Screen.height / 1080f);
+            dpadActionButtonRect1 = new Rect(Screen.width * 0 + (squareButton.anchoredPosition.x - squareButton.rect.width / 2f - 50f) * Screen.height / 1080f, Screen.height - (squareButton.anchoredPosition.y - squareButton.rect.height / 2f) * Screen.height / 1080f - 400 * Screen.height / 1080f / 2f, squareButton.rect.width, squareButton.rect.height);
+            dpadActionButtonRect2 = new Rect(dpadActionButtonRect2.x, dpadActionButtonRect2.y, dpadActionButtonRect2.width * Screen.height / 1080f, dpadActionButtonRect2.height * Screen.height / 1080f);
+            dpadActionButtonRect1 = new Rect(dpadActionButtonRect1.x, dpadActionButtonRect1.y, dpadActionButtonRect1.width * Screen.height / 1080f, dpadActionButtonRect1.height * Screen.height / 1080f);
+            dpadActionButtonRect3 = new Rect(dpadActionButtonRect3.x, dpadActionButtonRect3.y, dpadActionButtonRect3.width * Screen.height / 1080f, dpadActionButtonRect3.height * Screen.height / 1080f);
+            dpadActionButtonRect4 = new Rect(dpadActionButtonRect4.x, dpadActionButtonRect4.y, dpadActionButtonRect4.width * Screen.height / 1080f, dpadActionButtonRect4.height * Screen.height / 1080f);
+            dpadActionButtonRect5 = new Rect(dpadActionButtonRect5.x, dpadActionButtonRect5.y, dpadActionButtonRect5.width * Screen.height / 1080f, dpadActionButtonRect5.height * Screen.height / 1080f);
+            dpadActionButtonRect6 = new Rect(dpadActionButtonRect6.x, dpadActionButtonRect6.y, dpadActionButtonRect6.width * Screen.height / 1080f, dpadActionButtonRect6.height * Screen.height / 1080f);
         }
     }
 
@@ -198,7 +198,7 @@ public partial class MainGame : MonoBehaviour
                         // origin, against rects stored with a top-left origin, hence Screen.height
                         // minus y. Releasing a touch over the sprint button stops sprinting and
                         // ends the scan of touches for this frame.
-                        if (touch.phase == TouchPhase.Ended && touch.position.x >= dpadActionButtonRect6.x && touch.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect6.y && touch.position.y > (float)Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
+                        if (touch.phase == TouchPhase.Ended && touch.position.x >= dpadActionButtonRect6.x && touch.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch.position.y <= Screen.height - dpadActionButtonRect6.y && touch.position.y > Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
                         {
                             sprint = false;
                             break;
@@ -207,13 +207,13 @@ public partial class MainGame : MonoBehaviour
                         // so a held press can charge first (see the Stationary branch below). The
                         // joystick check does not depend on any touch, but it is only reached
                         // while at least one touch exists.
-                        if (touch.phase == TouchPhase.Ended && touch.position.x >= dpadActionButtonRect1.x && touch.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect1.y && touch.position.y > (float)Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKeyUp(KeyCode.JoystickButton2))
+                        if (touch.phase == TouchPhase.Ended && touch.position.x >= dpadActionButtonRect1.x && touch.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch.position.y <= Screen.height - dpadActionButtonRect1.y && touch.position.y > Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKeyUp(KeyCode.JoystickButton2))
                         {
                             inputActionTap = true;
                             inputActionTapType = 1;
                             break;
                         }
-                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect2.x && touch.position.x < dpadActionButtonRect2.x + dpadActionButtonRect2.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect2.y && touch.position.y > (float)Screen.height - dpadActionButtonRect2.y - dpadActionButtonRect2.height)
+                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect2.x && touch.position.x < dpadActionButtonRect2.x + dpadActionButtonRect2.width && touch.position.y <= Screen.height - dpadActionButtonRect2.y && touch.position.y > Screen.height - dpadActionButtonRect2.y - dpadActionButtonRect2.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 2;
@@ -224,19 +224,19 @@ public partial class MainGame : MonoBehaviour
                     {
                         // When the computer side last had the ball, the touch buttons switch to
                         // defensive actions 3 to 5, which fire on touch-down.
-                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect3.x && touch.position.x < dpadActionButtonRect3.x + dpadActionButtonRect3.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect3.y && touch.position.y > (float)Screen.height - dpadActionButtonRect3.y - dpadActionButtonRect3.height)
+                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect3.x && touch.position.x < dpadActionButtonRect3.x + dpadActionButtonRect3.width && touch.position.y <= Screen.height - dpadActionButtonRect3.y && touch.position.y > Screen.height - dpadActionButtonRect3.y - dpadActionButtonRect3.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 3;
                             break;
                         }
-                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect4.x && touch.position.x < dpadActionButtonRect4.x + dpadActionButtonRect4.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect4.y && touch.position.y > (float)Screen.height - dpadActionButtonRect4.y - dpadActionButtonRect4.height)
+                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect4.x && touch.position.x < dpadActionButtonRect4.x + dpadActionButtonRect4.width && touch.position.y <= Screen.height - dpadActionButtonRect4.y && touch.position.y > Screen.height - dpadActionButtonRect4.y - dpadActionButtonRect4.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 4;
                             break;
                         }
-                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect5.x && touch.position.x < dpadActionButtonRect5.x + dpadActionButtonRect5.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect5.y && touch.position.y > (float)Screen.height - dpadActionButtonRect5.y - dpadActionButtonRect5.height)
+                        if (touch.phase == TouchPhase.Began && touch.position.x >= dpadActionButtonRect5.x && touch.position.x < dpadActionButtonRect5.x + dpadActionButtonRect5.width && touch.position.y <= Screen.height - dpadActionButtonRect5.y && touch.position.y > Screen.height - dpadActionButtonRect5.y - dpadActionButtonRect5.height)
                         {
                             inputActionTap = true;
                             inputActionTapType = 5;
@@ -250,7 +250,7 @@ public partial class MainGame : MonoBehaviour
                         // it reaches 0.99, about one second, and then fires automatically. Inside
                         // the zone tested by PlayerBeforeZone(..., 4, ...) it fires at once with
                         // no charge.
-                        if (touch.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch.position.x >= dpadActionButtonRect1.x && touch.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect1.y && touch.position.y > (float)Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKey(KeyCode.JoystickButton2))
+                        if (touch.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch.position.x >= dpadActionButtonRect1.x && touch.position.x < dpadActionButtonRect1.x + dpadActionButtonRect1.width && touch.position.y <= Screen.height - dpadActionButtonRect1.y && touch.position.y > Screen.height - dpadActionButtonRect1.y - dpadActionButtonRect1.height || Input.GetKey(KeyCode.JoystickButton2))
                         {
                             if (PlayerBeforeZone(controlPlayer, 4, controlPlayer.team, true))
                             {
@@ -274,7 +274,7 @@ public partial class MainGame : MonoBehaviour
                         // Sprinting needs sprintlvl1 and a stationary touch on the sprint rect.
                         // Any other touch while the human side had the ball clears sprint, so with
                         // several fingers the result depends on touch order.
-                        if (touch.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch.position.x >= dpadActionButtonRect6.x && touch.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch.position.y <= (float)Screen.height - dpadActionButtonRect6.y && touch.position.y > (float)Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
+                        if (touch.phase == TouchPhase.Stationary && ballPlayer == controlPlayer && touch.position.x >= dpadActionButtonRect6.x && touch.position.x < dpadActionButtonRect6.x + dpadActionButtonRect6.width && touch.position.y <= Screen.height - dpadActionButtonRect6.y && touch.position.y > Screen.height - dpadActionButtonRect6.y - dpadActionButtonRect6.height)
                         {
                             if (sprintlvl1 == true)
                             {
@@ -332,7 +332,7 @@ public partial class MainGame : MonoBehaviour
             {
                 inputActionTap = true;
             }
-            Vector2 mousePos = new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y);
+            Vector2 mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
             Vector2 offset = new Vector2(mousePos.x - inputMouseCalibration.x, mousePos.y - inputMouseCalibration.y);
             // After the controlled player changes, the calibration point is pulled to within 100
             // pixels of the cursor. This keeps the mouse offset inside the range that maps to
