@@ -57,7 +57,7 @@ public partial class MainGame : MonoBehaviour
         // the clamp limits.
         target.y += Random.Range(-maxDist, maxDist);
 
-        ai.SetTargetPosition(true, target, 5.0f, maxWaitForUnLoadTime);
+        ai.SetTargetPosition(true, target, 5.0f, 10.0f);
     }
 
     bool AiRunToOpenSpotBetweenZonesInRowIfOpponentClose(GBSprite ai, int zoneStart, int zoneEnd, int row)
@@ -497,7 +497,7 @@ public partial class MainGame : MonoBehaviour
                     ai.team.ballPredator = ai;
                     ai.team.ballPredatorTime = 0.0f;
                     ai.team.ballPredatorDelayTime = 2.0f;
-                    ai.SetTargetSprite(ball, 5.0f, maxWaitForUnLoadTime);
+                    ai.SetTargetSprite(ball, 5.0f, 10.0f);
                     return true;
                 }
             }
@@ -911,13 +911,13 @@ public partial class MainGame : MonoBehaviour
                 if(ai.team.playDirection > 0.0f)
                 {
                     pos.x += 200.0f;
-                    float m = field.GetZoneRectRightEdge(7) - Random.Range(maxWaitForUnLoadTime, 30.0f);
+                    float m = field.GetZoneRectRightEdge(7) - Random.Range(10.0f, 30.0f);
                     if(pos.x > m) pos.x = m;
                 }
                 else
                 {
                     pos.x -= 200.0f;
-                    float m = field.GetZoneRectLeftEdge(0) + Random.Range(maxWaitForUnLoadTime, 30.0f);
+                    float m = field.GetZoneRectLeftEdge(0) + Random.Range(10.0f, 30.0f);
                     if(pos.x < m) pos.x = m;
                 }
                 AiSelectPointInCircle(ai, pos, minBallStickDistance);

@@ -377,8 +377,8 @@ public partial class MainGame : MonoBehaviour
         }
         else
         {
-            // The boost lasts 20 s with speciallvl1 and maxWaitForUnLoadTime seconds otherwise.
-            Invoke("retchili", maxWaitForUnLoadTime);
+            // The boost lasts 20 s with speciallvl1 and 10 seconds otherwise.
+            Invoke("retchili", 10.0f);
         }
     }
 
@@ -415,7 +415,7 @@ public partial class MainGame : MonoBehaviour
         }
         else
         {
-            Invoke("retgoo", maxWaitForUnLoadTime);
+            Invoke("retgoo", 10.0f);
         }
     }
 

@@ -478,7 +478,7 @@ public partial class MainGame : MonoBehaviour
                 team.chanceInterceptDive = humanChanceInterceptDive;
                 team.chanceGoalkeeperPunchBack = maxDelaySlideChangeDirection;
                 team.chanceGoalkeeperPunchForward = maxDelaySlideChangeDirection;
-                team.chanceSideStep = maxWaitForUnLoadTime;
+                team.chanceSideStep = 10.0f;
                 team.chancePredictPass = -10;
 
 
@@ -794,7 +794,7 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.chanceShootBeforeZone8 = SetDifficultyFloat(1.0f, 1.5f, 4.0f, maxWaitForUnLoadTime);
+                    team.chanceShootBeforeZone8 = SetDifficultyFloat(1.0f, 1.5f, 4.0f, 10.0f);
                 }
                 else
                 {

@@ -296,7 +296,7 @@ public partial class MainGame : MonoBehaviour
 					{
 						cameraPos = new Vector2(target_pos.x, target_pos.y);
 					}
-					else if(diff.magnitude > maxWaitForUnLoadTime)
+					else if(diff.magnitude > 10f)
 					{
 						// A camera still far from the target after the step stays in catch-up mode
 						// for one more second.

@@ -1701,7 +1701,7 @@ public partial class MainGame : MonoBehaviour
                         {
                             if (dynamicBallStickHeightMax <= 0.0f)
                             {
-                                dynamicBallStickHeightMax = Random.Range(maxWaitForUnLoadTime, 15.0f);
+                                dynamicBallStickHeightMax = Random.Range(10.0f, 15.0f);
                             }
 
                             ball.height = GBUtils.BellCurveInterpolate(ballStickTime / delayTimeHeight);

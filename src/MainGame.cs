@@ -788,9 +788,9 @@ public partial class MainGame : MonoBehaviour
 		fieldZ = 1f;
 
 		minShadowSortZ = fieldZ + 1f;
-		// The shadow depth band reuses maxWaitForUnLoadTime (10) as its width. With fieldZ of 1
+		// The shadow depth band uses 10 as its width. With fieldZ of 1
 		// that gives shadows 2 to 12, the marker 13, and sprites 14 to 99 (cameraZ 100 minus 1).
-		maxShadowSortZ = minShadowSortZ + maxWaitForUnLoadTime;
+		maxShadowSortZ = minShadowSortZ + 10f;
 
 		markerSortZ = maxShadowSortZ + 1f;
 
