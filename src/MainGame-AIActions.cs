@@ -435,7 +435,7 @@ public partial class MainGame : MonoBehaviour
     bool AiRunToOpenSpotBetweenZonesInRowIfGoalkeeperHoldsBall(GBSprite ai, int zoneStart, int zoneEnd, int row)
     {
         // The goalkeeper must have held the ball for a while before idle players run into space.
-        if(IsGoalkeeperHoldingTheBall(ai) == true && ballPlayer.haveBallTime > maxDelaySlideChangeDirection)
+        if(IsGoalkeeperHoldingTheBall(ai) == true && ballPlayer.haveBallTime > 0.1f)
         {
             if(ai.IsMoving() == false)
             {
@@ -778,7 +778,7 @@ public partial class MainGame : MonoBehaviour
 
             ai.StopMoving(true, true, true);
             // After dropping a mark, a delay holds off choosing a new one.
-            ai.aiDelayMarkTimer = maxDelaySlideChangeDirection;
+            ai.aiDelayMarkTimer = 0.1f;
         }
         else if(ai.aiDelayMarkTimer <= 0.0f)
         {

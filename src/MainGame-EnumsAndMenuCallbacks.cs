@@ -524,13 +524,13 @@ public partial class MainGame : MonoBehaviour {
 				// At zero the music is stopped rather than left playing silently. Raising the
 				// volume from zero starts it again through PlayMusic.
 				if(GBSettings.musicVolume <= 0f) {
-					StopMusic(maxDelaySlideChangeDirection);
+					StopMusic(0.1f);
 				}
 				else if(IsMusicPlaying()) {
 					SetMusicVolume(GBSettings.musicVolume);
 				}
 				else {
-					PlayMusic(GBSettings.musicVolume, maxDelaySlideChangeDirection);
+					PlayMusic(GBSettings.musicVolume, 0.1f);
 				}
 			}
 		}

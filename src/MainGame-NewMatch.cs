@@ -476,8 +476,8 @@ public partial class MainGame : MonoBehaviour
                 team.chanceInterceptSelfPass = 0.6f;
                 team.chanceInterceptSelfShoot = 0.4f;
                 team.chanceInterceptDive = humanChanceInterceptDive;
-                team.chanceGoalkeeperPunchBack = maxDelaySlideChangeDirection;
-                team.chanceGoalkeeperPunchForward = maxDelaySlideChangeDirection;
+                team.chanceGoalkeeperPunchBack = 0.1f;
+                team.chanceGoalkeeperPunchForward = 0.1f;
                 team.chanceSideStep = 10.0f;
                 team.chancePredictPass = -10;
 
@@ -645,19 +645,19 @@ public partial class MainGame : MonoBehaviour
                 }
                 else
                 {
-                    team.scaleDetectSlowBall = 1.0f + ((storyPlayerStage - 1) * maxDelaySlideChangeDirection);
+                    team.scaleDetectSlowBall = 1.0f + ((storyPlayerStage - 1) * 0.1f);
 
                     if (storyPlayerStage == 5 && storyPlayerLevel == 6)
                     {
-                        team.scaleDetectSlowBall = 1.0f + ((storyPlayerStage + 5 - 1) * maxDelaySlideChangeDirection);
+                        team.scaleDetectSlowBall = 1.0f + ((storyPlayerStage + 5 - 1) * 0.1f);
                     }
                     if (storyPlayerStage == 12 && storyPlayerLevel == 6)
                     {
-                        team.scaleDetectSlowBall = 1.0f + ((storyPlayerStage + 5 - 1) * maxDelaySlideChangeDirection);
+                        team.scaleDetectSlowBall = 1.0f + ((storyPlayerStage + 5 - 1) * 0.1f);
                     }
                     if (storyPlayerStage == 20 && storyPlayerLevel == 6)
                     {
-                        team.scaleDetectSlowBall = 1.0f + ((storyPlayerStage + 5 - 1) * maxDelaySlideChangeDirection);
+                        team.scaleDetectSlowBall = 1.0f + ((storyPlayerStage + 5 - 1) * 0.1f);
                     }
                 }
 
@@ -716,7 +716,7 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.delayMovementWhenCloseToTargetPlayer = SetDifficultyFloat(1.0f, 0.9f, 0.4f, maxDelaySlideChangeDirection); // 0.5 org
+                    team.delayMovementWhenCloseToTargetPlayer = SetDifficultyFloat(1.0f, 0.9f, 0.4f, 0.1f); // 0.5 org
                 }
                 else
                 {
@@ -748,7 +748,7 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.chanceShootFromHalfway = SetDifficultyFloat(0.07f, maxDelaySlideChangeDirection, 0.2f, 0.3f);
+                    team.chanceShootFromHalfway = SetDifficultyFloat(0.07f, 0.1f, 0.2f, 0.3f);
                 }
                 else
                 {
@@ -771,23 +771,23 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.chanceShootFromZone6 = SetDifficultyFloat(maxDelaySlideChangeDirection, 0.2f, 0.3f, 0.4f);
+                    team.chanceShootFromZone6 = SetDifficultyFloat(0.1f, 0.2f, 0.3f, 0.4f);
                 }
                 else
                 {
-                    team.chanceShootFromZone6 = maxDelaySlideChangeDirection + ((storyPlayerStage - 1) * 0.015f);
+                    team.chanceShootFromZone6 = 0.1f + ((storyPlayerStage - 1) * 0.015f);
 
                     if (storyPlayerStage == 5 && storyPlayerLevel == 6)
                     {
-                        team.chanceShootFromZone6 = maxDelaySlideChangeDirection + ((storyPlayerStage + 5 - 1) * 0.015f);
+                        team.chanceShootFromZone6 = 0.1f + ((storyPlayerStage + 5 - 1) * 0.015f);
                     }
                     if (storyPlayerStage == 12 && storyPlayerLevel == 6)
                     {
-                        team.chanceShootFromZone6 = maxDelaySlideChangeDirection + ((storyPlayerStage + 5 - 1) * 0.015f);
+                        team.chanceShootFromZone6 = 0.1f + ((storyPlayerStage + 5 - 1) * 0.015f);
                     }
                     if (storyPlayerStage == 20 && storyPlayerLevel == 6)
                     {
-                        team.chanceShootFromZone6 = maxDelaySlideChangeDirection + ((storyPlayerStage + 5 - 1) * 0.015f);
+                        team.chanceShootFromZone6 = 0.1f + ((storyPlayerStage + 5 - 1) * 0.015f);
                     }
                 }
 
@@ -818,7 +818,7 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.chanceRandomAimAtGoalArea = SetDifficultyFloat(0.2f, maxDelaySlideChangeDirection, maxDelaySlideChangeDirection, 0.05f);	//	how often to aim behind goallie 
+                    team.chanceRandomAimAtGoalArea = SetDifficultyFloat(0.2f, 0.1f, 0.1f, 0.05f);	//	how often to aim behind goallie 
                 }
                 else
                 {
@@ -841,23 +841,23 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.chanceInterceptOpponentPass = SetDifficultyFloat(maxDelaySlideChangeDirection, 0.2f, 0.4f, 0.5f);
+                    team.chanceInterceptOpponentPass = SetDifficultyFloat(0.1f, 0.2f, 0.4f, 0.5f);
                 }
                 else
                 {
-                    team.chanceInterceptOpponentPass = maxDelaySlideChangeDirection + ((storyPlayerStage - 1) * 0.02f);
+                    team.chanceInterceptOpponentPass = 0.1f + ((storyPlayerStage - 1) * 0.02f);
 
                     if (storyPlayerStage == 5 && storyPlayerLevel == 6)
                     {
-                        team.chanceInterceptOpponentPass = maxDelaySlideChangeDirection + ((storyPlayerStage + 5 - 1) * 0.02f);
+                        team.chanceInterceptOpponentPass = 0.1f + ((storyPlayerStage + 5 - 1) * 0.02f);
                     }
                     if (storyPlayerStage == 12 && storyPlayerLevel == 6)
                     {
-                        team.chanceInterceptOpponentPass = maxDelaySlideChangeDirection + ((storyPlayerStage + 5 - 1) * 0.02f);
+                        team.chanceInterceptOpponentPass = 0.1f + ((storyPlayerStage + 5 - 1) * 0.02f);
                     }
                     if (storyPlayerStage == 20 && storyPlayerLevel == 6)
                     {
-                        team.chanceInterceptOpponentPass = maxDelaySlideChangeDirection + ((storyPlayerStage + 5 - 1) * 0.02f);
+                        team.chanceInterceptOpponentPass = 0.1f + ((storyPlayerStage + 5 - 1) * 0.02f);
                     }
                 }
 
@@ -940,7 +940,7 @@ public partial class MainGame : MonoBehaviour
 
 
                 team.chanceGoalkeeperPunchBack = SetDifficultyFloat(0.5f, 0.4f, 0.3f, 0.2f);
-                team.chanceGoalkeeperPunchForward = SetDifficultyFloat(0.2f, 0.175f, 0.15f, maxDelaySlideChangeDirection);
+                team.chanceGoalkeeperPunchForward = SetDifficultyFloat(0.2f, 0.175f, 0.15f, 0.1f);
 
 
                 if (isExhibition)
@@ -1039,7 +1039,7 @@ public partial class MainGame : MonoBehaviour
                 // new AI
 
                 team.aiShootPastZone = SetDifficultyInt(6, 6, 6, 5); // which zone they STOP coming forward to shoot - tend to panic after that
-                team.aiShootDelayMin = maxDelaySlideChangeDirection;
+                team.aiShootDelayMin = 0.1f;
                 team.aiShootDelayMax = ballBounceForceDescreaseScale;
 
 
@@ -1123,7 +1123,7 @@ public partial class MainGame : MonoBehaviour
                 team.aiPassIfOpponentSlideDistanceSquared *= team.aiPassIfOpponentSlideDistanceSquared; // squared value
 
 
-                team.aiGoalkeeperCasualFollowBallDelay = SetDifficultyFloat(0.3f, 0.3f, 0.2f, maxDelaySlideChangeDirection);
+                team.aiGoalkeeperCasualFollowBallDelay = SetDifficultyFloat(0.3f, 0.3f, 0.2f, 0.1f);
 
                 team.aiForceSlideAfterPasses = SetDifficultyInt(4, 3, 2, 1);
 
@@ -1144,19 +1144,19 @@ public partial class MainGame : MonoBehaviour
                 }
                 else
                 {
-                    team.aiSpeedUpOpponentBallTime = 5f - ((storyPlayerStage - 1) * maxDelaySlideChangeDirection);
+                    team.aiSpeedUpOpponentBallTime = 5f - ((storyPlayerStage - 1) * 0.1f);
 
                     if (storyPlayerStage == 5 && storyPlayerLevel == 6)
                     {
-                        team.aiSpeedUpOpponentBallTime = 5f - ((storyPlayerStage + 5 - 1) * maxDelaySlideChangeDirection);
+                        team.aiSpeedUpOpponentBallTime = 5f - ((storyPlayerStage + 5 - 1) * 0.1f);
                     }
                     if (storyPlayerStage == 12 && storyPlayerLevel == 6)
                     {
-                        team.aiSpeedUpOpponentBallTime = 5f - ((storyPlayerStage + 5 - 1) * maxDelaySlideChangeDirection);
+                        team.aiSpeedUpOpponentBallTime = 5f - ((storyPlayerStage + 5 - 1) * 0.1f);
                     }
                     if (storyPlayerStage == 20 && storyPlayerLevel == 6)
                     {
-                        team.aiSpeedUpOpponentBallTime = 5f - ((storyPlayerStage + 5 - 1) * maxDelaySlideChangeDirection);
+                        team.aiSpeedUpOpponentBallTime = 5f - ((storyPlayerStage + 5 - 1) * 0.1f);
                     }
                 }
             }
@@ -1186,8 +1186,8 @@ public partial class MainGame : MonoBehaviour
         if (ball != null)
         {
             // The ball starts just off the centre spot, on the side facing away from the kick-off
-            // team's play direction. It is offset by maxDelaySlideChangeDirection along x.
-            ball.Reset(GBSprite.states.idle, new Vector2(-kickoffTeam.playDirection * maxDelaySlideChangeDirection, 0), 2, -1, -1);
+            // team's play direction. It is offset by 0.1 along x.
+            ball.Reset(GBSprite.states.idle, new Vector2(-kickoffTeam.playDirection * 0.1f, 0), 2, -1, -1);
             ball.scale = 1.0f;
 
             if (ballHasIdleAnimation && ball.animaManager != null)

@@ -192,7 +192,7 @@ public partial class MainGame : MonoBehaviour
 			// Shadow depth uses ground y only, so height and added depth never move a shadow.
 			sprite.shadowSortDepth = GBUtils.Lerp(sprite.pos.y, -740f, 740f, minShadowSortZ, maxShadowSortZ);
 			// The reflection always sorts a fixed amount below the shadow.
-			sprite.reflectionSortDepth = sprite.shadowSortDepth - MainGame.maxDelaySlideChangeDirection;
+			sprite.reflectionSortDepth = sprite.shadowSortDepth - 0.1f;
 		}
 		
 		// The game object is updated before the screen position is computed. Both use the current
@@ -634,9 +634,9 @@ public partial class MainGame : MonoBehaviour
 							}
 						}
 						
-						// The speed factor is clamped between the maxDelaySlideChangeDirection
-						// constant and 1. A bounceNetScale of 1 gives 0.7.
-						float bounceScaleSpeed = Mathf.Clamp(0.7f * ballProperties.bounceNetScale, MainGame.maxDelaySlideChangeDirection, 1);
+						// The speed factor is clamped between 0.1
+						// and 1. A bounceNetScale of 1 gives 0.7.
+						float bounceScaleSpeed = Mathf.Clamp(0.7f * ballProperties.bounceNetScale, 0.1f, 1);
 						sprite.speed *= bounceScaleSpeed;
 
 						// The fireball puff spawns only on the first bounce of a step.
@@ -738,7 +738,7 @@ public partial class MainGame : MonoBehaviour
 		
 		if(playEffect)
 		{
-			float bounceScaleSpeed = Mathf.Clamp(0.7f * ballProperties.bounceNetScale, MainGame.maxDelaySlideChangeDirection, 1);
+			float bounceScaleSpeed = Mathf.Clamp(0.7f * ballProperties.bounceNetScale, 0.1f, 1);
 			sprite.speed *= bounceScaleSpeed;
 
 			if(particleManager != null && particleManager.fireball != null && particleManager.fireball.renderMe == true)

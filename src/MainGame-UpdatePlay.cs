@@ -1189,10 +1189,10 @@ public partial class MainGame : MonoBehaviour
 
                         if (player.state == GBSprite.states.kick)
                         {
-                            // Kick timing is frame 0 for maxDelaySlideChangeDirection, frame 1 for
-                            // 0.3 s, then the last frame for maxDelaySlideChangeDirection before
+                            // Kick timing is frame 0 for 0.1 s, frame 1 for
+                            // 0.3 s, then the last frame for 0.1 s before
                             // returning to idle.
-                            if (player.animaManager.CurFrameIndex == 0 && player.animaManager.FrameTime >= maxDelaySlideChangeDirection)
+                            if (player.animaManager.CurFrameIndex == 0 && player.animaManager.FrameTime >= 0.1f)
                             {
                                 player.animaManager.SetFrame(1);
                             }
@@ -1200,7 +1200,7 @@ public partial class MainGame : MonoBehaviour
                             {
                                 player.animaManager.SetFrame(2);
                             }
-                            else if (player.animaManager.CurFrameIndex >= 2 && player.animaManager.FrameTime >= maxDelaySlideChangeDirection)
+                            else if (player.animaManager.CurFrameIndex >= 2 && player.animaManager.FrameTime >= 0.1f)
                             {
                                 player.SetState(GBSprite.states.idle);
                             }
@@ -1242,7 +1242,7 @@ public partial class MainGame : MonoBehaviour
                         }
                         else if (player.state == GBSprite.states.throw_ball)
                         {
-                            if (player.animaManager.CurFrameIndex == 0 && player.animaManager.FrameTime >= maxDelaySlideChangeDirection)
+                            if (player.animaManager.CurFrameIndex == 0 && player.animaManager.FrameTime >= 0.1f)
                             {
                                 player.animaManager.SetFrame(1);
                             }
@@ -1286,10 +1286,10 @@ public partial class MainGame : MonoBehaviour
                         player.targetSpriteUpdateDirectionTime -= dt;
 
                         // Re-aiming towards the target is throttled to once per
-                        // maxDelaySlideChangeDirection, which avoids jitter.
+                        // 0.1 s, which avoids jitter.
                         if (player.targetSpriteUpdateDirectionTime < 0.0f)
                         {
-                            player.targetSpriteUpdateDirectionTime = maxDelaySlideChangeDirection;
+                            player.targetSpriteUpdateDirectionTime = 0.1f;
 
                             // A standing player re-aims only if the target is the ball or has
                             // moved beyond the outer squared radius. This gap between radii stops
@@ -1327,7 +1327,7 @@ public partial class MainGame : MonoBehaviour
                             {
                                 if (player.aiRunningStraightBackwards == true || player.aiRunningStraightForwards == true)
                                 {
-                                    player.aiForceDelayUpdateTime = maxDelaySlideChangeDirection;
+                                    player.aiForceDelayUpdateTime = 0.1f;
                                 }
                             }
 
@@ -2150,7 +2150,7 @@ public partial class MainGame : MonoBehaviour
                     {
                         if (particleManager.fireball.animaManager.IsPlaying == false)
                         {
-                            particleManager.fireball.animaManager.Play(maxDelaySlideChangeDirection, 0);
+                            particleManager.fireball.animaManager.Play(0.1f, 0);
                         }
 
                         particleManager.fireball.animaManager.Update(dtU);
