@@ -459,11 +459,11 @@ public partial class MainGame : MonoBehaviour
 					guiManager.resultsTrophy.IsVisible = true;
 				}
 			}
-			// Headings longer than 26 characters are drawn at the ballBounceForceDescreaseScale
+			// Headings longer than 26 characters are drawn at the 0.8
 			// scale so they fit. Shorter ones are reset to 1, because the label is reused.
 			if (guiManager.resultsSubHeading.Text.Length > 26)
 			{
-				guiManager.resultsSubHeading.SetTextScale(ballBounceForceDescreaseScale);
+				guiManager.resultsSubHeading.SetTextScale(GBGuiManager.resultSubHeadingLongScale);
 			}
 			else
 			{

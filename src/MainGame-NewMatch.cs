@@ -425,34 +425,34 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.chanceInterceptOpponentPass = SetDifficultyFloat(ballBounceForceDescreaseScale, 0.6f, 0.5f, 0.4f);
+                    team.chanceInterceptOpponentPass = SetDifficultyFloat(0.8f, 0.6f, 0.5f, 0.4f);
                 }
                 else
                 {
                     // In story mode, the human team's chance to intercept a pass drops by 0.02 for
                     // each stage past the first.
-                    team.chanceInterceptOpponentPass = ballBounceForceDescreaseScale - ((storyPlayerStage - 1) * 0.02f);
+                    team.chanceInterceptOpponentPass = 0.8f - ((storyPlayerStage - 1) * 0.02f);
 
                     // On level 6 of stages 5, 12 and 20, the formula behaves as if the stage were
                     // 5 higher. Example with stage 5: (5+5-1)*0.02 = 0.18 is subtracted, instead
                     // of 0.08. The same pattern repeats for most tuned values below.
                     if (storyPlayerStage == 5 && storyPlayerLevel == 6)
                     {
-                        team.chanceInterceptOpponentPass = ballBounceForceDescreaseScale - ((storyPlayerStage + 5 - 1) * 0.02f);
+                        team.chanceInterceptOpponentPass = 0.8f - ((storyPlayerStage + 5 - 1) * 0.02f);
                     }
                     if (storyPlayerStage == 12 && storyPlayerLevel == 6)
                     {
-                        team.chanceInterceptOpponentPass = ballBounceForceDescreaseScale - ((storyPlayerStage + 5 - 1) * 0.02f);
+                        team.chanceInterceptOpponentPass = 0.8f - ((storyPlayerStage + 5 - 1) * 0.02f);
                     }
                     if (storyPlayerStage == 20 && storyPlayerLevel == 6)
                     {
-                        team.chanceInterceptOpponentPass = ballBounceForceDescreaseScale - ((storyPlayerStage + 5 - 1) * 0.02f);
+                        team.chanceInterceptOpponentPass = 0.8f - ((storyPlayerStage + 5 - 1) * 0.02f);
                     }
                 }
 
                 if (isExhibition)
                 {
-                    team.chanceInterceptOpponentShoot = SetDifficultyFloat(0.9f, ballBounceForceDescreaseScale, 0.7f, 0.6f);
+                    team.chanceInterceptOpponentShoot = SetDifficultyFloat(0.9f, 0.8f, 0.7f, 0.6f);
                 }
                 else
                 {
@@ -666,7 +666,7 @@ public partial class MainGame : MonoBehaviour
                 // How long does Predator wait for ball to slow down before moving to ball
                 if (isExhibition)
                 {
-                    team.switchBallPredatorTime = SetDifficultyFloat(2.0f, bombScaleMax, ballBounceForceDescreaseScale, 0.2f); // 0.3 org
+                    team.switchBallPredatorTime = SetDifficultyFloat(2.0f, bombScaleMax, 0.8f, 0.2f); // 0.3 org
                 }
                 else
                 {
@@ -691,7 +691,7 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.switchBallerPredatorTime = SetDifficultyFloat(2.0f, bombScaleMax, ballBounceForceDescreaseScale, 0.2f); // 0.4 org
+                    team.switchBallerPredatorTime = SetDifficultyFloat(2.0f, bombScaleMax, 0.8f, 0.2f); // 0.4 org
                 }
                 else
                 {
@@ -1015,7 +1015,7 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.chancePredictPass = SetDifficultyFloat(0.6f, ballBounceForceDescreaseScale, 0.9f, 0.95f);
+                    team.chancePredictPass = SetDifficultyFloat(0.6f, 0.8f, 0.9f, 0.95f);
                 }
                 else
                 {
@@ -1040,13 +1040,13 @@ public partial class MainGame : MonoBehaviour
 
                 team.aiShootPastZone = SetDifficultyInt(6, 6, 6, 5); // which zone they STOP coming forward to shoot - tend to panic after that
                 team.aiShootDelayMin = 0.1f;
-                team.aiShootDelayMax = ballBounceForceDescreaseScale;
+                team.aiShootDelayMax = 0.8f;
 
 
 
                 if (isExhibition)
                 {
-                    team.aiSlideIntervals = SetDifficultyFloat(1.0f, 1.0f, ballBounceForceDescreaseScale, 0.6f);
+                    team.aiSlideIntervals = SetDifficultyFloat(1.0f, 1.0f, 0.8f, 0.6f);
                 }
                 else
                 {
@@ -1092,7 +1092,7 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.aiHoldBallBeforePassTime = SetDifficultyFloat(1.2f, 1.0f, ballBounceForceDescreaseScale, 0.7f);
+                    team.aiHoldBallBeforePassTime = SetDifficultyFloat(1.2f, 1.0f, 0.8f, 0.7f);
                 }
                 else
                 {
@@ -1133,7 +1133,7 @@ public partial class MainGame : MonoBehaviour
 
                 // Higher difficulty can only shrink the parent team's goalie area radius scale,
                 // never enlarge it.
-                team.aiGoalieAreaCentreRadiusScale = Mathf.Min(SetDifficultyFloat(1.0f, 1.0f, ballBounceForceDescreaseScale, 0.7f), team.parentTeam.aiGoalieAreaCentreRadiusScale);
+                team.aiGoalieAreaCentreRadiusScale = Mathf.Min(SetDifficultyFloat(1.0f, 1.0f, 0.8f, 0.7f), team.parentTeam.aiGoalieAreaCentreRadiusScale);
 
                 team.aiBallerPredatorChaseAfterSliding = SetDifficultyBool(false, true, true, true);
 

@@ -1157,7 +1157,7 @@ public partial class MainGame : MonoBehaviour
 					return new Vector2
 					(
 						UnityEngine.Random.Range(goals.x, goals.x + goals.width),
-						UnityEngine.Random.Range(goals.y + (goals.height * MainGame.ballBounceForceDescreaseScale) - (goals.height / 2.0f * l), goals.y + goals.height + (goals.height / 1.0f * l))
+						UnityEngine.Random.Range(goals.y + (goals.height * 0.8f) - (goals.height / 2.0f * l), goals.y + goals.height + (goals.height / 1.0f * l))
 					);
 				}
 				else

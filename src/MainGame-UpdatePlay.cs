@@ -885,7 +885,7 @@ public partial class MainGame : MonoBehaviour
                         }
                         else
                         {
-                            player.stamina -= Time.deltaTime * 0.01f * 2 / GBSettings.matchTime * playerstaminamodifier * ballBounceForceDescreaseScale;
+                            player.stamina -= Time.deltaTime * 0.01f * 2 / GBSettings.matchTime * playerstaminamodifier * 0.8f;
                         }
 
                         runSpeed = 200f * playerspeedmodifier;
@@ -1565,9 +1565,9 @@ public partial class MainGame : MonoBehaviour
                             PlaySfx(sfxExplodeWarning01);
                         }
                     }
-                    else if (ballBombTime >= ballProperties.bombBlastIntervals - ballBounceForceDescreaseScale)
+                    else if (ballBombTime >= ballProperties.bombBlastIntervals - 0.8f)
                     {
-                        ball.scale = GBTween.LinearEaseNone(ballBombTime - (ballProperties.bombBlastIntervals - ballBounceForceDescreaseScale), bombScaleMax, -0.6f, 0.4f);
+                        ball.scale = GBTween.LinearEaseNone(ballBombTime - (ballProperties.bombBlastIntervals - 0.8f), bombScaleMax, -0.6f, 0.4f);
                         ballBombDidPlayWarningSound = false;
                     }
                     else if (ballBombTime >= ballProperties.bombBlastIntervals - 1.2f)
@@ -2171,7 +2171,7 @@ public partial class MainGame : MonoBehaviour
                             particleManager.fireball.pos,
                             particleManager.fireball.height,
                             particleManager.fireball.angle,
-                            ballBounceOffNetOrGoalkeeper == true ? 0.0f : ballBounceForceDescreaseScale,
+                            ballBounceOffNetOrGoalkeeper == true ? 0.0f : GBParticleManager.fireballTrailLifeSpan,
                             1.0f * ballProperties.fireballScale * ball.scale,
                             0.2f * ballProperties.fireballScale * ball.scale,
                             0.2f,
@@ -2182,7 +2182,7 @@ public partial class MainGame : MonoBehaviour
                         {
                             if (particle.sprite != null && particle.sprite.animaManager != null)
                             {
-                                particle.sprite.animaManager.Play(ballBounceForceDescreaseScale / particle.sprite.animaManager.CurAnima.frames.Count, -1);
+                                particle.sprite.animaManager.Play(GBParticleManager.fireballTrailLifeSpan / particle.sprite.animaManager.CurAnima.frames.Count, -1);
                             }
 
                             particleManager.delayFireballTrail = 0.08f;
