@@ -666,7 +666,7 @@ public partial class MainGame : MonoBehaviour
                 // How long does Predator wait for ball to slow down before moving to ball
                 if (isExhibition)
                 {
-                    team.switchBallPredatorTime = SetDifficultyFloat(2.0f, bombScaleMax, 0.8f, 0.2f); // 0.3 org
+                    team.switchBallPredatorTime = SetDifficultyFloat(2.0f, 1.6f, 0.8f, 0.2f); // 0.3 org
                 }
                 else
                 {
@@ -691,7 +691,7 @@ public partial class MainGame : MonoBehaviour
 
                 if (isExhibition)
                 {
-                    team.switchBallerPredatorTime = SetDifficultyFloat(2.0f, bombScaleMax, 0.8f, 0.2f); // 0.4 org
+                    team.switchBallerPredatorTime = SetDifficultyFloat(2.0f, 1.6f, 0.8f, 0.2f); // 0.4 org
                 }
                 else
                 {

@@ -1580,9 +1580,9 @@ public partial class MainGame : MonoBehaviour
                             PlaySfx(sfxExplodeWarning01);
                         }
                     }
-                    else if (ballBombTime >= ballProperties.bombBlastIntervals - bombScaleMax)
+                    else if (ballBombTime >= ballProperties.bombBlastIntervals - 1.6f)
                     {
-                        ball.scale = GBTween.LinearEaseNone(ballBombTime - (ballProperties.bombBlastIntervals - bombScaleMax), bombScaleMax, -0.6f, 0.4f);
+                        ball.scale = GBTween.LinearEaseNone(ballBombTime - (ballProperties.bombBlastIntervals - 1.6f), bombScaleMax, -0.6f, 0.4f);
                         ballBombDidPlayWarningSound = false;
                     }
                     else
