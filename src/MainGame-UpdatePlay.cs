@@ -1557,7 +1557,7 @@ public partial class MainGame : MonoBehaviour
                     // Pulse the ball before it explodes.
                     if (ballBombTime >= ballProperties.bombBlastIntervals - 0.4f)
                     {
-                        ball.scale = GBTween.QuadEaseOut(ballBombTime - (ballProperties.bombBlastIntervals - 0.4f), 1.0f, 0.6f, 0.4f);
+                        ball.scale = GBTween.QuadEaseOut(ballBombTime - (ballProperties.bombBlastIntervals - 0.4f), bombScaleMin, 0.6f, bombTimePerScale);
 
                         if (ballBombDidPlayWarningSound == false)
                         {
@@ -1567,12 +1567,12 @@ public partial class MainGame : MonoBehaviour
                     }
                     else if (ballBombTime >= ballProperties.bombBlastIntervals - 0.8f)
                     {
-                        ball.scale = GBTween.LinearEaseNone(ballBombTime - (ballProperties.bombBlastIntervals - 0.8f), bombScaleMax, -0.6f, 0.4f);
+                        ball.scale = GBTween.LinearEaseNone(ballBombTime - (ballProperties.bombBlastIntervals - 0.8f), bombScaleMax, -0.6f, bombTimePerScale);
                         ballBombDidPlayWarningSound = false;
                     }
                     else if (ballBombTime >= ballProperties.bombBlastIntervals - 1.2f)
                     {
-                        ball.scale = GBTween.QuadEaseOut(ballBombTime - (ballProperties.bombBlastIntervals - 1.2f), 1.0f, 0.6f, 0.4f);
+                        ball.scale = GBTween.QuadEaseOut(ballBombTime - (ballProperties.bombBlastIntervals - 1.2f), bombScaleMin, 0.6f, bombTimePerScale);
 
                         if (ballBombDidPlayWarningSound == false)
                         {
@@ -1582,12 +1582,12 @@ public partial class MainGame : MonoBehaviour
                     }
                     else if (ballBombTime >= ballProperties.bombBlastIntervals - 1.6f)
                     {
-                        ball.scale = GBTween.LinearEaseNone(ballBombTime - (ballProperties.bombBlastIntervals - 1.6f), bombScaleMax, -0.6f, 0.4f);
+                        ball.scale = GBTween.LinearEaseNone(ballBombTime - (ballProperties.bombBlastIntervals - 1.6f), bombScaleMax, -0.6f, bombTimePerScale);
                         ballBombDidPlayWarningSound = false;
                     }
                     else
                     {
-                        ball.scale = GBTween.QuadEaseOut(ballBombTime - (ballProperties.bombBlastIntervals - 2.0f), 1.0f, 0.6f, 0.4f);
+                        ball.scale = GBTween.QuadEaseOut(ballBombTime - (ballProperties.bombBlastIntervals - 2.0f), bombScaleMin, 0.6f, bombTimePerScale);
 
                         if (ballBombDidPlayWarningSound == false)
                         {
