@@ -5,7 +5,7 @@ public partial class MainGame : MonoBehaviour
     void AiSelectSpotInGoalkeeperArea(GBSprite ai, Rect area)
     {
         Vector2 target;
-        float maxDist = minBallStickDistance;       // 50.0f
+        float maxDist = 50.0f;       // 50.0f
         float border = 60.0f;
 
         target.x = Random.Range(area.x, area.x + area.width);
@@ -920,7 +920,7 @@ public partial class MainGame : MonoBehaviour
                     float m = field.GetZoneRectLeftEdge(0) + Random.Range(10.0f, 30.0f);
                     if(pos.x < m) pos.x = m;
                 }
-                AiSelectPointInCircle(ai, pos, minBallStickDistance);
+                AiSelectPointInCircle(ai, pos, 50.0f);
                 ai.aiRunForwardTimer = 3.0f;
                 return true;
             }

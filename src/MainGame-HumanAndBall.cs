@@ -592,7 +592,7 @@ public partial class MainGame : MonoBehaviour {
 			// The random part is multiplied by 1500, so the factor is almost always above 1 and
 			// Lerp clamps it, giving about the maximum pass bounce force.
 			ball.bounceForce = Mathf.Lerp( ballPassBounceForceMin, ballPassBounceForceMax, vel.magnitude / 800 +
-				UnityEngine.Random.Range( 0f, shootAccRating - minBallStickDistance ) * 1500 );
+				UnityEngine.Random.Range( 0f, shootAccRating - 50f ) * 1500 );
 		} else {
 			ball.bounceForce = Mathf.Lerp( ballShootBounceForceMin, ballShootBounceForceMax, vel.magnitude / 800 );
 		}
@@ -657,7 +657,7 @@ public partial class MainGame : MonoBehaviour {
 		ball.bounceForce = Mathf.Lerp( ballPassBounceForceMin, ballPassBounceForceMax, dist / 800 );
 
 		// central logic for can Pass low
-		if( ball.height > maxBallStickDistance && dist < 500 ) {
+		if( ball.height > 70f && dist < 500 ) {
 			ball.bounceForce *= 0.5f;
 		}
 		

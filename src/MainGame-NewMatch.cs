@@ -414,7 +414,7 @@ public partial class MainGame : MonoBehaviour
                 team.markDistanceMin = 100;
                 team.markDistanceMax = 200;
                 team.markDistanceTooClose = 250; // Dont get closer than this
-                team.markSafePassDistance = minBallStickDistance; // if they are here DON'T kick the ball to him.
+                team.markSafePassDistance = 50.0f; // if they are here DON'T kick the ball to him.
 
                 // Java gives these % of chance to be taken as percentages
 
@@ -1117,7 +1117,7 @@ public partial class MainGame : MonoBehaviour
 
 
 
-                team.aiPassIfOpponentSlideDistanceSquared = SetDifficultyFloat(minBallStickDistance, jumpHeaderForce, 250.0f, 200.0f);
+                team.aiPassIfOpponentSlideDistanceSquared = SetDifficultyFloat(50.0f, jumpHeaderForce, 250.0f, 200.0f);
                 // The distance is squared here so it can be compared against squared distances
                 // without a square root.
                 team.aiPassIfOpponentSlideDistanceSquared *= team.aiPassIfOpponentSlideDistanceSquared; // squared value
