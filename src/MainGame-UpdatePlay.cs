@@ -1680,7 +1680,7 @@ public partial class MainGame : MonoBehaviour
                     ballStuckToPlayer = true;
                     ballStickTime += dt;
 
-                    if (ballStickTime < 0.4f)
+                    if (ballStickTime < maxBallStickTime)
                     {
                         // A value of zero means no maximum has been picked yet. A fresh random
                         // reach between 60 and maxBallStickDistance is chosen once per push.
@@ -1689,7 +1689,7 @@ public partial class MainGame : MonoBehaviour
                             dynamicBallStickDistanceMax = Random.Range(60.0f, maxBallStickDistance);
                         }
 
-                        ballStickDistance = GBUtils.BellCurveInterpolate(ballStickTime / 0.4f);
+                        ballStickDistance = GBUtils.BellCurveInterpolate(ballStickTime / maxBallStickTime);
                         ballStickDistance = GBUtils.Lerp(ballStickDistance, 0.0f, 1.0f, minBallStickDistance, dynamicBallStickDistanceMax);
 
                         var delayTimeHeight = 0.08f;
