@@ -309,9 +309,9 @@ public partial class MainGame : MonoBehaviour
 
                 // The lead is added only for AI teams on long passes with a clear vertical gap;
                 // the lead grows with distance and is clamped to the allowed pass x range.
-                if(ai.team.isHumanControlled == false && dist > 100.0f && Mathf.Abs(ai.pos.y - potPasPlayer.pos.y) > 60.0f)
+                if(ai.team.isHumanControlled == false && dist > predictPassValidDistance && Mathf.Abs(ai.pos.y - potPasPlayer.pos.y) > 60.0f)
                 {
-                    dist = GBUtils.Lerp(dist, minBallStickDistance, distancePlayPassFarSfx, 100.0f, maxGoalkeeperJumpForce);
+                    dist = GBUtils.Lerp(dist, 50.0f, 600.0f, 100.0f, 350.0f);
 
                     // The lead is added in the play direction: rightward when playing right,
                     // otherwise leftward.
