@@ -783,15 +783,15 @@ public partial class MainGame : MonoBehaviour {
 			if( player.team.playDirection > 0 ) {
 				// Angle ranges are in degrees; back and forward use opposite ranges for each play
 				// direction.
-				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 225f, 315f ) ) * maxGoalkeeperJumpForce;
+				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 225f, 315f ) ) * 350f;
 			} else {
-				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 45f, 135f ) ) * maxGoalkeeperJumpForce;
+				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 45f, 135f ) ) * 350f;
 			}
 		} else {
 			if( player.team.playDirection > 0 ) {
-				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 45f, 135f ) ) * jumpHeaderForce;
+				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 45f, 135f ) ) * 300f;
 			} else {
-				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 225f, 315f ) ) * jumpHeaderForce;
+				ballVelocity = GBUtils.GetVectorFromAngle( UnityEngine.Random.Range( 225f, 315f ) ) * 300f;
 			}
 		}
 		ball.StartMoving( ballVelocity );

@@ -740,9 +740,9 @@ public partial class MainGame : MonoBehaviour
 
 
                 team.markDistanceMin = 200;
-                team.markDistanceMax = jumpHeaderForce;
+                team.markDistanceMax = 300.0f;
                 team.markDistanceTooClose = SetDifficultyFloat(250.0f, 250.0f, 200.0f, sideStepDistance);
-                team.markSafePassDistance = maxGoalkeeperJumpForce; // if they are here DON'T kick the ball to him.
+                team.markSafePassDistance = 350.0f; // if they are here DON'T kick the ball to him.
 
                 // Java gives these % of chance to be taken as percentages
 
@@ -1117,7 +1117,7 @@ public partial class MainGame : MonoBehaviour
 
 
 
-                team.aiPassIfOpponentSlideDistanceSquared = SetDifficultyFloat(50.0f, jumpHeaderForce, 250.0f, 200.0f);
+                team.aiPassIfOpponentSlideDistanceSquared = SetDifficultyFloat(50.0f, 300.0f, 250.0f, 200.0f);
                 // The distance is squared here so it can be compared against squared distances
                 // without a square root.
                 team.aiPassIfOpponentSlideDistanceSquared *= team.aiPassIfOpponentSlideDistanceSquared; // squared value

@@ -843,14 +843,14 @@ public partial class MainGame : MonoBehaviour
                     }
 
                     // Sprinting needs a human carrier under direct control with stamina left.
-                    // Sprint speed is jumpHeaderForce × the speed modifier. The sprint level picks
+                    // Sprint speed is 300 × the speed modifier. The sprint level picks
                     // a drain rate of 0.01, 0.35 or 1 per normalised second, times the stamina
                     // multiplier.
                     if (player.team.isHumanControlled == true && player == ballPlayer && player == controlPlayer &&
                         sprint == true && player.stamina > 0f)
                     {
                         // bonus distance based on speed stat
-                        runSpeed = jumpHeaderForce * playerspeedmodifier;
+                        runSpeed = 300f * playerspeedmodifier;
 
                         if (sprintlvl3)
                         {  // minimal stamina consumption
