@@ -1046,9 +1046,9 @@ public partial class MainGame : MonoBehaviour
 			if (jumpForce > spriteHeight)
 			{
 				jumpForce -= spriteHeight;
-				if (jumpForce > 350f)
+				if (jumpForce > maxGoalkeeperJumpForce)
 				{
-					jumpForce = 350f;
+					jumpForce = maxGoalkeeperJumpForce;
 				}
 				ai.Jump(jumpForce, this.maxBallHeight, this.delayGravityAffect);
 			}

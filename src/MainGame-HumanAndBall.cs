@@ -608,10 +608,10 @@ public partial class MainGame : MonoBehaviour {
 			// individual player has own bicycle flow
 			if( player.state != GBSprite.states.bicycle ) {
 				// Above 60 units of ball height the kick is played as a header with a jump.
-				if( ball.height > 60f ) {
+				if( ball.height > ballHeaderHeight ) {
 					// AI needs to head the ball
 					player.SetState( GBSprite.states.header, null );
-					player.Jump( jumpHeaderForce, 200f, 0 );
+					player.Jump( jumpHeaderForce, jumpHeaderMaxHeight, 0 );
 				} else {
 					player.SetState( GBSprite.states.kick, null );
 				}
@@ -703,11 +703,11 @@ public partial class MainGame : MonoBehaviour {
 			}
 			else {
 				// Pass can be high enough to be header
-				if( ball.height > 60f ) {
+				if( ball.height > ballHeaderHeight ) {
 					// AI needs to head the ball
 					player.SetState( GBSprite.states.header, null );
 
-					player.Jump( jumpHeaderForce, 200f, 0 );
+					player.Jump( jumpHeaderForce, jumpHeaderMaxHeight, 0 );
 					PlaySfx( sfxHeader01 );
 				} else {
 					player.SetState( GBSprite.states.kick, null );
@@ -763,7 +763,7 @@ public partial class MainGame : MonoBehaviour {
 		// A single roll r is used for both chances, so the forward chance only matters when it is
 		// larger than what the back-punch test allows.
 		if( r < player.team.chanceGoalkeeperPunchBack &&
-			ball.height > 60f &&
+			ball.height > goalkeeperPunchBackBallHeight &&
 			( ( player.team.playDirection > 0 && player.pos.x < goalkeeperPunchBackMinX ) ||
 			  ( player.team.playDirection < 0 && player.pos.x > goalkeeperPunchBackMinX ) ) ) {
 			punchBack = true;
