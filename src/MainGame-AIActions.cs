@@ -559,7 +559,7 @@ public partial class MainGame : MonoBehaviour
             {
                 ballPlayer.markedByPlayer.MarkPlayer(null);
             }
-            ai.MarkPlayer(ballPlayer, 100.0f, sideStepDistance);
+            ai.MarkPlayer(ballPlayer, 100.0f, 150.0f);
             ai.team.ballerPredator = ai;
             ai.team.ballerPredatorTime = 0.0f;
             ai.team.ballerPredatorDelayTime = 1.0f;

@@ -397,7 +397,7 @@ public partial class MainGame : MonoBehaviour
                     team.validSlideAngle = isolationAngle; // in front
 
                 if (stat_tackle == 4)
-                    team.validSlideAngle = sideStepDistance; // all areas
+                    team.validSlideAngle = 150.0f; // all areas
 
                 if (stat_tackle == 5)
                     team.validSlideAngle = 360.0f; // all areas
@@ -741,7 +741,7 @@ public partial class MainGame : MonoBehaviour
 
                 team.markDistanceMin = 200;
                 team.markDistanceMax = 300.0f;
-                team.markDistanceTooClose = SetDifficultyFloat(250.0f, 250.0f, 200.0f, sideStepDistance);
+                team.markDistanceTooClose = SetDifficultyFloat(250.0f, 250.0f, 200.0f, 150.0f);
                 team.markSafePassDistance = 350.0f; // if they are here DON'T kick the ball to him.
 
                 // Java gives these % of chance to be taken as percentages

@@ -657,16 +657,16 @@ public partial class MainGame : MonoBehaviour
                     if (player.state == GBSprite.states.fall)
                     {
                         // A fall slides the player up to 200 × slideScale. Speed fades from full
-                        // at sideStepDistance × slideScale to zero at 200 × slideScale, then the
+                        // at 150 × slideScale to zero at 200 × slideScale, then the
                         // player stops. Halfway between the two, the scale is 0.5.
                         if (player.moveDistance > 200.0f * field.slideScale)
                         {
                             player.StopMoving(clearTargetPos: true, clearTargetSprite: true, clearMarkPlayer: true);
                             ballSpeedScale = 0.0f;
                         }
-                        else if (player.moveDistance > sideStepDistance * field.slideScale)
+                        else if (player.moveDistance > 150.0f * field.slideScale)
                         {
-                            ballSpeedScale = GBUtils.Lerp(player.moveDistance, sideStepDistance * field.slideScale, 200.0f * field.slideScale, 1.0f, 0.0f);
+                            ballSpeedScale = GBUtils.Lerp(player.moveDistance, 150.0f * field.slideScale, 200.0f * field.slideScale, 1.0f, 0.0f);
                         }
                     }
                     else if (player.state == GBSprite.states.slide)
@@ -875,7 +875,7 @@ public partial class MainGame : MonoBehaviour
                     }
                     else if (player.stamina <= 0f)
                     {
-                        runSpeed = sideStepDistance * playerspeedmodifier;
+                        runSpeed = 150f * playerspeedmodifier;
                     }
                     else
                     {
@@ -2128,8 +2128,8 @@ public partial class MainGame : MonoBehaviour
                 }
             }
 
-            // The ball shadow shrinks from 0.6 on the ground to 0.36 at sideStepDistance height.
-            ball.shadowScale = GBUtils.Lerp(ball.height, 0.0f, sideStepDistance, 0.6f, 0.36f) * ballProperties.shadowScale;
+            // The ball shadow shrinks from 0.6 on the ground to 0.36 at 150 height.
+            ball.shadowScale = GBUtils.Lerp(ball.height, 0.0f, 150.0f, 0.6f, 0.36f) * ballProperties.shadowScale;
             UpdatePlayerZone(ball, false, dtU);
 
             if (particleManager != null && particleManager.fireball != null)
