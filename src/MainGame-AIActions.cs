@@ -261,8 +261,8 @@ public partial class MainGame : MonoBehaviour
             ai.SetTargetPosition(true, ai.pos + (d * sideStepDistance), 1.0f, 2.0f);
             // Both timers are set to the same 2 seconds, so another side-step can only start once
             // this one is over.
-            ai.sideStepTime = 2.0f;
-            ai.delaySideStepTime = 2.0f;
+            ai.sideStepTime = sideStepTimeMax;
+            ai.delaySideStepTime = delaySideStepTimeMax;
             return true;
         }
 
