@@ -929,8 +929,8 @@ public partial class MainGame : MonoBehaviour {
 		bool ballShotAtGoal = WasBallShotAtGoal();
 
 		ballLastPlayerForce = GBSprite.ballForces.invalid;
-		// The stick time reset takes its value from minStartBicycleKickDistanceSquared.
-		ballStickTime = minStartBicycleKickDistanceSquared;
+		// The stick time reset takes the value 10000.
+		ballStickTime = 10000f;
 		ballStickDistance = minBallStickDistance;
 
 		dynamicBallStickDistanceMax = 0;	// enable auto-stick

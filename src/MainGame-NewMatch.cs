@@ -126,8 +126,8 @@ public partial class MainGame : MonoBehaviour
         ballTeam = null;
 
         ballLastPlayerForce = GBSprite.ballForces.invalid;
-        // ballStickTime is set from a squared distance constant, not from zero.
-        ballStickTime = minStartBicycleKickDistanceSquared;
+        // ballStickTime is set to 10000, not to zero.
+        ballStickTime = 10000f;
         ballStickDistance = 0.0f;
         dynamicBallStickDistanceMax = 0.0f;
         dynamicBallStickHeightMax = 0.0f;
