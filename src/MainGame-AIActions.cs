@@ -1040,7 +1040,7 @@ public partial class MainGame : MonoBehaviour
             {
                 // The ball must be between the minimum distance and 160 away; the squared values
                 // are compared.
-                if(player.CanChangeState(GBSprite.states.bicycle) == true && player.DistanceToSpriteSquared(ball) >= minStartBicycleKickDistanceSquared && player.DistanceToSpriteSquared(ball) <= 160.0f * 160.0f)
+                if(player.CanChangeState(GBSprite.states.bicycle) == true && player.DistanceToSpriteSquared(ball) >= minStartBicycleKickDistanceSquared && player.DistanceToSpriteSquared(ball) <= maxStartBicycleKickDistanceSquared)
                 {
                     Vector2 target;
                     GBSprite.ballForces f;
@@ -1064,7 +1064,7 @@ public partial class MainGame : MonoBehaviour
                             player.StopMoving(true, true, true);
                             player.Direction = 6;
                             player.SetState(GBSprite.states.bicycle);
-                            player.Jump(250.0f, 200.0f, 0.0f);
+                            player.Jump(jumpBicycleForce, jumpBicycleMaxHeight, jumpBicycleDelayGravity);
 
                             if(player == controlPlayer) player.ResetSnapMoveVector(player.Direction);
                             return true;
@@ -1074,7 +1074,7 @@ public partial class MainGame : MonoBehaviour
                             player.StopMoving(true, true, true);
                             player.Direction = 2;
                             player.SetState(GBSprite.states.bicycle);
-                            player.Jump(250.0f, 200.0f, 0.0f);
+                            player.Jump(jumpBicycleForce, jumpBicycleMaxHeight, jumpBicycleDelayGravity);
 
                             if(player == controlPlayer) player.ResetSnapMoveVector(player.Direction);
                             return true;
