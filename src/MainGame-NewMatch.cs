@@ -383,7 +383,7 @@ public partial class MainGame : MonoBehaviour
                 team.canMarkPlayers = team.parentTeam.canMarkPlayers;
 
 
-                team.validPassAngle = starHeightAboveBall;
+                team.validPassAngle = 45.0f;
 
                 if (stat_tackle == 1)
                     team.validSlideAngle = 0; // just yourself
@@ -394,7 +394,7 @@ public partial class MainGame : MonoBehaviour
                 }
 
                 if (stat_tackle == 3)
-                    team.validSlideAngle = isolationAngle; // in front
+                    team.validSlideAngle = 90.0f; // in front
 
                 if (stat_tackle == 4)
                     team.validSlideAngle = 150.0f; // all areas
