@@ -394,8 +394,8 @@ public partial class MainGame : MonoBehaviour
 
 		// 25600 looks like a squared distance, which would mean 160 units. Both searches use the
 		// same isolation cone.
-		p1 = GetNearestSprite(player.team.players, player, null, null, MainGame.isolationAngle, false, -1, -1, null, false, false, -1f, 25600f, false, true);
-		p2 = GetNearestSprite(player.otherTeam.players, player, null, null, MainGame.isolationAngle, false, -1, -1, null, false, false, -1f, 25600f, false, true);
+		p1 = GetNearestSprite(player.team.players, player, null, null, MainGame.isolationAngle, false, -1, -1, null, false, false, -1f, MainGame.isolationDistanceSquared, false, true);
+		p2 = GetNearestSprite(player.otherTeam.players, player, null, null, MainGame.isolationAngle, false, -1, -1, null, false, false, -1f, MainGame.isolationDistanceSquared, false, true);
 
 		// The opponent holding the ball never counts as a player to move away from.
 		if(p2 == ballPlayer)
