@@ -247,7 +247,7 @@ public partial class MainGame : MonoBehaviour {
 							}
 							// This gives a 0.5 s window; if the chosen player takes the ball
 							// inside it, SetBallPlayer sets inputPreActionDo.
-							inputPreActionTime = 0.5f;
+							inputPreActionTime = maxInputPreActionTime;
 							inputPreActionPlayer = nextControlPlayer;
 						}
 						// Fire event SelectPlayer

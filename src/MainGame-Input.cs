@@ -340,11 +340,11 @@ public partial class MainGame : MonoBehaviour
             if (inputMousePlayerChanged)
             {
                 inputMousePlayerChanged = false;
-                if (offset.magnitude > 100f)
+                if (offset.magnitude > inputMouseMaxPixelDistance)
                 {
                     Vector2 direction = offset.normalized;
-                    inputMouseCalibration.x = mousePos.x - direction.x * 100f;
-                    inputMouseCalibration.y = mousePos.y - direction.y * 100f;
+                    inputMouseCalibration.x = mousePos.x - direction.x * inputMouseMaxPixelDistance;
+                    inputMouseCalibration.y = mousePos.y - direction.y * inputMouseMaxPixelDistance;
                 }
             }
             if (controlPlayer != null)
@@ -353,7 +353,7 @@ public partial class MainGame : MonoBehaviour
             }
             // A cursor distance of 0 to 100 pixels maps linearly to speed 0 to inputVectorLength.
             // Below 0.2 the direction is left at zero, giving a dead zone near the player.
-            inputSpeed = GBUtils.Lerp(offset.magnitude, 0f, 100f, 0f, inputVectorLength);
+            inputSpeed = GBUtils.Lerp(offset.magnitude, 0f, inputMouseMaxPixelDistance, 0f, inputVectorLength);
             if (inputSpeed > 0.2f)
             {
                 inputSpeed *= inputMouseSensitivity;
