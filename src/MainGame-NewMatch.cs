@@ -408,8 +408,8 @@ public partial class MainGame : MonoBehaviour
                 team.slideDistance = 250.0f * factor; // dive even if ball just to side (cancel move if closer)
                 // The parent team's scale is clamped to 0.5..1.5 before the factor is applied, so
                 // the result can go up to 2.25.
-                team.slideSpeedScale = Mathf.Clamp(team.parentTeam.slideSpeedScale, 0.5f, 1.5f) * factor; // team stat for slide speed
-                team.diveSpeedScale = Mathf.Clamp(team.parentTeam.diveSpeedScale, 0.5f, 1.5f) * factor_goalkeeper; // team stat for dive speed
+                team.slideSpeedScale = Mathf.Clamp(team.parentTeam.slideSpeedScale, minSlideSpeedScale, maxSlideSpeedScale) * factor; // team stat for slide speed
+                team.diveSpeedScale = Mathf.Clamp(team.parentTeam.diveSpeedScale, minDiveSpeedScale, maxDiveSpeedScale) * factor_goalkeeper; // team stat for dive speed
 
                 team.markDistanceMin = 100;
                 team.markDistanceMax = 200;
