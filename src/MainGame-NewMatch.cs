@@ -405,7 +405,7 @@ public partial class MainGame : MonoBehaviour
                 // Slide trigger distance, slide distance and slide speed all scale with the tackle
                 // factor. Example: at stat 5, slideDistance is 250 * 1.5 = 375.
                 team.startSlideDistanceSquared = startSlideDistanceSquared * factor; // dist from com to determin to dive or don't dive
-                team.slideDistance = 250.0f * factor; // dive even if ball just to side (cancel move if closer)
+                team.slideDistance = defaultSlideDistance * factor; // dive even if ball just to side (cancel move if closer)
                 // The parent team's scale is clamped to 0.5..1.5 before the factor is applied, so
                 // the result can go up to 2.25.
                 team.slideSpeedScale = Mathf.Clamp(team.parentTeam.slideSpeedScale, minSlideSpeedScale, maxSlideSpeedScale) * factor; // team stat for slide speed
@@ -535,7 +535,7 @@ public partial class MainGame : MonoBehaviour
                 // This is a squared distance, 200 units squared, so it must be compared against
                 // squared distances.
                 team.startSlideDistanceSquared = (200.0f * 200.0f); // dist from com to determin to dive or don't dive
-                team.slideDistance = SetDifficultyFloat(1.0f, 1.1f, 1.2f, 1.3f) * 250.0f;
+                team.slideDistance = SetDifficultyFloat(1.0f, 1.1f, 1.2f, 1.3f) * defaultSlideDistance;
 
 
 
