@@ -70,7 +70,7 @@ public partial class MainGame : MonoBehaviour
 			}
 			else
 			{
-				if (CheckIfJoystickIsAttached(false) == true || GBSettings.inputType == inputTypeTouch || guiManager.didPressKeyToTurnOnCursor == true) guiManager.ShowCursor(true, true);
+				if (CheckIfJoystickIsAttached(false) == true || GBSettings.inputType == inputTypeKeyboard || guiManager.didPressKeyToTurnOnCursor == true) guiManager.ShowCursor(true, true);
 			}
 
 			guiManager.didPressKeyToTurnOnCursor = false;
@@ -85,7 +85,7 @@ public partial class MainGame : MonoBehaviour
 			}
 			else
 			{
-				if (CheckIfJoystickIsAttached(false) == false && GBSettings.inputType != inputTypeTouch) guiManager.ShowCursor(false, true);
+				if (CheckIfJoystickIsAttached(false) == false && GBSettings.inputType != inputTypeKeyboard) guiManager.ShowCursor(false, true);
 			}
 		}
 	}
@@ -106,7 +106,7 @@ public partial class MainGame : MonoBehaviour
 		}
 		else
 		{
-			if (GBSettings.inputType == inputTypeTouch || GBSettings.inputType == inputTypeGamepad)
+			if (GBSettings.inputType == inputTypeKeyboard || GBSettings.inputType == inputTypeGamepad)
 			{
 				// Any joystick button or non-zero axis switches the input to the combined
 				// keyboard-joystick mode and marks settings for saving.
