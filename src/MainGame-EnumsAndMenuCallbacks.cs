@@ -348,8 +348,8 @@ public partial class MainGame : MonoBehaviour {
 	public void callbackOptionsMenu1ControlSchemeDecrease(GBGuiManager.GBControl control, int parameter1, int parameter2) {
 		// Only schemes 0 and 1 exist, so decrease and increase both just toggle between them.
 		int temp = GBSettings.inputType - 1;
-		if(temp < 0) {
-			temp = 1;
+		if(temp < inputTypeMin) {
+			temp = inputTypeMax;
 		}
 		SetInputType(temp);
 		UpdateOptionsMenu();
@@ -358,8 +358,8 @@ public partial class MainGame : MonoBehaviour {
 
 	public void callbackOptionsMenu1ControlSchemeIncrease(GBGuiManager.GBControl control, int parameter1, int parameter2) {
 		int temp = GBSettings.inputType + 1;
-		if(temp > 1) {
-			temp = 0;
+		if(temp > inputTypeMax) {
+			temp = inputTypeMin;
 		}
 		SetInputType(temp);
 		UpdateOptionsMenu();

@@ -107,7 +107,7 @@ public partial class MainGame : MonoBehaviour
 	public static void SetInputType(int newType)
 	{
 		GBSettings.inputType = newType;
-		if (GBSettings.inputType < 0 || GBSettings.inputType > 1)
+		if (GBSettings.inputType < inputTypeMin || GBSettings.inputType > inputTypeMax)
 		{
 			GBSettings.inputType = 0;
 		}
@@ -155,7 +155,7 @@ public partial class MainGame : MonoBehaviour
         }
         if (MainGame.mobileBuild)
         {
-            if (GBSettings.inputType == 0)
+            if (GBSettings.inputType == inputTypeAccelerometer)
             {
                 if (Input.touchCount > 0)
                 {
@@ -173,7 +173,7 @@ public partial class MainGame : MonoBehaviour
                 inputVector.y = -inputVector.y;
                 inputSpeed = inputAccelerometerSensitivity;
             }
-            else if (GBSettings.inputType == 1 && dpad != null && dpad.Enabled)
+            else if (GBSettings.inputType == inputTypeTouch && dpad != null && dpad.Enabled)
             {
                 if (Input.touchCount < 1 && !MainGame.mobileBuild)
                 {
@@ -326,7 +326,7 @@ public partial class MainGame : MonoBehaviour
                 inputSpeed = inputTouchSensitivity;
             }
         }
-        else if (GBSettings.inputType == 0)
+        else if (GBSettings.inputType == inputTypeMouse)
         {
             if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
             {
@@ -360,7 +360,7 @@ public partial class MainGame : MonoBehaviour
                 inputVector = offset.normalized;
             }
         }
-        else if (GBSettings.inputType == 1)
+        else if (GBSettings.inputType == inputTypeKeyboard)
         {
             if (Input.GetKeyDown(KeyCode.RightControl) || Input.GetKeyDown(KeyCode.LeftControl) || Input.GetKeyDown(KeyCode.Space))
             {
@@ -384,7 +384,7 @@ public partial class MainGame : MonoBehaviour
             }
             inputVector.Normalize();
         }
-        else if (GBSettings.inputType == 2)
+        else if (GBSettings.inputType == inputTypeGamepad)
         {
             if (Input.GetButtonDown("Fire1") || Input.GetButtonDown("Fire2") || Input.GetButtonDown("Fire3"))
             {

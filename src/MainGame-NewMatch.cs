@@ -1250,7 +1250,7 @@ public partial class MainGame : MonoBehaviour
 
 
             // The joystick check only runs for a human-played match whose input type is 2.
-            if ((isSpectateMatch == false) && (GBSettings.inputType == 2))
+            if ((isSpectateMatch == false) && (GBSettings.inputType == inputTypeGamepad))
             {
                 CheckIfJoystickIsAttached(true);
             }
