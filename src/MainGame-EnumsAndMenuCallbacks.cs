@@ -367,11 +367,11 @@ public partial class MainGame : MonoBehaviour {
 	}
 
 	public void callbackOptionsMenu1ControlLayoutToggle(GBGuiManager.GBControl control, int parameter1, int parameter2) {
-		if(GBSettings.touchLayout == 0) {
-			GBSettings.touchLayout = 1;
+		if(GBSettings.touchLayout == touchLayoutRightHanded) {
+			GBSettings.touchLayout = touchLayoutLeftHanded;
 		}
 		else {
-			GBSettings.touchLayout = 0;
+			GBSettings.touchLayout = touchLayoutRightHanded;
 		}
 		SetDpadLayout();
 		UpdateOptionsMenu();

@@ -118,7 +118,7 @@ public partial class MainGame : MonoBehaviour
 		{
 			// The left/right-handed layout spinner applies only to the touch dpad on mobile builds.
 			guiManager.optionsMenu1ControlLayoutSpinner.IsVisible = (MainGame.mobileBuild && GBSettings.inputType == inputTypeTouch) ? true : false;
-			if (GBSettings.touchLayout == 0)
+			if (GBSettings.touchLayout == touchLayoutRightHanded)
 				guiManager.optionsMenu1ControlLayoutSpinner.Text = this.Localise("CONTROLS_MOBILE_RIGHT_HANDED");
 			else
 				guiManager.optionsMenu1ControlLayoutSpinner.Text = this.Localise("CONTROLS_MOBILE_LEFT_HANDED");
@@ -128,7 +128,7 @@ public partial class MainGame : MonoBehaviour
 		{
 			// Layout 0 (right-handed) uses the 2xx help texts and any other layout uses the 3xx
 			// set. helpTouchLabel must hold at least nine entries.
-			if (GBSettings.touchLayout == 0)
+			if (GBSettings.touchLayout == touchLayoutRightHanded)
 			{
 				if (guiManager.helpTouchLabel != null)
 				{

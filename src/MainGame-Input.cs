@@ -13,7 +13,7 @@ public partial class MainGame : MonoBehaviour
         // Layout 0 gives the left half of the screen to the dpad and anchors the action buttons
         // bottom-right. Any other value mirrors this with the dpad on the right half and the
         // buttons bottom-left.
-        if (GBSettings.touchLayout == 0)
+        if (GBSettings.touchLayout == touchLayoutRightHanded)
         {
             // Screen.width / 2 is integer division before the cast, so on odd widths the dpad area
             // is one pixel short of half.
@@ -291,7 +291,7 @@ public partial class MainGame : MonoBehaviour
                     // once more each frame.
                     if (Input.GetMouseButtonDown(0))
                     {
-                        if ((Input.mousePosition.x < Screen.width / 2 && GBSettings.touchLayout == 0) || (Input.mousePosition.x > Screen.width / 2 && GBSettings.touchLayout == 1))
+                        if ((Input.mousePosition.x < Screen.width / 2 && GBSettings.touchLayout == touchLayoutRightHanded) || (Input.mousePosition.x > Screen.width / 2 && GBSettings.touchLayout == touchLayoutLeftHanded))
                         {
                             dpadder.GetComponent<UnityEngine.UI.Image>().enabled = true;
                             // Converts the mouse or touch position to the 1920x1080 reference
@@ -312,7 +312,7 @@ public partial class MainGame : MonoBehaviour
                 inputVector.y = -dpad.Y;
                 if (Input.GetMouseButtonDown(0))
                 {
-                    if ((Input.mousePosition.x < Screen.width / 2 && GBSettings.touchLayout == 0) || (Input.mousePosition.x > Screen.width / 2 && GBSettings.touchLayout == 1))
+                    if ((Input.mousePosition.x < Screen.width / 2 && GBSettings.touchLayout == touchLayoutRightHanded) || (Input.mousePosition.x > Screen.width / 2 && GBSettings.touchLayout == touchLayoutLeftHanded))
                     {
                         dpadder.GetComponent<UnityEngine.UI.Image>().enabled = true;
                         dpadder.GetComponent<RectTransform>().anchoredPosition = new Vector2(Input.mousePosition.x * 1920 / Screen.height / 1.777777f, Input.mousePosition.y * 1080 / Screen.height);
